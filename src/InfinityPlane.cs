@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Wraps the player back inside a square of half-width playAreaSize on x and z.
+/// </summary>
+public class InfinityPlane : MonoBehaviour {
+	public Transform playerObject;
+	public float playAreaSize;
+	public Material lowQualMaterial;
+
+	public void Initialize()
+	{
+		if (QualityManager.Instance.isSlowDevice)
+		{
+			foreach (MeshRenderer r in GetComponentsInChildren<MeshRenderer>())
+			{
+				r.material = lowQualMaterial;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Re-finds the Player-tagged object each frame until one exists.
+	/// </summary>
+	void Update () {
+			if (playerObject == null)
+			{
+				GameObject temp = GameObject.FindWithTag("Player");
+				if (temp != null)
+				{
+					playerObject = temp.transform;
+				}
+			}
+			if (playerObject != null)
+			{
+				if (playerObject.position.x > playAreaSize)
+				{
+					// With size 100 and x 101 the player moves to x -201, outside the opposite
+					// edge, and is then caught by the negative-x check.
+					playerObject.rigidbody.MovePosition(new Vector3(-playerObject.position.x-playAreaSize,playerObject.position.y,playerObject.position.z));
+				}
+				if (playerObject.position.x < -playAreaSize)
+				{
+					// Negative side shifts by +playAreaSize only: x -101 with size 100 goes to -1.
+					playerObject.rigidbody.MovePosition(new Vector3(playerObject.position.x+playAreaSize,playerObject.position.y,playerObject.position.z));
+				}
+				if (playerObject.position.z > playAreaSize)
+				{
+					// Positive z shifts by -playAreaSize: z 101 with size 100 goes to 1.
+					playerObject.rigidbody.MovePosition(new Vector3(playerObject.position.x,playerObject.position.y,playerObject.position.z-playAreaSize));
+				}
+				if (playerObject.position.z < -playAreaSize)
+				{
+					// z -101 with size 100 goes to 201, which the positive-z check then pulls back
+					// to 101 and then 1.
+					playerObject.rigidbody.MovePosition(new Vector3(playerObject.position.x,playerObject.position.y,-playerObject.position.z+playAreaSize));
+				}
+			}
+	}
+}
