@@ -57,7 +57,7 @@ public class UIM42Manager : MonoBehaviour
 	/// </summary>
 	bool IsFriendCurrentlyInGame(string friendId)
 	{
-		for(int counter = 0; counter < uiM40Manager.matchPanels.Length; counter++)
+		for(int counter = 0; counter < uiM40Manager.matchPanels.Count; counter++)
 		{
 			if(uiM40Manager.matchPanels[counter].match == null)
 			{

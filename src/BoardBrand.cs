@@ -1,0 +1,11 @@
+public enum BoardBrand {
+	toymachine,
+	girl,
+	real,
+	foundation,
+	zero,
+	baker,
+	deathwish,
+	dgk,
+	revive
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The spline that FenretecSplineNodes are placed on; the nodes' poses are relative to its transform.
+/// </summary>
+public class FenretecSpline : MonoBehaviour {
+}

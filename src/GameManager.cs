@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The game's flow: pass-and-play and online set and copy runs, and the way into the run browser.
+/// </summary>
+public class GameManager : MonoBehaviour {
+
+	private static GameManager _instance = null;
+	public static GameManager Instance { get { return _instance; } }
+
+	void Awake () {
+		if (_instance == null) _instance = this;
+	}
+
+	public void StartPassNPlayGame () {
+		throw new NotImplementedException();
+	}
+
+	public void PassNPlayBeginSetRun () {
+		throw new NotImplementedException();
+	}
+
+	public void PassNPlayBeginCopyRun () {
+		throw new NotImplementedException();
+	}
+
+	public void TryEnterRunBrowser () {
+		throw new NotImplementedException();
+	}
+
+	public void MultiplayerBeginSetRun (Match match) {
+		throw new NotImplementedException();
+	}
+
+	public void MultiplayerBeginCopyRun (Match match) {
+		throw new NotImplementedException();
+	}
+}

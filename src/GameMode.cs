@@ -1,0 +1,6 @@
+/// <summary>
+/// Sent to the cloud as an int with each run.
+/// </summary>
+public enum GameMode {
+	RECORDED_LINE
+}

@@ -1,0 +1,7 @@
+public enum GripBrand {
+	none,
+	mob,
+	shakejunt,
+	brostyle,
+	amgrip
+}

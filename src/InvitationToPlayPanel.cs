@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A match row for an invitation the player has not answered yet.
+/// </summary>
+public class InvitationToPlayPanel : MatchPanel {
+
+	public UIM40Manager uiM40panelManager;
+
+	public string opponentName {
+		set { throw new NotImplementedException(); }
+	}
+
+	private Match _match;
+	public override Match match {
+		get { return _match; }
+		set { _match = value; }
+	}
+}

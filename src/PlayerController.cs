@@ -1,0 +1,51 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The skater: the transforms the other scripts read, the stance and the state the board's
+/// collisions report to.
+/// </summary>
+public class PlayerController : MonoBehaviour {
+
+	public Transform boardTransform;
+	public Transform mainCameraTransform;
+	public Transform leftShoeMeshTransform;
+	public Transform rightShoeMeshTransform;
+	public ResetManager resetManager;
+	public BoardScript boardScript;
+	public GameObject boardBlobShadow;
+	public GameObject leftShoeBlobShadow;
+	public GameObject rightShoeBlobShadow;
+
+	public bool isSwitch;
+	public bool isGrounded;
+	public bool noseIsCameraForward;
+	public bool leftFootIsForward;
+	public bool IsStacked;
+	public bool doubleMoveRigid;
+	public float bodySpinCatchDamp;
+
+	Stances _stance;
+	public Stances stance {
+		get { return _stance; }
+		set { _stance = value; }
+	}
+
+	PlayerState _currentState = new PlayerState();
+	public PlayerState CurrentState { get { return _currentState; } }
+
+	private static PlayerController _instance = null;
+	public static PlayerController Instance { get { return _instance; } }
+
+	void Awake () {
+		if (_instance == null) _instance = this;
+	}
+
+	public void SetOnGround () {
+		throw new NotImplementedException();
+	}
+
+	public void SetCharacterTransformsToCrumb (LocationCrumb locationCrumb) {
+		throw new NotImplementedException();
+	}
+}

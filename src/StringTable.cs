@@ -1,0 +1,3 @@
+public static class StringTable {
+	public static string noOwnerString = "NO OWNER";
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// A touch as Gesture3D reports it.
+/// </summary>
+public class Touch3D {
+}

@@ -1,0 +1,8 @@
+public enum TruckBrand {
+	none,
+	venture,
+	independent,
+	theeve,
+	thunder,
+	orion
+}

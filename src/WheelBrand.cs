@@ -1,0 +1,7 @@
+public enum WheelBrand {
+	none,
+	pig,
+	spitfire,
+	gold,
+	force
+}

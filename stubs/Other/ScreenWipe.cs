@@ -1,0 +1,23 @@
+// Stand-in for the community ScreenWipe camera-wipe script: nothing is drawn. A cross fade waits
+// its time on the simulated clock, then leaves the target camera on and the other off.
+using System.Collections;
+using UnityEngine;
+
+public class ScreenWipe : MonoBehaviour
+{
+	public static ScreenWipe use;
+	public bool fadeForwards;
+
+	void Awake()
+	{
+		use = this;
+	}
+
+	public IEnumerator CrossFadePro(Camera cam1, Camera cam2, float time)
+	{
+		float end = Time.time + time;
+		while (Time.time < end) yield return null;
+		cam1.enabled = false;
+		cam2.enabled = true;
+	}
+}
