@@ -14,7 +14,7 @@ public class HouseKeeping : MonoBehaviour {
 	}
 
 	public void TimeScaleNormal () {
-		throw new NotImplementedException();
+		Time.timeScale = 1f;
 	}
 
 	public void OnCloudComplete () {

@@ -22,8 +22,11 @@ public class UIManager : MonoBehaviour {
 		set { throw new NotImplementedException(); }
 	}
 
+	/// <summary>
+	/// The trick list ticks the run's tricks off as they are done, with the count of those left.
+	/// </summary>
 	public void SetRunBackward (List<Trick> trickList) {
-		throw new NotImplementedException();
+		TrickListManager.Instance.SetRunBackward(trickList, true);
 	}
 
 	public void RefreshHighScores (Dictionary<string, object> dict) {

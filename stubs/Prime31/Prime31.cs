@@ -1,22 +1,25 @@
-// Stand-in for the Prime31 plugins the game uses: Play Game Services, Etcetera (Android alerts)
-// and Google in-app billing.
+// Stand-in for the Prime31 plugins the game's boot uses: Play Game Services and Etcetera (Android
+// alerts).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Prime31
 {
-	public class MonoBehaviourGUI : MonoBehaviour
-	{
-	}
-
 	public static class PlayGameServices
 	{
+		/// <summary>The achievements unlocked so far, by id.</summary>
+		public static readonly List<string> unlockedAchievements = new List<string>();
+
 		public static bool isSignedIn() { throw new NotImplementedException(); }
 		public static void attemptSilentAuthentication() { throw new NotImplementedException(); }
 		public static void enableDebugLog(bool shouldEnable) { throw new NotImplementedException(); }
 		public static void loadProfileImageForUri(string uri) { throw new NotImplementedException(); }
 		public static GPGPlayerInfo getLocalPlayerInfo() { throw new NotImplementedException(); }
-		public static void unlockAchievement(string achievementId, bool showsCompletionNotification) { throw new NotImplementedException(); }
+		public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
+		{
+			if (!unlockedAchievements.Contains(achievementId)) unlockedAchievements.Add(achievementId);
+		}
 	}
 
 	public class GPGManager : MonoBehaviour
@@ -33,11 +36,6 @@ namespace Prime31
 	public class EtceteraAndroidManager : MonoBehaviour
 	{
 		public static event Action<string> alertButtonClickedEvent;
-	}
-
-	public static class GoogleIAB
-	{
-		public static void init(string publicKey) { throw new NotImplementedException(); }
 	}
 }
 

@@ -133,7 +133,19 @@ namespace UnityEngine
 			while (stack.Count > 0)
 			{
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try
+				{
+					more = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					stack.Clear();
+					done = true;
+					Messages.Report(e);
+					return false;
+				}
+				if (!more)
 				{
 					stack.Pop();
 					continue;
@@ -230,6 +242,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A script's exception is logged and the frame goes on, as in Unity (unless the host asks for it).</summary>
+		internal static void Report(Exception e)
+		{
+			Debug.LogException(e);
+			if (Host.rethrowExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
+		}
+
 		/// <summary>Calls the method with no argument, or with value where it takes one; an IEnumerator result runs as a coroutine.</summary>
 		internal static bool Call(Component target, string name, object value)
 		{
@@ -244,8 +263,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogException(e.InnerException);
-				if (Host.rethrowExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				Report(e.InnerException);
 				return true;
 			}
 			if (result is IEnumerator && target is MonoBehaviour) ((MonoBehaviour)target).StartCoroutine((IEnumerator)result);

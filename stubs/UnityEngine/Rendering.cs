@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering, assets and animation: nothing is drawn. Cameras, materials,
-// shaders, lights, projectors and textures keep their values; clips are named placeholders.
+// shaders, lights and projectors keep their values; clips are named placeholders.
 using System;
 
 namespace UnityEngine
@@ -45,40 +45,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Shader shader { get; set; }
-	}
-
-	public class Texture : Object
-	{
-	}
-
-	public enum TextureFormat
-	{
-		RGB24 = 3
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-		{
-		}
-
-		public void ReadPixels(Rect source, int destX, int destY)
-		{
-		}
-
-		public byte[] EncodeToPNG()
-		{
-			throw new NotImplementedException();
-		}
-	}
-
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth)
-		{
-		}
-
-		public static RenderTexture active { get; set; }
 	}
 
 	public class TextAsset : Object

@@ -98,6 +98,8 @@ namespace UnityEngine
 	{
 		static Dictionary<string, string[]> values;
 		static string loadedFrom;
+		/// <summary>Parse continuations may write from other threads.</summary>
+		static readonly object sync = new object();
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
@@ -118,13 +120,13 @@ namespace UnityEngine
 
 		internal static void Unload()
 		{
-			values = null;
+			lock (sync) values = null;
 		}
 
 		static string Get(string key, string type)
 		{
 			string[] v;
-			return Values.TryGetValue(key, out v) && v[0] == type ? v[1] : null;
+			lock (sync) return Values.TryGetValue(key, out v) && v[0] == type ? v[1] : null;
 		}
 
 		public static string GetString(string key) { return GetString(key, string.Empty); }
@@ -133,17 +135,27 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v); }
 		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "f"); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
-		public static void SetString(string key, string value) { Values[key] = new[] { "s", value }; }
-		public static void SetInt(string key, int value) { Values[key] = new[] { "i", value.ToString() }; }
-		public static void SetFloat(string key, float value) { Values[key] = new[] { "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture) }; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
+		public static void SetString(string key, string value) { Set(key, "s", value); }
+		public static void SetInt(string key, int value) { Set(key, "i", value.ToString()); }
+		public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
+		public static bool HasKey(string key) { lock (sync) return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { lock (sync) Values.Remove(key); Save(); }
+		public static void DeleteAll() { lock (sync) Values.Clear(); Save(); }
+
+		/// <summary>Every change goes to the file at once, so it outlives a crash.</summary>
+		static void Set(string key, string type, string value)
+		{
+			lock (sync) Values[key] = new[] { type, value };
+			Save();
+		}
 
 		public static void Save()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+			lock (sync)
+			{
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+			}
 		}
 	}
 
