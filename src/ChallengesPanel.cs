@@ -7,5 +7,21 @@ using UnityEngine;
 public class ChallengesPanel : MonoBehaviour {
 
 	public event Action<bool> challengeEventE;
-	public bool isCompleted;
+	private bool _isCompleted;
+
+	/// <summary>
+	/// Completing the challenge raises challengeEventE, once, when it first becomes true.
+	/// </summary>
+	public bool isCompleted {
+		get {
+			return _isCompleted;
+		}
+		set {
+			bool wasCompleted = _isCompleted;
+			_isCompleted = value;
+			if(value && !wasCompleted && challengeEventE != null) {
+				challengeEventE(true);
+			}
+		}
+	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,9 +6,10 @@ using UnityEngine;
 public class InvitationToPlayPanel : MatchPanel {
 
 	public UIM40Manager uiM40panelManager;
+	public UILabel opponentNameLabel;
 
 	public string opponentName {
-		set { throw new NotImplementedException(); }
+		set { opponentNameLabel.text = value; }
 	}
 
 	private Match _match;

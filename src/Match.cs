@@ -1,8 +1,8 @@
-using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// An online game of S.K.A.T.E. and where it stands for the local player.
+/// An online game of S.K.A.T.E. and where it stands for the local player. The turn logic is the
+/// one TwoPlayerGamePanel held.
 /// </summary>
 public class Match {
 
@@ -19,19 +19,64 @@ public class Match {
 	public string gameName;
 	public string idOfPlayerSettingTheTrick;
 
-	public Player playerSettingTheTrick () {
-		throw new NotImplementedException();
+	public Player playerSettingTheTrick()
+	{
+		Player settingPlayer = null;
+		for (int i = 0; i < players.Count; i++)
+		{
+			if (players[i].objectId == idOfPlayerSettingTheTrick)
+			{
+				settingPlayer = players[i];
+				break;
+			}
+		}
+		return settingPlayer;
 	}
 
-	public Player getPlayerWithID (string id) {
-		throw new NotImplementedException();
+	/// <summary>
+	/// Returns null when no player has that id.
+	/// </summary>
+	public Player getPlayerWithID( string theId )
+	{
+		foreach (Player player in players)
+		{
+			if (player.objectId == theId)
+			{
+				return player;
+			}
+		}
+		return null;
 	}
 
-	public bool isPlayersTurn (string id) {
-		throw new NotImplementedException();
+	/// <summary>
+	/// The trick setter's turn lasts until they make their run; everyone else's turn begins only
+	/// after the setter has run.
+	/// </summary>
+	public bool isPlayersTurn( string theId )
+	{
+		if (theId == idOfPlayerSettingTheTrick)
+		{
+			if (getPlayerWithID(theId).hasMadeTheRun == false)
+			{
+				return true;
+			}
+		}
+		else
+		{
+			if (playerSettingTheTrick().hasMadeTheRun == true)
+			{
+				return true;
+			}
+		}
+
+		return false;
 	}
 
-	public string nameForThisPlayerID (string id) {
-		throw new NotImplementedException();
+	/// <summary>
+	/// An empty name when no player has that id.
+	/// </summary>
+	public string nameForThisPlayerID (string theId) {
+		Player player = getPlayerWithID(theId);
+		return player != null ? player.name : string.Empty;
 	}
 }

@@ -100,12 +100,12 @@ public class TwoPlayerGamePanel : MatchPanel {
                 showRevealButton = false;
 		}
 		else {
-            // A player at five letters is treated as the winner here, so the user side gets the
-            // win text when its own count reaches five.
+            // Five letters spells the whole word and loses, so the user side gets the lose text
+            // when its own count reaches five.
             if(playerLettersSpelledOut >= 5)
-                SetAsWinner(true);
-            else
                 SetAsWinner(false);
+            else
+                SetAsWinner(true);
 		}
     }
 	
@@ -251,59 +251,6 @@ public class TwoPlayerGamePanel : MatchPanel {
     }
 
     #region Game Status
-
-    /// <summary>
-    /// The trick setter's turn lasts until they make their run; everyone else's turn begins only
-    /// after the setter has run.
-    /// </summary>
-    bool IsPlayersTurn( string theId )
-    {
-        if (theId == match.idOfPlayerSettingTheTrick)
-        {
-            if (GetPlayerWithID(theId).hasMadeTheRun == false)
-            {
-                return true;
-            }
-        }
-        else
-        {
-            if (playerSettingTheTrick().hasMadeTheRun == true)
-            {
-                return true;
-            }
-        }
-
-        return false;
-    }
-
-    /// <summary>
-    /// Returns null when no player has that id.
-    /// </summary>
-    private Player GetPlayerWithID( string theId )
-    {
-        foreach (Player player in _players)
-        {
-            if (player.objectId == theId)
-            {
-                return player;
-            }
-        }
-        return null;
-    }
-
-    private Player playerSettingTheTrick()
-    {
-        Player settingPlayer = null;
-        for (int i = 0; i < _players.Count; i++)
-        {
-            if (_players[i].objectId == match.idOfPlayerSettingTheTrick)
-            {
-                settingPlayer = _players[i];
-                break;
-            }
-        }
-        return settingPlayer;
-    }
 
 
 

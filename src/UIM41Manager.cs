@@ -81,11 +81,12 @@ public class UIM41Manager : MonoBehaviour {
 
 	/// <summary>
 	/// Destroys every row and resets state, then calls Initialize to start over with two fresh
-	/// players. _playerSettingTrick is not reset here.
+	/// players, the first of them setting the trick.
 	/// </summary>
 	public void EndMatch()
 	{
         _currentPlayerNo = 0;
+        _playerSettingTrick = 0;
         _matchStarted = false;
         foreach (PassNPlayPlayerPanel panel in playerPanelScriptArray)
         {

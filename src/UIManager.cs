@@ -18,8 +18,13 @@ public class UIManager : MonoBehaviour {
 		if (_instance == null) _instance = this;
 	}
 
+	public GameObject activityView;
+
+	/// <summary>
+	/// Shows or hides the activity view.
+	/// </summary>
 	public bool setActivityView {
-		set { throw new NotImplementedException(); }
+		set { activityView.SetActive(value); }
 	}
 
 	/// <summary>
