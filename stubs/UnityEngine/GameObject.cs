@@ -96,7 +96,7 @@ namespace UnityEngine
 		public Component AddComponent(string className)
 		{
 			Type type = AppDomain.CurrentDomain.GetAssemblies()
-				.Select(a => a.GetType(className, false))
+				.Select(a => a.GetType(className, false) ?? a.GetType("UnityEngine." + className, false))
 				.FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
 			if (type == null)
 			{

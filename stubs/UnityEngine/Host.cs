@@ -168,7 +168,8 @@ namespace UnityEngine
 				return;
 			}
 			Component c = obj as Component;
-			if (c != null)
+			// A component made with new (no GameObject) is only marked destroyed.
+			if (c != null && c.gameObject != null)
 			{
 				if (c is Transform) { DestroyNow(c.gameObject); return; }
 				if (c.gameObject.activeInHierarchy && c.gameObject.inScene) c.OnBecameInactive();

@@ -58,7 +58,8 @@ namespace UnityEngine
 		internal static int loadedLevelIndex;
 
 		public static RuntimePlatform platform { get { return Host.platform; } }
-		public static string persistentDataPath { get { return Host.dataPath; } }
+		/// <summary>The folder exists, as on a device.</summary>
+		public static string persistentDataPath { get { Directory.CreateDirectory(Host.dataPath); return Host.dataPath; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; }
 		public static int loadedLevel { get { return loadedLevelIndex; } }
