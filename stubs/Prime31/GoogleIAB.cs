@@ -1,5 +1,5 @@
-// Stand-in for Prime31's Google in-app billing plugin and its demo GUI base class.
-using System;
+// Stand-in for Prime31's Google in-app billing plugin and its demo GUI base class. There is no
+// store: billing starts with the key it is given and nothing is ever bought.
 using UnityEngine;
 
 namespace Prime31
@@ -10,6 +10,13 @@ namespace Prime31
 
 	public static class GoogleIAB
 	{
-		public static void init(string publicKey) { throw new NotImplementedException(); }
+		/// <summary>The public key billing was started with; null before init.</summary>
+		public static string publicKey { get; private set; }
+
+		public static void init(string publicKey)
+		{
+			GoogleIAB.publicKey = publicKey;
+			Debug.Log("GoogleIAB: billing started, no purchases");
+		}
 	}
 }
