@@ -1,7 +1,7 @@
 // Stand-in for Unity's Android bridge. There is no JVM: AndroidJavaClass answers from stand-ins
 // for the Java classes the game names, which behave as a device without video capture or
 // Instagram would, and AndroidJavaProxy.Invoke calls the C# method of that name, so a Java
-// callback can be played.
+// callback can be played; AndroidJavaProxy.Handed gives the host the proxies the Java side holds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,6 +51,14 @@ namespace UnityEngine
 	public class AndroidJavaProxy
 	{
 		public readonly string javaInterface;
+		internal static readonly Dictionary<string, AndroidJavaProxy> handed = new Dictionary<string, AndroidJavaProxy>();
+
+		/// <summary>Stand-in only: the latest proxy of that interface given to the Java side, whose callbacks the host plays; null if none.</summary>
+		public static AndroidJavaProxy Handed(string javaInterface)
+		{
+			AndroidJavaProxy proxy;
+			return handed.TryGetValue(javaInterface, out proxy) ? proxy : null;
+		}
 
 		public AndroidJavaProxy(string javaInterface)
 		{
@@ -104,6 +112,7 @@ namespace UnityEngine
 			Func<object[], object> body;
 			if (!methods.TryGetValue(method, out body)) throw new AndroidJavaException("java.lang.NoSuchMethodError: " + name + "." + method);
 			Debug.Log("Java call: " + name + "." + method);
+			foreach (AndroidJavaProxy proxy in args.OfType<AndroidJavaProxy>()) AndroidJavaProxy.handed[proxy.javaInterface] = proxy;
 			return body(args);
 		}
 
@@ -122,6 +131,8 @@ namespace UnityEngine
 			c.methods["isCaptureSupported"] = args => false;
 			c.methods["isAnyCaptureFileModeSupported"] = args => ((AndroidJavaProxy)args[0]).Invoke("onResult", false);
 			c.methods["isCaptureAvailable"] = args => ((AndroidJavaProxy)args[0]).Invoke("onAvailabilityChanged", false);
+			// This device shows no capture overlay; the host may play its states (1 shown, 2 started,
+			// 3 stopped, 4 dismissed) on the StateCallback given here.
 			c.methods["startCapture"] = args => null;
 			c.methods["isInstagramAvailable"] = args => false;
 			c.methods["openInstagram"] = args => null;
