@@ -19,6 +19,7 @@ public class PlayerController : MonoBehaviour {
 
 	public bool isSwitch;
 	public bool isGrounded;
+	public bool isGrinding;
 	public bool noseIsCameraForward;
 	public bool leftFootIsForward;
 	public bool IsStacked;
@@ -31,7 +32,7 @@ public class PlayerController : MonoBehaviour {
 		set { _stance = value; }
 	}
 
-	PlayerState _currentState = new PlayerState();
+	PlayerState _currentState;
 	public PlayerState CurrentState { get { return _currentState; } }
 
 	private static PlayerController _instance = null;
@@ -39,10 +40,15 @@ public class PlayerController : MonoBehaviour {
 
 	void Awake () {
 		if (_instance == null) _instance = this;
+		_currentState = new PlayerState(this);
 	}
 
+	/// <summary>
+	/// The board is back on the ground (a stack puts it there too): its physics goes back to the engine's.
+	/// </summary>
 	public void SetOnGround () {
-		throw new NotImplementedException();
+		isGrounded = true;
+		boardTransform.GetComponent<BoardPhysics>().SetOnGround();
 	}
 
 	public void SetCharacterTransformsToCrumb (LocationCrumb locationCrumb) {
