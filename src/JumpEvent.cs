@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,9 @@ using UnityEngine;
 /// </summary>
 public class JumpEvent {
 
+	public FenretecSpline rail;
+
 	public Vector3 splinePointClosestTo (Vector3 point) {
-		throw new NotImplementedException();
+		return rail.ClosestPointTo(point);
 	}
 }
