@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering, assets and animation: nothing is drawn. Cameras, materials,
-// shaders, lights and projectors keep their values; clips are named placeholders.
+// shaders, lights and projectors keep their values (audio is in Audio.cs).
 using System;
 
 namespace UnityEngine
@@ -50,10 +50,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; set; }
-	}
-
-	public class AudioClip : Object
-	{
 	}
 
 	public class Animator : Behaviour
