@@ -1,5 +1,8 @@
+using UnityEngine;
+
 /// <summary>
-/// What kind of Android device this is.
+/// What kind of Android device this is, read from its screen: a phone's diagonal is under seven
+/// inches, a tablet's is not.
 /// </summary>
 public class AndroidResolutionSingleton {
 
@@ -11,6 +14,9 @@ public class AndroidResolutionSingleton {
 		}
 	}
 
-	public bool isAndroidPhone;
-	public int dpi;
+	public bool isAndroidPhone {
+		get { return Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height) / Screen.dpi < 7; }
+	}
+
+	public int dpi { get { return (int)Screen.dpi; } }
 }

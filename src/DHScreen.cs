@@ -1,8 +1,8 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// The screen size the game lays itself out for.
+/// The screen size the game lays itself out for: the device's screen, taken when it wakes and
+/// again when SetAndroidRes asks for the Android resolution.
 /// </summary>
 public class DHScreen : MonoBehaviour {
 
@@ -14,9 +14,12 @@ public class DHScreen : MonoBehaviour {
 
 	void Awake () {
 		if (_instance == null) _instance = this;
+		SetAndroidRes();
 	}
 
 	public void SetAndroidRes () {
-		throw new NotImplementedException();
+		width = Screen.width;
+		height = Screen.height;
+		Debug.Log("DHScreen width:" + width + " height:" + height);
 	}
 }

@@ -11,9 +11,10 @@ public class UIPanel : MonoBehaviour
 	public float width { get { return baseClipRegion.z; } }
 	public Vector4 clipRange { get { return baseClipRegion; } }
 
+	/// <summary>x and y are the clip region's centre, as QualityManager passes them (it keeps baseClipRegion.x).</summary>
 	public void SetRect(float x, float y, float width, float height)
 	{
-		baseClipRegion = new Vector4(x + width / 2, y + height / 2, width, height);
+		baseClipRegion = new Vector4(x, y, width, height);
 	}
 }
 
