@@ -69,7 +69,7 @@ public class BoardPhysics : MonoBehaviour {
 			return new Vector3(_velocity.x,_velocity.y + rigidbody.velocity.y, _velocity.z);
 		}
 		set{
-			if(usePhysx==1 || PlayerController.Instance.doubleMoveRigid){
+			if(usePhysx==1 || !PlayerController.Instance.doubleMoveRigid){
 				rigidbody.velocity = value;
 			}else{
 				// The stored velocity drops the rigidbody's current vertical speed so the getter
