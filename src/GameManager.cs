@@ -25,8 +25,13 @@ public class GameManager : MonoBehaviour {
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// The run browser shows its replays through the main camera, which a run bar turns off again
+	/// when it closes. Not while a run is being recorded.
+	/// </summary>
 	public void TryEnterRunBrowser () {
-		throw new NotImplementedException();
+		if (RunManager.Instance.isRecording) return;
+		PlayerController.Instance.mainCameraTransform.GetComponent<Camera>().enabled = true;
 	}
 
 	public void MultiplayerBeginSetRun (Match match) {

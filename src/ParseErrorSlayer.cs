@@ -375,7 +375,7 @@ public class ParseErrorSlayer : MonoBehaviour {
 		return run;
 	}  
 	
-	private Run CreateRunFromParseBundle(Dictionary<string,object> runParseBundle, string name, ParseObject theRun){
+	public Run CreateRunFromParseBundle(Dictionary<string,object> runParseBundle, string name, ParseObject theRun){
 		Run run = CreateEmptyRun(name); //run was instantiated from here
 
 		// If a required key is missing, the run is still returned, already instantiated under this

@@ -45,7 +45,20 @@ public class PlayerController : MonoBehaviour {
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// Puts the board at the crumb, at rest, in the crumb's stance, riding switch and nose first as
+	/// the crumb says.
+	/// </summary>
 	public void SetCharacterTransformsToCrumb (LocationCrumb locationCrumb) {
-		throw new NotImplementedException();
+		stance = locationCrumb.playerStance;
+		boardTransform.position = locationCrumb.position;
+		boardTransform.rotation = locationCrumb.rotation;
+		isSwitch = locationCrumb.isSwitch;
+		noseIsCameraForward = locationCrumb.noseForward;
+		Rigidbody board = boardTransform.GetComponent<Rigidbody>();
+		if (board != null) {
+			board.velocity = Vector3.zero;
+			board.angularVelocity = Vector3.zero;
+		}
 	}
 }
