@@ -77,7 +77,7 @@ public class RunManager : MonoBehaviour {
 	/// them. CloudManager hears when the list is done.
 	/// </summary>
 	IEnumerator BuildBrowseList (int count, Func<int, Run> buildRun, bool cache) {
-		foreach (Run old in browseRunList) FenreNor.DestroyGameObjectWithMeshes(old.gameObject);
+		foreach (Run old in browseRunList) if (old != null) FenreNor.DestroyGameObjectWithMeshes(old.gameObject);
 		browseRunList.Clear();
 		string folder = levelCacheFolder;
 		if (cache) {
