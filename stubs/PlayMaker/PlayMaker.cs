@@ -1,9 +1,11 @@
 // Stand-in for PlayMaker: an FSM of named states made of actions. Entering a state calls its
-// actions' OnEnter, leaving it their OnExit; an event moves along the current state's transition.
-// Events sent are remembered in order. FSM graphs are scene data, so the host builds them
-// (AddState, AddTransition, Start).
+// actions' OnEnter, leaving it their OnExit; an event moves along the current state's transition,
+// and FINISHED is sent once every action of the state has called Finish. Events sent are remembered
+// in order. FSM graphs are scene data, so the host builds them (AddState, AddTransition); the first
+// state added is the start state, entered when the component starts (or by Start(state)).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -20,12 +22,18 @@ namespace HutongGames.PlayMaker
 		public void Finish()
 		{
 			Finished = true;
+			if (Fsm != null) Fsm.ActionFinished();
 		}
 
 		internal void Enter()
 		{
 			Finished = false;
 			OnEnter();
+		}
+
+		internal object Copy()
+		{
+			return MemberwiseClone();
 		}
 	}
 
@@ -45,17 +53,27 @@ namespace HutongGames.PlayMaker
 
 	public class Fsm
 	{
-		readonly Dictionary<string, FsmStateAction[]> states = new Dictionary<string, FsmStateAction[]>();
-		readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
+		Dictionary<string, FsmStateAction[]> states = new Dictionary<string, FsmStateAction[]>();
+		Dictionary<string, string> transitions = new Dictionary<string, string>();
+		bool entering;
 
 		public readonly List<string> sentEvents = new List<string>();
 		public FsmVariables Variables { get; private set; } = new FsmVariables();
+		public string StartState { get; private set; }
 		public string ActiveStateName { get; private set; }
+		/// <summary>The FSM component this graph belongs to; a copied component makes its own copy.</summary>
+		internal object Owner { get; private set; }
+
+		internal Fsm(object owner)
+		{
+			Owner = owner;
+		}
 
 		public void AddState(string name, params FsmStateAction[] actions)
 		{
 			foreach (FsmStateAction a in actions) a.Fsm = this;
 			states[name] = actions;
+			if (StartState == null) StartState = name;
 		}
 
 		public void AddTransition(string fromState, string eventName, string toState)
@@ -63,10 +81,23 @@ namespace HutongGames.PlayMaker
 			transitions[fromState + "/" + eventName] = toState;
 		}
 
+		/// <summary>Enters the state; an event sent from an OnEnter that leaves it skips the actions after.</summary>
 		public void Start(string state)
 		{
 			ActiveStateName = state;
-			foreach (FsmStateAction a in states[state]) a.Enter();
+			entering = true;
+			foreach (FsmStateAction a in states[state])
+			{
+				a.Enter();
+				if (ActiveStateName != state) return;
+			}
+			entering = false;
+			ActionFinished();
+		}
+
+		internal void ActionFinished()
+		{
+			if (!entering && ActiveStateName != null && states[ActiveStateName].All(a => a.Finished)) Event("FINISHED");
 		}
 
 		public void Event(FsmEvent fsmEvent)
@@ -76,17 +107,37 @@ namespace HutongGames.PlayMaker
 
 		public void Event(string fsmEventName)
 		{
+			if (fsmEventName == null) return;
 			sentEvents.Add(fsmEventName);
 			string next;
-			if (ActiveStateName == null || fsmEventName == null || !transitions.TryGetValue(ActiveStateName + "/" + fsmEventName, out next)) return;
-			foreach (FsmStateAction a in states[ActiveStateName]) a.OnExit();
+			if (ActiveStateName == null || !transitions.TryGetValue(ActiveStateName + "/" + fsmEventName, out next)) return;
+			string leaving = ActiveStateName;
+			ActiveStateName = null;
+			foreach (FsmStateAction a in states[leaving]) a.OnExit();
 			Start(next);
+		}
+
+		/// <summary>The same graph and variable values for another component, not yet started.</summary>
+		internal Fsm CopyFor(object owner)
+		{
+			Fsm copy = new Fsm(owner);
+			copy.transitions = new Dictionary<string, string>(transitions);
+			foreach (KeyValuePair<string, FsmStateAction[]> state in states)
+				copy.AddState(state.Key, state.Value.Select(a => (FsmStateAction)a.Copy()).ToArray());
+			copy.StartState = StartState;
+			copy.Variables = Variables.Copy();
+			return copy;
 		}
 	}
 
 	public abstract class NamedVariable
 	{
 		public string Name;
+
+		internal NamedVariable Copy()
+		{
+			return (NamedVariable)MemberwiseClone();
+		}
 	}
 
 	public class FsmFloat : NamedVariable { public float Value { get; set; } }
@@ -99,6 +150,13 @@ namespace HutongGames.PlayMaker
 	public class FsmVariables
 	{
 		readonly Dictionary<string, NamedVariable> variables = new Dictionary<string, NamedVariable>();
+
+		internal FsmVariables Copy()
+		{
+			FsmVariables copy = new FsmVariables();
+			foreach (NamedVariable v in variables.Values) copy.variables[v.Name] = v.Copy();
+			return copy;
+		}
 
 		public static FsmVariables GlobalVariables { get; } = new FsmVariables();
 

@@ -5,14 +5,29 @@ using UnityEngine;
 
 public class PlayMakerFSM : MonoBehaviour
 {
-	readonly Fsm _fsm = new Fsm();
+	Fsm _fsm;
 
-	public Fsm Fsm { get { return _fsm; } }
-	public FsmVariables FsmVariables { get { return _fsm.Variables; } }
+	/// <summary>Instantiate copies the field; the copy then takes a graph of its own.</summary>
+	public Fsm Fsm
+	{
+		get
+		{
+			if (_fsm == null) _fsm = new Fsm(this);
+			else if (!ReferenceEquals(_fsm.Owner, this)) _fsm = _fsm.CopyFor(this);
+			return _fsm;
+		}
+	}
+
+	public FsmVariables FsmVariables { get { return Fsm.Variables; } }
+
+	void Start()
+	{
+		if (Fsm.ActiveStateName == null && Fsm.StartState != null) Fsm.Start(Fsm.StartState);
+	}
 
 	public void SendEvent(string eventName)
 	{
-		_fsm.Event(eventName);
+		Fsm.Event(eventName);
 	}
 }
 
