@@ -1,10 +1,21 @@
 // Stand-in for NGUI 3's tweens: while enabled they move tweenFactor over duration on the simulated
-// clock and apply the value between from and to; a tween that reaches its end disables itself.
+// clock and apply the value between from and to. At its end a Once tween disables itself and sends
+// callWhenFinished to eventReceiver; a Loop tween starts over, a PingPong tween turns back.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
+	public enum Style
+	{
+		Once,
+		Loop,
+		PingPong
+	}
+
+	public Style style = Style.Once;
 	public float duration = 1;
+	public GameObject eventReceiver;
+	public string callWhenFinished;
 	float _factor;
 	int _direction = 1;
 
@@ -19,8 +30,26 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float step = duration > 0 ? Time.deltaTime / duration : 1;
-		tweenFactor = _factor + step * _direction;
-		if ((_direction > 0 && _factor >= 1) || (_direction < 0 && _factor <= 0)) enabled = false;
+		float next = _factor + step * _direction;
+		if (_direction > 0 ? next < 1 : next > 0)
+		{
+			tweenFactor = next;
+			return;
+		}
+		if (style == Style.Loop)
+		{
+			tweenFactor = Mathf.Repeat(next, 1);
+			return;
+		}
+		if (style == Style.PingPong)
+		{
+			_direction = -_direction;
+			tweenFactor = next > 1 ? 2 - next : Mathf.Abs(next);
+			return;
+		}
+		tweenFactor = next;
+		enabled = false;
+		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this);
 	}
 
 	public void Play(bool forward)
