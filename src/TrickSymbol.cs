@@ -1,21 +1,31 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// One trick icon of the trick list display.
+/// One trick icon of the trick list display: the trick's sprite and the body rotation's sprite over
+/// it, each on a child of the icon so the icon's own scale stays free for its FSM.
 /// </summary>
 public class TrickSymbol : MonoBehaviour {
+
+	public UISprite sprite;
+	public UISprite bodyRotSprite;
 
 	public bool isVisible;
 	public string spriteName;
 	public string bodyRotSpriteName;
 	public PlayMakerFSM nextSymbolInChainFSM;
 
+	/// <summary>
+	/// Shows the sprite names and the visibility last set; an empty body rotation name hides that sprite.
+	/// </summary>
 	public void RefreshSprites () {
-		throw new NotImplementedException();
+		sprite.spriteName = spriteName;
+		sprite.enabled = isVisible;
+		bodyRotSprite.spriteName = bodyRotSpriteName;
+		bodyRotSprite.enabled = isVisible && !string.IsNullOrEmpty(bodyRotSpriteName);
 	}
 
 	public void SetSpriteFlip (bool flipHorz, bool flipVert, bool bodyRotHorzFlip) {
-		throw new NotImplementedException();
+		sprite.transform.localScale = new Vector3(flipHorz ? -1 : 1, flipVert ? -1 : 1, 1);
+		bodyRotSprite.transform.localScale = new Vector3(bodyRotHorzFlip ? -1 : 1, 1, 1);
 	}
 }

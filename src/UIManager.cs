@@ -33,27 +33,84 @@ public class UIManager : MonoBehaviour {
 		throw new NotImplementedException();
 	}
 
+	/// <summary>
+	/// The gameplay display's labels, then the run browser's.
+	/// </summary>
+	public UILabel counterLabel;
+	public UILabel mainLabel;
+	public UILabel cleannessLabel;
+	public UILabel runBrowserCounterLabel;
+	public UILabel runBrowserMainLabel;
+	public UILabel runBrowserCleannessLabel;
+	/// <summary>
+	/// Seconds an expiring item stays on, in real time.
+	/// </summary>
+	public float displayItemLifetime = 3f;
+
+	class DisplayItem {
+		public string counter = string.Empty;
+		public string mainLabel = string.Empty;
+		public string cleanness = string.Empty;
+		public bool expires;
+		public bool returnToPrevAfterExpire;
+		public float expiresAt;
+	}
+
+	DisplayItem _displayItem = new DisplayItem();
+	DisplayItem _previousDisplayItem = new DisplayItem();
+	DisplayItem _runBrowserDisplayItem = new DisplayItem();
+
+	/// <summary>
+	/// A lasting item that is replaced becomes the previous item, the one an expiring item can return to.
+	/// </summary>
 	public void NewDisplayItem (string counter, string mainLabel, string cleanness, bool expires, bool returnToPrevAfterExpire) {
-		throw new NotImplementedException();
+		if (!_displayItem.expires) _previousDisplayItem = _displayItem;
+		_displayItem = ShowItem(new DisplayItem { counter = counter, mainLabel = mainLabel, cleanness = cleanness, expires = expires, returnToPrevAfterExpire = returnToPrevAfterExpire }, counterLabel, this.mainLabel, cleannessLabel);
 	}
 
 	public void SetPreviousDisplayItem (string counter, string mainLabel, string cleanness, bool expires, bool returnToPrevAfterExpire) {
-		throw new NotImplementedException();
+		_previousDisplayItem = new DisplayItem { counter = counter, mainLabel = mainLabel, cleanness = cleanness, expires = expires, returnToPrevAfterExpire = returnToPrevAfterExpire };
 	}
 
 	public void NewRunBrowserDisplayItem (string counter, string mainLabel, string cleanness, bool expires) {
-		throw new NotImplementedException();
+		_runBrowserDisplayItem = ShowItem(new DisplayItem { counter = counter, mainLabel = mainLabel, cleanness = cleanness, expires = expires }, runBrowserCounterLabel, runBrowserMainLabel, runBrowserCleannessLabel);
 	}
 
+	/// <summary>
+	/// Shows the previous item again; it is used up, so it shows once.
+	/// </summary>
 	public void PreviousDisplayItem () {
-		throw new NotImplementedException();
+		DisplayItem previous = _previousDisplayItem;
+		_previousDisplayItem = new DisplayItem();
+		_displayItem = ShowItem(previous, counterLabel, mainLabel, cleannessLabel);
 	}
 
 	public void ClearDisplay () {
-		throw new NotImplementedException();
+		_displayItem = ShowItem(new DisplayItem(), counterLabel, mainLabel, cleannessLabel);
 	}
 
 	public void ClearRunBrowserDisplay () {
-		throw new NotImplementedException();
+		_runBrowserDisplayItem = ShowItem(new DisplayItem(), runBrowserCounterLabel, runBrowserMainLabel, runBrowserCleannessLabel);
+	}
+
+	DisplayItem ShowItem (DisplayItem item, UILabel counter, UILabel main, UILabel cleanness) {
+		item.expiresAt = Time.realtimeSinceStartup + displayItemLifetime;
+		counter.text = item.counter;
+		main.text = item.mainLabel;
+		cleanness.text = item.cleanness;
+		return item;
+	}
+
+	/// <summary>
+	/// An expired item clears its display, or gives the gameplay display back to the previous item.
+	/// </summary>
+	void Update () {
+		if (_displayItem.expires && Time.realtimeSinceStartup >= _displayItem.expiresAt) {
+			if (_displayItem.returnToPrevAfterExpire) PreviousDisplayItem();
+			else ClearDisplay();
+		}
+		if (_runBrowserDisplayItem.expires && Time.realtimeSinceStartup >= _runBrowserDisplayItem.expiresAt) {
+			ClearRunBrowserDisplay();
+		}
 	}
 }
