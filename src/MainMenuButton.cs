@@ -55,6 +55,7 @@ public class MainMenuButton: MonoBehaviour
 
 	void OnClick()
 	{
+		ForwardNGUIEvent(NGuiPlayMakerEventsEnum.OnClick);
 		Debug.LogError("click:"+deltaPos+" "+Input.touches[0].deltaPosition);
 	}
 
