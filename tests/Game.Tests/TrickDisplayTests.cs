@@ -148,6 +148,7 @@ public class TrickDisplayTests : UiTest
 
 		Assert.Equal(1, Make<TestPlayMakerScriptAction>().DoAction("called from an FSM"));
 		Assert.Equal("called from an FSM", Host.Log().Last());
+		Host.levels = new string[0];
 	}
 
 	[Fact]
@@ -159,6 +160,7 @@ public class TrickDisplayTests : UiTest
 		Assert.Equal(new[] { "level name not found", "Error: NO FUNCTION!" }, Host.Log().TakeLast(2));
 		Assert.Equal("||", Shown(ui));
 		Assert.Equal("||", RunBrowserShown(ui));
+		Host.levels = new string[0];
 	}
 
 	[Fact]

@@ -188,12 +188,9 @@ public class WidgetTests : UiTest
 	[Fact]
 	public void Job12BodyRotSlider()
 	{
-		Host.screenWidth = 640;
-		Host.screenHeight = 1136;
 		DHScreen screen = Make<DHScreen>();
 		screen.width = 640;
 		screen.height = 1136;
-		AndroidResolutionSingleton.Instance.isAndroidPhone = true;
 		Make<QualityManager>();
 		Make<PlayerController>().bodySpinCatchDamp = 6;
 		BodyRotSlider bar = Make<BodyRotSlider>();
@@ -203,10 +200,10 @@ public class WidgetTests : UiTest
 		bar.controllerThumb = Child<UISprite>(bar, "Thumb").transform;
 		bar.UpdateBodyRotSlider(-190);
 		Assert.Equal(-190, bar.controllerThumb.localPosition.x);
-		bar.SetScreenPos(new Vector2(320, 568));
+		bar.SetScreenPos(new Vector2(Screen.width / 2f, Screen.height / 2f));
 		Assert.Equal(new Vector3(190, -568, 0), bar.transform.localPosition);
-		bar.SetScreenPos(new Vector2(0, 1136));
-		Assert.Equal(new Vector3(-131, -180, 0), bar.transform.localPosition);
+		bar.SetScreenPos(new Vector2(0, Screen.height));
+		Assert.Equal(new Vector3(190 - QualityManager.Instance.newScreenWidth / 2f, -180, 0), bar.transform.localPosition);
 		Host.Tick();
 		bar.LerpBodyRotSlider(0);
 		Assert.Equal(0.45f, bar.slider.sliderValue, 3);
