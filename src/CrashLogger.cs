@@ -31,7 +31,7 @@ public class CrashLogger : MonoBehaviour
 		 
 		Hashtable crashLog = new Hashtable();
 		TimeZoneInfo zone = TimeZoneInfo.FindSystemTimeZoneById("GMT");
-		DateTime timeElapsed = TimeZoneInfo.ConvertTimeToUtc(DateTime.Now, zone);
+		DateTime timeElapsed = TimeZoneInfo.ConvertTime(DateTime.Now, zone);
 		crashLog.Add("Date", timeElapsed);
 		crashLog.Add("Device", SystemInfo.deviceModel);
 		crashLog.Add("OS", SystemInfo.operatingSystem);

@@ -18,10 +18,11 @@ public class HouseKeeping : MonoBehaviour {
 	}
 
 	public void OnCloudComplete () {
-		throw new NotImplementedException();
+		Debug.Log("Cloud services complete");
 	}
 
+	/// <summary>The loading screen fades out: the level has loaded.</summary>
 	public void DoFadeOut () {
-		throw new NotImplementedException();
+		LoadingScreenManager.Instance.isLoadingNewLevel = false;
 	}
 }

@@ -91,6 +91,10 @@ public class LeaderBoardManager : MonoBehaviour {
 	#endregion
 	#region private methods
 	
+	void Start () {
+		ReconsructActivityFeedFromPlayerPrefs();
+	}
+	
 	private void 		ReconsructActivityFeedFromPlayerPrefs 	(){
 		string xmlSerializedLeaderBoard = PlayerPrefs.GetString("LeaderBoardItemList");
 		// Nothing is rebuilt when no list has been saved yet.

@@ -2,7 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The loading screen: whether the scene is still initializing or a new level is loading.
+/// The loading screen: whether the scene is still initializing or a new level is loading. A level
+/// starts loading with this scene, and the cloud with it; the scene has initialized once the cloud
+/// adapter has, and HouseKeeping's fade out ends the loading.
 /// </summary>
 public class LoadingScreenManager : MonoBehaviour {
 
@@ -16,7 +18,19 @@ public class LoadingScreenManager : MonoBehaviour {
 		if (_instance == null) _instance = this;
 	}
 
+	void Start () {
+		isLoadingNewLevel = true;
+		sceneIsInitializing = true;
+		CloudManager.Instance.Initialize();
+	}
+
+	/// <summary>
+	/// The level's cloud requests start while the scene still counts as initializing, so the queue
+	/// cannot finish before they are made; then the queue goes on.
+	/// </summary>
 	public void OnCloudAdapterInitComplete () {
-		throw new NotImplementedException();
+		CloudManager.Instance.AfterInit(true);
+		sceneIsInitializing = false;
+		CloudManager.Instance.TryInitQueue();
 	}
 }

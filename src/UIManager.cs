@@ -29,8 +29,11 @@ public class UIManager : MonoBehaviour {
 		TrickListManager.Instance.SetRunBackward(trickList, true);
 	}
 
+	public LeaderBoardManager leaderBoardManager;
+
+	/// <summary>The high-score table goes to the leaderboard.</summary>
 	public void RefreshHighScores (Dictionary<string, object> dict) {
-		throw new NotImplementedException();
+		leaderBoardManager.RefreshHighScores(dict);
 	}
 
 	public void NewDisplayItem (string counter, string mainLabel, string cleanness, bool expires, bool returnToPrevAfterExpire) {

@@ -1,18 +1,41 @@
 // Stand-in for the AWS Mobile SDK for Unity parts that AWSSDK.Core does not hold: the Unity
-// initializer, the callback result types, Cognito credentials and the Kinesis Firehose client.
+// initializer (the SDK's main-thread dispatcher), the callback result types, Cognito credentials
+// (they keep their pool) and the Kinesis Firehose client, which appends each record to a file per
+// delivery stream under persistentDataPath.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using Amazon.KinesisFirehose.Model;
 using Amazon.Runtime;
 using UnityEngine;
 
 namespace Amazon
 {
+	/// <summary>Runs the SDK's requests and their callbacks on the main thread, in its next Update.</summary>
 	public class UnityInitializer : MonoBehaviour
 	{
-		/// <summary>Nothing to set up: no main-thread dispatcher is needed here.</summary>
+		static readonly Queue<Action> requests = new Queue<Action>();
+
 		public static void AttachToGameObject(GameObject gameObject)
 		{
+			if (gameObject.GetComponent<UnityInitializer>() == null) gameObject.AddComponent<UnityInitializer>();
+		}
+
+		internal static void Enqueue(Action request)
+		{
+			lock (requests) requests.Enqueue(request);
+		}
+
+		void Update()
+		{
+			Action[] due;
+			lock (requests)
+			{
+				due = requests.ToArray();
+				requests.Clear();
+			}
+			foreach (Action request in due) request();
 		}
 	}
 }
@@ -40,9 +63,10 @@ namespace Amazon.CognitoIdentity
 
 		public string IdentityPoolId { get; private set; }
 
+		/// <summary>Cognito's keys come from its service, which is not here; the Firehose stand-in needs none.</summary>
 		public override ImmutableCredentials GetCredentials()
 		{
-			throw new NotImplementedException();
+			throw new NotSupportedException();
 		}
 	}
 }
@@ -60,9 +84,18 @@ namespace Amazon.KinesisFirehose
 		{
 		}
 
+		/// <summary>The record is read when the request runs, as the SDK reads it off the caller's thread.</summary>
 		public void PutRecordAsync(PutRecordRequest request, AmazonServiceCallback<PutRecordRequest, PutRecordResponse> callback)
 		{
-			throw new NotImplementedException();
+			UnityInitializer.Enqueue(() =>
+			{
+				string folder = Path.Combine(Application.persistentDataPath, "Firehose");
+				Directory.CreateDirectory(folder);
+				string file = Path.Combine(folder, request.DeliveryStreamName + ".txt");
+				File.AppendAllText(file, Encoding.UTF8.GetString(request.Record.Data.ToArray()));
+				PutRecordResponse response = new PutRecordResponse { RecordId = Guid.NewGuid().ToString("N") };
+				callback(new AmazonServiceResult<PutRecordRequest, PutRecordResponse> { Request = request, Response = response });
+			});
 		}
 	}
 }
