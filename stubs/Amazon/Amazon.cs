@@ -87,9 +87,9 @@ namespace Amazon.KinesisFirehose
 		/// <summary>The record is read when the request runs, as the SDK reads it off the caller's thread.</summary>
 		public void PutRecordAsync(PutRecordRequest request, AmazonServiceCallback<PutRecordRequest, PutRecordResponse> callback)
 		{
+			string folder = Path.Combine(Application.persistentDataPath, "Firehose");
 			UnityInitializer.Enqueue(() =>
 			{
-				string folder = Path.Combine(Application.persistentDataPath, "Firehose");
 				Directory.CreateDirectory(folder);
 				string file = Path.Combine(folder, request.DeliveryStreamName + ".txt");
 				File.AppendAllText(file, Encoding.UTF8.GetString(request.Record.Data.ToArray()));

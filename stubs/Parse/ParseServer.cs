@@ -220,11 +220,11 @@ namespace Parse
 			return value;
 		}
 
-		/// <summary>The users with an eloRank, highest first: the top rows and the player's own, each with its place.</summary>
+		/// <summary>The players (users with an alias and an eloRank), highest first: the top rows and the player's own, each with its place.</summary>
 		static Dictionary<string, object> HighScoresTable()
 		{
 			ParseUser current = ParseUser.CurrentUser;
-			List<Record> ranked = records.Where(r => r.className == "_User" && r.data.ContainsKey("eloRank"))
+			List<Record> ranked = records.Where(r => r.className == "_User" && r.data.ContainsKey("userAlias") && r.data.ContainsKey("eloRank"))
 				.OrderByDescending(r => Convert.ToDouble(r.data["eloRank"])).ToList();
 			List<object> result = new List<object>();
 			List<object> ranks = new List<object>();

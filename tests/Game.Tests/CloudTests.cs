@@ -1,0 +1,441 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Parse;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 13 to 20: the boot, the leaderboard, runs to the cloud, logs, save items, the Parse test panels, analytics, the reset.</summary>
+public class CloudTests : EngineTest
+{
+	public CloudTests()
+	{
+		ParseServer.Reset();
+		Prime31.PlayGameServices.signOut();
+		Prime31.EtceteraAndroid.alerts.Clear();
+		Host.ipAddress = "10.0.0.2";
+		Host.levels = new[] { "Boot", "Analytics_Final", "MACBA_Final" };
+	}
+
+	/// <summary>Parse's continuations run on other threads, so frames go by until they are done.</summary>
+	static bool TickUntil(Func<bool> done, int frames = 300)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+		{
+			Host.Tick();
+			if (!done()) Thread.Sleep(1);
+		}
+		return done();
+	}
+
+	static ParseUser SignUp(string name, string alias = null, double elo = 0, string password = "pw")
+	{
+		ParseUser user = new ParseUser { Username = name, Password = password };
+		if (alias != null)
+		{
+			user["userAlias"] = alias;
+			user["eloRank"] = elo;
+			user["profilePictureURL"] = "pic-" + name;
+			user["gcId"] = "gc-" + name;
+		}
+		user.SignUpAsync().Wait();
+		return user;
+	}
+
+	static void Player(string name, string alias, double elo)
+	{
+		SignUp(name, alias, elo);
+		ParseUser.LogOut();
+	}
+
+	static GameObject RowPrefab(string name)
+	{
+		GameObject prefab = Host.Prefab(name);
+		LeaderBoardItem item = prefab.AddComponent<LeaderBoardItem>();
+		item.destroyOnRefresh = true;
+		item.nameLabel = Label(prefab);
+		item.scoreLabel = Label(prefab);
+		item.placeLabel = Label(prefab);
+		return prefab;
+	}
+
+	static UILabel Label(GameObject parent)
+	{
+		GameObject go = new GameObject("Label");
+		go.transform.parent = parent.transform;
+		return go.AddComponent<UILabel>();
+	}
+
+	static LeaderBoardManager Board()
+	{
+		LeaderBoardManager board = Make<LeaderBoardManager>();
+		board.table = Make<UITable>();
+		board.table.transform.parent = board.transform;
+		board.leaderBoardItemPrefab = RowPrefab("Row");
+		board.userItemPrefab = RowPrefab("UserRow");
+		return board;
+	}
+
+	static string[] Rows(LeaderBoardManager board)
+	{
+		return board.GetComponentsInChildren<LeaderBoardItem>()
+			.Select(r => r.gameObject.name + " " + r.nameLabel.text + " " + r.scoreLabel.text + " " + r.placeLabel.text).ToArray();
+	}
+
+	static List<ParseObject> All(string className)
+	{
+		return ParseObject.GetQuery(className).FindAsync().Result.ToList();
+	}
+
+	[Fact]
+	public void Job14Leaderboard()
+	{
+		PlayerPrefs.SetString("userName", "bob");
+		LeaderBoardManager board = Board();
+		Host.Tick();
+		Player("amy", "Amy", 1350.5);
+		Player("bob", "Bob", 1180);
+		Player("cat", "Cat", 999);
+		List<object> users = All("_User").Cast<object>().ToList();
+		board.RefreshHighScores(new Dictionary<string, object> { { "result", users }, { "ranks", new List<object> { 1L, 12L, 23L } } });
+		board.SetUserElo(1234.5f);
+		Host.Tick();
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1234 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
+		Assert.Equal("bob", board.userItem.serializableItem.userName);
+		Assert.Equal("pic-cat", board.GetComponentsInChildren<LeaderBoardItem>()[2].profilePictureURL);
+
+		// The next scene rebuilds the table that was saved, then a refresh replaces it.
+		Host.Reset();
+		board = Board();
+		Host.Tick();
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
+		board.RefreshHighScores(new Dictionary<string, object> { { "result", users.Take(1).ToList() }, { "ranks", new List<object> { 4L } } });
+		Host.Tick();
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 4th" }, Rows(board));
+	}
+
+	[Fact]
+	public void Job16Logs()
+	{
+		PlayerManager.userAlias = "Crashy";
+		CrashLogger logger = Make<CrashLogger>();
+		// The handler CrashLogger hands the runtime for an exception nothing caught.
+		typeof(CrashLogger).GetMethod("MyHandler", BindingFlags.Instance | BindingFlags.NonPublic)
+			.Invoke(logger, new object[] { null, new UnhandledExceptionEventArgs(new InvalidOperationException("boom"), true) });
+
+		// The next launch sends the stored crash, and a remote log.
+		Host.Reset();
+		CloudManager cloud = Make<CloudManager>();
+		cloud.RemoteCrashLog();
+		cloud.RemoteLog("hello");
+		Assert.True(TickUntil(() => All("CrashLogs").Count == 1 && All("RemoteLogs").Count == 1 && PlayerPrefs.GetString("ManagedCodeCrashLogs") == string.Empty));
+		ParseObject crash = All("CrashLogs")[0];
+		Assert.Equal("Crashy", crash["Player"]);
+		Assert.Equal(CurrentBundleVersion.version, crash["Build"]);
+		Assert.StartsWith("System.InvalidOperationException: boom", (string)crash["CrashLog"]);
+		Assert.True(crash.ContainsKey("Date") && crash.ContainsKey("FreeSpaceMB"));
+		ParseObject log = All("RemoteLogs")[0];
+		Assert.Equal("hello", log["RemoteLog"]);
+		Assert.Equal("Crashy", log["Player"]);
+	}
+
+	[Fact]
+	public void RemoteCrashLogKeepsALogThatIsNotJson()
+	{
+		PlayerPrefs.SetString("ManagedCodeCrashLogs", "crash {");
+		Make<CloudManager>().RemoteCrashLog();
+		Host.Tick(3);
+		Assert.Empty(All("CrashLogs"));
+		Assert.Equal("crash {", PlayerPrefs.GetString("ManagedCodeCrashLogs"));
+	}
+
+	static void LocalProgress()
+	{
+		PlayerManager.stars = 12;
+		PlayerManager.eloRank = 1300.5f;
+		PlayerManager.stance = 1;
+		PlayerManager.tutorialComplete = 0;
+		PlayerManager.shoeSelection = "shoeA";
+		PlayerManager.boardSelection = "boardB";
+		PlayerManager.lastPlayedLevel = "MACBA_Final";
+		PlayerPrefs.SetInt("Deck1", 1);
+		PlayerPrefs.SetInt("Kickflip10", 1);
+		PlayerPrefs.SetInt("MACBA_Final_faveRunsStored", 3);
+		PlayerPrefs.SetInt("MACBA_Final_publicRunsCompleted", 5);
+	}
+
+	[Fact]
+	public void Job17SaveItems()
+	{
+		LocalProgress();
+		SignUp("me");
+		SaveItemManager manager = Make<SaveItemManager>();
+		manager.levelNames = new[] { "MACBA_Final", "LES_Final" };
+		manager.gearPaths = new[] { "Deck1", "Deck2" };
+		manager.challenges = new[] { "Kickflip10" };
+		bool? migrated = null;
+		manager.MigratePlayerStoredInCloud(ok => migrated = ok);
+		Assert.True(TickUntil(() => migrated != null));
+		Assert.True(migrated);
+
+		ParseUser.LogOut();
+		ParseUser user = ParseUser.LogInAsync("me", "pw").Result;
+		SaveItem[] items = {
+			new StanceSaveItem(0), new EloRankSaveItem(15.5f), new StarsSaveItem(3), new TutorialCompleteSaveItem(1),
+			new ShoeSelectionSaveItem("shoeZ"), new BoardSelectionSaveItem("boardZ"), new LastPlayedLevelSaveItem("LES_Final"),
+			new GearPurchaseListSaveItem("Deck2"), new ChallengeListSaveItem("Grind5"),
+			new FaveRunsStoredSaveItem("MACBA_Final", 1), new PublicRunCompleteSaveItem("none", "MACBA_Final", true)
+		};
+		foreach (SaveItem item in items) item.Apply(user);
+		user.SaveAsync().Wait();
+
+		ParseUser.LogOut();
+		user = ParseUser.LogInAsync("me", "pw").Result;
+		Assert.Equal(0L, user["stance"]);
+		Assert.Equal(1316L, user["eloRank"]);
+		Assert.Equal(15L, user["stars"]);
+		Assert.Equal(1L, user["Tutorial_Complete"]);
+		Assert.Equal("shoeZ boardZ LES_Final", user["shoeSelection"] + " " + user["boardSelection"] + " " + user["lastPlayedLevel"]);
+		Assert.Equal(new Dictionary<string, int> { { "Deck1", 1 }, { "Deck2", 1 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["GearPurchaseList"]));
+		Assert.Equal(new Dictionary<string, int> { { "Kickflip10", 1 }, { "Grind5", 0 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["ChallengeList"]));
+		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 4 }, { "LES_Final", 0 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["FaveRunsStored"]));
+		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 6 }, { "LES_Final", 0 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["PublicRunsCompleted"]));
+	}
+
+	/// <summary>
+	/// A user signed up in this session holds what the game set (int, Dictionary of int); one read
+	/// back from the server holds long and Dictionary of object. Migrate keeps the higher of the
+	/// cloud and the device either way.
+	/// </summary>
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void SaveItemMigrateKeepsTheHigher(bool readBack)
+	{
+		LocalProgress();
+		ParseUser user = SignUp("me");
+		user["stars"] = 20;
+		user["eloRank"] = 1250.25;
+		user["stance"] = 0;
+		user["Tutorial_Complete"] = 1;
+		user["shoeSelection"] = "shoeCloud";
+		user["GearPurchaseList"] = new Dictionary<string, int> { { "Deck1", 0 }, { "Deck2", 1 } };
+		user["FaveRunsStored"] = new Dictionary<string, int> { { "MACBA_Final", 9 } };
+		user["PublicRunsCompleted"] = new Dictionary<string, int> { { "MACBA_Final", 2 } };
+		if (readBack)
+		{
+			user.SaveAsync().Wait();
+			user = ParseUser.LogInAsync("me", "pw").Result;
+			Assert.IsType<Dictionary<string, object>>(user["GearPurchaseList"]);
+		}
+		StarsSaveItem.Migrate(user);
+		EloRankSaveItem.Migrate(user);
+		StanceSaveItem.Migrate(user);
+		TutorialCompleteSaveItem.Migrate(user);
+		ShoeSelectionSaveItem.Migrate(user);
+		GearPurchaseListSaveItem.Migrate("Deck1", user);
+		GearPurchaseListSaveItem.Migrate("Deck2", user);
+		FaveRunsStoredSaveItem.Migrate("MACBA_Final", user);
+		PublicRunCompleteSaveItem.Migrate("MACBA_Final", user);
+		ChallengeListSaveItem.Migrate("Kickflip10", user);
+
+		Assert.Equal(20, Convert.ToInt32(user["stars"]));
+		Assert.Equal(1300.5f, Convert.ToSingle(user["eloRank"]));
+		Assert.Equal(1, Convert.ToInt32(user["stance"]));
+		Assert.Equal(1, Convert.ToInt32(user["Tutorial_Complete"]));
+		Assert.Equal("shoeA", user["shoeSelection"]);
+		Assert.Equal(new Dictionary<string, int> { { "Deck1", 1 }, { "Deck2", 1 } }, user["GearPurchaseList"]);
+		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 9 } }, user["FaveRunsStored"]);
+		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 5 } }, user["PublicRunsCompleted"]);
+		Assert.Equal(new Dictionary<string, int> { { "Kickflip10", 1 } }, user["ChallengeList"]);
+	}
+
+	/// <summary>A key the list holds is marked done or counted on; a new one takes the device's own state.</summary>
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void SaveItemApplyOnBothDictionaryShapes(bool readBack)
+	{
+		LocalProgress();
+		ParseUser user = SignUp("me");
+		user["GearPurchaseList"] = new Dictionary<string, int> { { "Deck2", 0 } };
+		user["ChallengeList"] = new Dictionary<string, int> { { "Grind5", 0 } };
+		user["FaveRunsStored"] = new Dictionary<string, int> { { "LES_Final", 2 } };
+		user["PublicRunsCompleted"] = new Dictionary<string, int> { { "LES_Final", 2 } };
+		user["stars"] = 20;
+		if (readBack)
+		{
+			user.SaveAsync().Wait();
+			user = ParseUser.LogInAsync("me", "pw").Result;
+		}
+		foreach (SaveItem item in new SaveItem[] {
+			new GearPurchaseListSaveItem("Deck2"), new GearPurchaseListSaveItem("Deck1"), new GearPurchaseListSaveItem("Deck3"),
+			new ChallengeListSaveItem("Grind5"), new ChallengeListSaveItem("Kickflip10"),
+			new FaveRunsStoredSaveItem("LES_Final", 1), new FaveRunsStoredSaveItem("MACBA_Final", 1),
+			new PublicRunCompleteSaveItem("r1", "LES_Final", true), new PublicRunCompleteSaveItem("r2", "LES_Final", false),
+			new PublicRunCompleteSaveItem("r3", "MACBA_Final", false), new StarsSaveItem(-4) })
+			item.Apply(user);
+
+		Assert.Equal(new Dictionary<string, int> { { "Deck2", 1 }, { "Deck1", 1 }, { "Deck3", 0 } }, user["GearPurchaseList"]);
+		Assert.Equal(new Dictionary<string, int> { { "Grind5", 1 }, { "Kickflip10", 1 } }, user["ChallengeList"]);
+		Assert.Equal(new Dictionary<string, int> { { "LES_Final", 3 }, { "MACBA_Final", 3 } }, user["FaveRunsStored"]);
+		Assert.Equal(new Dictionary<string, int> { { "LES_Final", 3 }, { "MACBA_Final", 5 } }, user["PublicRunsCompleted"]);
+		Assert.Equal(16, user["stars"]);
+	}
+
+	static void ClickButton(int column, int row)
+	{
+		// ParseErrorSlayer's buttons are 100 px with a 10 px gap on the 1280 px screen.
+		Host.Click(column * 110 + 50, row * 110 + 50);
+		Host.Tick();
+		TickUntil(() => false, 5);
+	}
+
+	[Fact]
+	public void Job18ParseTestPanels()
+	{
+		Host.rethrowExceptions = false;
+		Player("amy", "Amy", 1350.5);
+		Player("bob", "Bob", 1180.25);
+		SignUp("G:0000000000", password: "another");
+		ParseUser.LogOut();
+		Make<RunManager>();
+		ParseErrorSlayer slayer = Make<ParseErrorSlayer>();
+		slayer.size = 50;
+		slayer.space = 10;
+		slayer.testUserName = "slayer";
+		slayer.table = Make<UITable>();
+		slayer.leaderBoardItemPrefab = RowPrefab("Row");
+		slayer.userItemPrefab = RowPrefab("UserRow");
+		Host.Tick();
+
+		ClickButton(2, 1); // Sign up
+		ClickButton(0, 0); // Login: sets eloRank 5, then the high scores
+		Assert.True(TickUntil(() => slayer.table.GetComponentsInChildren<LeaderBoardItem>().Length == 2));
+		Assert.Equal(new[] { "AA AMY", "AB BOB" }, slayer.table.GetComponentsInChildren<LeaderBoardItem>().Select(r => r.gameObject.name + " " + r.nameLabel.text));
+		Assert.Equal(5L, ParseUser.Query.WhereEqualTo("username", "slayer").FindAsync().Result.Single()["eloRank"]);
+		for (int i = 2; i < 12; i++) ClickButton(i % 4, i / 4); // User Save ... StoreLocally
+		ClickButton(0, 3); // 60 Tasks
+		ClickButton(1, 0); // Logout
+		Assert.Null(ParseUser.CurrentUser);
+		string[] log = Host.Log();
+		Assert.Contains("save attempt completed! task faulted:True", log); // a user that never signed up
+		Assert.Single(All("CrashLogs"));
+		Assert.Single(All("RemoteLogs"));
+		Assert.Single(All("_Installation"));
+		Assert.Equal("yoyo2", All("_User").Single(u => (string)u["username"] == "slayer")["boardSelection"]);
+		Assert.Contains(log, l => l.StartsWith("Exception: System.NullReferenceException")); // CoroutCrash
+		slayer.enabled = false;
+
+		ParseTest panel = Make<ParseTest>();
+		Host.Tick();
+		foreach (var button in new[] { (100, 50, "Error: resultsTest.ToList().Count:0"), (250, 50, "sign up success"),
+			(250, 50, "Error code: 202"), (250, 350, "Error code: 101") }) // signed up twice; the wrong password
+		{
+			Host.Click(button.Item1, button.Item2);
+			Assert.True(TickUntil(() => Host.Log().Contains(button.Item3)));
+		}
+		Host.Click(100, 350);
+		Host.Tick();
+		Assert.Equal("Analytics_Final", Application.loadedLevelName);
+		Assert.True(panel != null && !panel.gameObject.activeSelf);
+	}
+
+	static GameObject Analytics()
+	{
+		GameObject go = new GameObject("Analytics");
+		go.SetActive(false);
+		go.AddComponent<AnalyticsManager>().poolid = "us-east-1:pool";
+		FlurryInit flurry = go.AddComponent<FlurryInit>();
+		flurry.flurryAPIKey = "KEY";
+		flurry.flurryAndroidOverridingKey = "ANDROID-KEY";
+		go.AddComponent<ParseAnalyticsManager>();
+		go.SetActive(true);
+		return go;
+	}
+
+	static string[] Records()
+	{
+		string file = Path.Combine(Application.persistentDataPath, "Firehose", AnalyticsManager.streamname + ".txt");
+		return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
+	}
+
+	[Fact]
+	public void Job19Analytics()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		try
+		{
+			Analytics();
+			AnalyticsManager.LogKinesisEvent("Game Started", 1, R1: "3", stars: 7);
+			AnalyticsManager.LogKinesisEvent("Run Copied", 5);
+			Host.Tick();
+			Assert.Contains("ANDROID-KEY", FlurryAgent.Instance.sessionKeys);
+			Assert.Equal(new[] { "Game Started", "Run Copied" }, Records().Select(r => r.Split('|')[2]));
+			Assert.Contains(Host.Log(), l => l.StartsWith("put recordSuccessfully put record"));
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void LogKinesisEventRecordLayout()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		try
+		{
+			Analytics();
+			AnalyticsManager.LogKinesisEvent("Game Started", 1, 2, 3, 4, "a", null, "c", null, 7, -2);
+			ParseUser me = SignUp("me");
+			AnalyticsManager.LogKinesisEvent("Run Copied");
+			Host.Tick();
+			string[] records = Records();
+			string[] first = records[0].Split('|');
+			Assert.Equal(20, first.Length); // 19 fields, each closed by '|'
+			Assert.Equal(new[] { "android", "Game Started", "mockId", "1", "2", "3", "4", "mockId" }, first.Take(9).Where((f, i) => i != 1));
+			Assert.Equal(new[] { "mockId", "a", "_", "c", "_", "_", "dev_channel", "7", "-2", "" }, first.Skip(10));
+			Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d $", first[1]);
+			string[] second = records[1].Split('|');
+			Assert.Equal(new[] { "-1", "-1", "-1", "-1" }, second.Skip(4).Take(4));
+			Assert.Equal(me.ObjectId, second[15]);
+			Assert.Equal(me.CreatedAt.Value.ToString("yyyy-MM-dd HH:mm:ss "), second[9]);
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void Job20ResetGameManager()
+	{
+		Host.levels = new[] { "Boot", "Analytics_Final" };
+		GameObject parse = new GameObject("ParseInitializeBehaviour");
+		GameObject prime = new GameObject("prime[31]");
+		new GameObject("GPGManager").transform.parent = prime.transform;
+		UnityEngine.Object.DontDestroyOnLoad(parse);
+		UnityEngine.Object.DontDestroyOnLoad(prime);
+		GameObject ui = new GameObject("UI");
+		UnityEngine.Object.DontDestroyOnLoad(ui);
+		new GameObject("Panel").transform.parent = ui.transform;
+		new GameObject("Player");
+		Time.timeScale = 0.25f;
+		Make<ResetGameManager>();
+
+		Host.Tick(2);
+		Assert.Equal(new[] { "ParseInitializeBehaviour", "prime[31]", "GPGManager", "ResetGameManager" },
+			((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Select(g => g.name));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("Boot", Application.loadedLevelName);
+		Host.Tick();
+		Assert.Equal("Analytics_Final", Application.loadedLevelName);
+		Assert.Equal(new[] { "ParseInitializeBehaviour", "prime[31]", "GPGManager" },
+			((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Select(g => g.name));
+	}
+}
