@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The loading screen: whether the scene is still initializing or a new level is loading. A level
-/// starts loading with this scene, and the cloud with it; the scene has initialized once the cloud
+/// The loading screen: whether the scene is still initializing or a new level is loading. When a
+/// level has loaded, the cloud starts behind the screen; the scene has initialized once the cloud
 /// adapter has, and HouseKeeping's fade out ends the loading.
 /// </summary>
 public class LoadingScreenManager : MonoBehaviour {
@@ -18,7 +18,7 @@ public class LoadingScreenManager : MonoBehaviour {
 		if (_instance == null) _instance = this;
 	}
 
-	void Start () {
+	void OnLevelWasLoaded (int level) {
 		isLoadingNewLevel = true;
 		sceneIsInitializing = true;
 		CloudManager.Instance.Initialize();

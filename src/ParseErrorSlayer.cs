@@ -394,8 +394,8 @@ public class ParseErrorSlayer : MonoBehaviour {
 		    !theRun.ContainsKey ("stance")) {
 			return run;
 		}
-		// Parse hands back whole numbers as long and decimals as double, so each value is unboxed
-		// to that type first and then narrowed.
+		// Parse hands back whole numbers as long and decimals as double. Counts are unboxed as long;
+		// a rank or points value may come as either, so it is converted.
 		run.gameMode = (int)(long)theRun["gameMode"];
 		
 		run.FillRunDataFromSerializedString((string)theRun["runData"]);
@@ -407,9 +407,9 @@ public class ParseErrorSlayer : MonoBehaviour {
 		}
 		run.objectId = theRun.ObjectId;
 		
-		run.eloRank = (float)(double)theRun ["eloRank"];
-		run.winPoints = (float)(double)runParseBundle ["winPoints"];
-		run.losePoints = (float)(double)runParseBundle ["losePoints"];
+		run.eloRank = Convert.ToSingle(theRun ["eloRank"]);
+		run.winPoints = Convert.ToSingle(runParseBundle ["winPoints"]);
+		run.losePoints = Convert.ToSingle(runParseBundle ["losePoints"]);
 		run.stars = (int)(long)runParseBundle ["stars"];
 		run.plays = (int)(long)theRun ["plays"];
 		// popularity can arrive as either long or double, so its runtime type is checked before
