@@ -1,4 +1,4 @@
-using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -21,6 +21,12 @@ public class LoadingScreenManager : MonoBehaviour {
 	void OnLevelWasLoaded (int level) {
 		isLoadingNewLevel = true;
 		sceneIsInitializing = true;
+		StartCoroutine(InitializeCloudAfterSceneStart());
+	}
+
+	/// <summary>The cloud starts once the level's objects have started, so its answers find them.</summary>
+	IEnumerator InitializeCloudAfterSceneStart () {
+		yield return null;
 		CloudManager.Instance.Initialize();
 	}
 

@@ -14,6 +14,8 @@ public class CloudTests : EngineTest
 {
 	public CloudTests()
 	{
+		// Parse's continuations run on pool threads; the test host keeps some of the few there are busy.
+		ThreadPool.SetMinThreads(16, 16);
 		ParseServer.Reset();
 		Prime31.PlayGameServices.signOut();
 		Prime31.EtceteraAndroid.alerts.Clear();
@@ -22,7 +24,7 @@ public class CloudTests : EngineTest
 	}
 
 	/// <summary>Parse's continuations run on other threads, so frames go by until they are done.</summary>
-	static bool TickUntil(Func<bool> done, int frames = 300)
+	static bool TickUntil(Func<bool> done, int frames = 1000)
 	{
 		for (int i = 0; i < frames && !done(); i++)
 		{
@@ -89,6 +91,229 @@ public class CloudTests : EngineTest
 	static List<ParseObject> All(string className)
 	{
 		return ParseObject.GetQuery(className).FindAsync().Result.ToList();
+	}
+
+	static GameObject Go(string name, Transform parent, string tag = "Untagged")
+	{
+		GameObject go = new GameObject(name) { tag = tag };
+		go.transform.parent = parent;
+		return go;
+	}
+
+	static GameObject RunPrefab()
+	{
+		GameObject prefab = Host.Prefab("Run");
+		Run run = prefab.AddComponent<Run>();
+		run.recordOnStart = false;
+		run._objectRecorders = new[] { "SkateboardPath", "CameraPath", "LeftShoePath", "RightShoePath" }
+			.Select(tag => Go(tag, prefab.transform, tag).AddComponent<ObjectRecorder>()).ToArray();
+		foreach (ObjectRecorder recorder in run._objectRecorders) recorder.replayObjectDummy = Go("Dummy", recorder.transform).transform;
+		run._touchRecorder = Go("Touches", prefab.transform).AddComponent<TouchRecorder>();
+		run._playerEventRecorder = Go("Events", prefab.transform).AddComponent<PlayerEventRecorder>();
+		run.superSplinePrefab = Host.Prefab("Spline");
+		run.superSplinePrefab.AddComponent<Spline>();
+		run.superSplinePrefab.AddComponent<MeshRenderer>();
+		run.trickSymbol3DPrefab = Host.Prefab("TrickZone");
+		run.trickSymbol3DPrefab.AddComponent<TrickZoneTrigger>();
+		run.splinePelletPrefab = Host.Prefab("Pellet");
+		return prefab;
+	}
+
+	/// <summary>What a level's scene holds for the cloud: the skater, the runs, the UI with its leaderboard, housekeeping.</summary>
+	static UIManager Level()
+	{
+		PlayerController pc = Make<PlayerController>();
+		pc.boardTransform = Go("Board", pc.transform, "Skateboard").transform;
+		pc.mainCameraTransform = Go("Camera", pc.transform, "MainCamera").transform;
+		pc.leftShoeMeshTransform = Go("LeftShoe", pc.transform, "LeftShoe").transform;
+		pc.rightShoeMeshTransform = Go("RightShoe", pc.transform, "RightShoe").transform;
+		RunManager runs = Make<RunManager>();
+		runs.cubeSplinePos = Go("Cube", null).transform;
+		runs.parseErrorSlayer = Make<ParseErrorSlayer>();
+		runs.parseErrorSlayer.runObjectPrefab = RunPrefab();
+		runs.parseErrorSlayer.enabled = false;
+		Make<HouseKeeping>();
+		UIManager ui = Make<UIManager>();
+		ui.M50Manager = Make<UIM50Manager>();
+		ui.leaderBoardManager = Board();
+		return ui;
+	}
+
+	/// <summary>A run of three crumbs along x from x0, with its data.</summary>
+	static Run NewRun(float x0)
+	{
+		Run run = ((GameObject)UnityEngine.Object.Instantiate(RunPrefab(), Vector3.zero, Quaternion.identity)).GetComponent<Run>();
+		foreach (ObjectRecorder recorder in run._objectRecorders)
+		{
+			recorder.positions = new List<Vector3> { new Vector3(x0, 0, 0), new Vector3(x0 + 1, 0, 0), new Vector3(x0 + 2, 0, 0) };
+			recorder.rotations = new List<Quaternion> { Quaternion.identity, Quaternion.identity, Quaternion.identity };
+			recorder.times = new List<float> { 0, 0.5f, 1 };
+			recorder.crumbsCount = 3;
+		}
+		run._startLocationCrumb = new LocationCrumb(Stances.regular, false, true, new Vector3(x0, 0, 0), Quaternion.identity);
+		run.FillRunDataFromSerializedString(run.SerializeRunData());
+		return run;
+	}
+
+	static void StoreRun(string level, string owner, double elo, string runData)
+	{
+		ParseObject run = new ParseObject("Run");
+		run["levelName"] = level;
+		run["gameMode"] = (int)GameMode.RECORDED_LINE;
+		run["runData"] = runData;
+		run["ownerName"] = owner;
+		run["eloRank"] = elo;
+		run["plays"] = 0;
+		run["popularity"] = 0;
+		run["retrievals"] = 0;
+		run["gameVersionString"] = "1.0";
+		run["stance"] = "REGULAR";
+		run.SaveAsync().Wait();
+	}
+
+	/// <summary>
+	/// The managers that outlive a level load (CloudManager keeps their root), then the load of the
+	/// player's last level, then that level's scene; the boot goes on until the loading screen fades.
+	/// </summary>
+	static UIManager Boot(string level)
+	{
+		PlayerManager.lastPlayedLevel = level;
+		PlayerManager.userAlias = "Me";
+		PlayerManager.eloRank = 1200;
+		PlayerManager.stars = 7;
+		GameObject managers = new GameObject("Managers");
+		managers.AddComponent<CloudManager>();
+		managers.AddComponent<PlayerManager>();
+		managers.AddComponent<SaveItemManager>().levelNames = new[] { level };
+		LoadingScreenManager loading = managers.AddComponent<LoadingScreenManager>();
+		Application.LoadLevel(level);
+		Host.Tick();
+		UIManager ui = Level();
+		Assert.True(TickUntil(() => !loading.isLoadingNewLevel));
+		return ui;
+	}
+
+	[Fact]
+	public void Job13Boot()
+	{
+		// Runs are made on the skater's transforms.
+		Level();
+		string runA = NewRun(1).SerializeRunData(), runB = NewRun(5).SerializeRunData();
+		Host.Reset();
+		Player("amy", "Amy", 1350.5);
+		Player("bob", "Bob", 1180.25);
+		Player("cat", "Cat", 1502.75);
+		StoreRun("Berrics_Final", "Amy", 1350, runA);
+		StoreRun("Berrics_Final", "Bob", 1180.25, runB);
+		StoreRun("Berrics_Final", "Cat", 1502.75, "damaged");
+		StoreRun("LES_Final", "Cat", 1502.75, runA);
+
+		UIManager ui = Boot("Berrics_Final");
+		Assert.Equal("G:" + Environment.UserName, ParseUser.CurrentUser.Username);
+		Assert.Equal(7, Convert.ToInt32(All("_User").Single(u => u["userAlias"].Equals("Me"))["stars"]));
+		Assert.Equal(new[] { "AA CAT SCORE: 1503 1st", "AB AMY SCORE: 1350 2nd", "AC ME SCORE: 1200 3rd", "AD BOB SCORE: 1180 4th" }, Rows(ui.leaderBoardManager));
+		Assert.Equal("AC", ui.leaderBoardManager.userItem.gameObject.name);
+		Assert.Equal(new[] { "Bob", "Amy" }, RunManager.Instance.browseRunList.Select(r => r.ownerName));
+		Assert.True(RunManager.cachedLevelRunsExist);
+		Assert.Equal("y", PlayerPrefs.GetString("WithGCGPGS"));
+		Assert.Contains("GPGSLogin", GameAnalyticsSDK.GameAnalytics.designEvents);
+		Assert.True(TickUntil(() => Host.Log().Any(l => l.StartsWith("Game version is up to date."))));
+	}
+
+	[Fact]
+	public void BootOfflineBuildsRunsFromDisk()
+	{
+		Host.ipAddress = "0.0.0.0";
+		StoreRun("LES_Final", "Cat", 1502.75, "damaged");
+		UIManager ui = Boot("LES_Final");
+		Assert.Null(ParseUser.CurrentUser);
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("WithGCGPGS"));
+		Assert.Empty(RunManager.Instance.browseRunList);
+		Assert.False(RunManager.cachedLevelRunsExist);
+		Assert.Contains("Error: no web connection", Host.Log());
+	}
+
+	/// <summary>The account's password is not the one the device keeps, and no player has a rank yet.</summary>
+	[Fact]
+	public void BootGoesOnWithoutSignIn()
+	{
+		Host.rethrowExceptions = false;
+		SignUp("G:" + Environment.UserName, password: "another");
+		ParseUser.LogOut();
+		PlayerPrefs.SetString("userName", "G:" + Environment.UserName);
+		PlayerPrefs.SetString("userPassword", "mine");
+		UIManager ui = Boot("Tutorial_Final");
+		Assert.Null(ParseUser.CurrentUser);
+		Assert.Contains("Error: Parse sign in failed: Account already exists for this username.", Host.Log());
+		Assert.Empty(Rows(ui.leaderBoardManager));
+		Assert.DoesNotContain(Host.Log(), l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void BootVersionCheck()
+	{
+		ParseObject version = ParseObject.GetQuery("CurrentGameVersion").GetAsync("FK1D90huJZ").Result;
+		version["bundleVersion"] = "1.1";
+		version["isCompulsory"] = true;
+		version.SaveAsync().Wait();
+		Boot("Tutorial_Final");
+		Assert.True(TickUntil(() => Prime31.EtceteraAndroid.alerts.Count == 1));
+		Assert.Equal("Game Upgrade Available!", Prime31.EtceteraAndroid.alerts[0][0]);
+		Prime31.EtceteraAndroidManager.PressAlertButton();
+		Host.Tick();
+		Assert.Contains("OpenURL: http://www.appstore.com/skater", Host.Log());
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(GameObject)));
+	}
+
+	/// <summary>A request counts as pending from Start to Stop, then as fetched until Reset.</summary>
+	[Fact]
+	public void CloudQueueAccounting()
+	{
+		CloudManager.CloudCallback callback = new CloudManager.CloudCallback();
+		Assert.False(callback.isPending || callback.wasFetched);
+		callback.Start();
+		Assert.True(callback.isPending && !callback.wasFetched);
+		callback.Stop();
+		Assert.True(!callback.isPending && callback.wasFetched);
+		callback.Reset();
+		Assert.False(callback.isPending || callback.wasFetched);
+
+		Make<LoadingScreenManager>().isLoadingNewLevel = true;
+		CloudManager cloud = Make<CloudManager>();
+		cloud.getHighScores();
+		Assert.True(TickUntil(() => cloud.callbackPendingCount == 0));
+		// Fetched high scores hold nothing up; with no UI yet, the queue waits for the next call.
+		Assert.True(cloud.needsToInitialize);
+		Assert.True(LoadingScreenManager.Instance.isLoadingNewLevel);
+	}
+
+	[Fact]
+	public void Job15SubmitAndUpdateRun()
+	{
+		Application.LoadLevel("MACBA_Final");
+		Host.Tick();
+		UIManager ui = Level();
+		SignUp("me", "Me", 1210.5);
+		RunBarTest slot = Go("Slot", ui.M50Manager.transform).AddComponent<RunBarTest>();
+		slot.runBarSprite = slot.gameObject.AddComponent<UISprite>();
+		slot.runCategoryEnum = RunBarTest.RunCategory.saveSlot;
+		slot.userRunSaveSlot = 2;
+		slot.run = NewRun(1);
+		CloudManager cloud = Make<CloudManager>();
+		cloud.submitRun(slot.run.SerializeRunData(), true, "REGULAR", 0, 4, 2);
+		cloud.submitRun("other", false, "GOOFY", 0, 1, 3);
+		Assert.True(TickUntil(() => !string.IsNullOrEmpty(slot.run.objectId)));
+		Assert.Equal(2, All("Run").Count);
+		ParseObject run = ParseObject.GetQuery("Run").GetAsync(slot.run.objectId).Result;
+		Assert.Equal("MACBA_Final Me 1210.5 0 True 4 REGULAR 1.0", string.Join(" ", new[] { "levelName", "ownerName", "eloRank", "plays", "wasSuccessful", "noOfTricks", "stance", "gameVersionString" }.Select(k => run[k])));
+		Assert.Equal(new[] { run.ObjectId }, RunManager.Instance.savedRunIdList);
+
+		cloud.updateRun(run.ObjectId, true);
+		cloud.updateRun(run.ObjectId, false);
+		cloud.updateRun("none", true);
+		Assert.True(TickUntil(() => Host.Log().Count(l => l == "run updated") == 3));
+		Assert.Equal(2L, ParseObject.GetQuery("Run").GetAsync(run.ObjectId).Result["plays"]);
 	}
 
 	[Fact]
@@ -364,28 +589,9 @@ public class CloudTests : EngineTest
 		return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
 	}
 
+	/// <summary>LogKinesisEvent's record: 19 fields, each closed by '|'; the join date and user id are the signed-in user's.</summary>
 	[Fact]
 	public void Job19Analytics()
-	{
-		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-		try
-		{
-			Analytics();
-			AnalyticsManager.LogKinesisEvent("Game Started", 1, R1: "3", stars: 7);
-			AnalyticsManager.LogKinesisEvent("Run Copied", 5);
-			Host.Tick();
-			Assert.Contains("ANDROID-KEY", FlurryAgent.Instance.sessionKeys);
-			Assert.Equal(new[] { "Game Started", "Run Copied" }, Records().Select(r => r.Split('|')[2]));
-			Assert.Contains(Host.Log(), l => l.StartsWith("put recordSuccessfully put record"));
-		}
-		finally
-		{
-			Thread.CurrentThread.CurrentCulture = culture;
-		}
-	}
-
-	[Fact]
-	public void LogKinesisEventRecordLayout()
 	{
 		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 		try
@@ -394,15 +600,18 @@ public class CloudTests : EngineTest
 			AnalyticsManager.LogKinesisEvent("Game Started", 1, 2, 3, 4, "a", null, "c", null, 7, -2);
 			ParseUser me = SignUp("me");
 			AnalyticsManager.LogKinesisEvent("Run Copied");
+			Assert.Empty(Records()); // the SDK sends them from its dispatcher
 			Host.Tick();
+			Assert.Contains("ANDROID-KEY", FlurryAgent.Instance.sessionKeys);
+			Assert.Contains(Host.Log(), l => l.StartsWith("put recordSuccessfully put record"));
 			string[] records = Records();
 			string[] first = records[0].Split('|');
-			Assert.Equal(20, first.Length); // 19 fields, each closed by '|'
+			Assert.Equal(20, first.Length);
 			Assert.Equal(new[] { "android", "Game Started", "mockId", "1", "2", "3", "4", "mockId" }, first.Take(9).Where((f, i) => i != 1));
 			Assert.Equal(new[] { "mockId", "a", "_", "c", "_", "_", "dev_channel", "7", "-2", "" }, first.Skip(10));
 			Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d $", first[1]);
 			string[] second = records[1].Split('|');
-			Assert.Equal(new[] { "-1", "-1", "-1", "-1" }, second.Skip(4).Take(4));
+			Assert.Equal("Run Copied|-1|-1|-1|-1", string.Join("|", second.Skip(2).Where((f, i) => i != 1).Take(5)));
 			Assert.Equal(me.ObjectId, second[15]);
 			Assert.Equal(me.CreatedAt.Value.ToString("yyyy-MM-dd HH:mm:ss "), second[9]);
 		}
