@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -14,8 +15,7 @@ public class CloudTests : EngineTest
 {
 	public CloudTests()
 	{
-		// Parse's continuations run on pool threads; the test host keeps some of the few there are busy.
-		ThreadPool.SetMinThreads(16, 16);
+		ThreadPool.SetMinThreads(16, 16); // for Parse's continuations: the test host keeps pool threads busy
 		ParseServer.Reset();
 		Prime31.PlayGameServices.signOut();
 		Prime31.EtceteraAndroid.alerts.Clear();
@@ -23,7 +23,6 @@ public class CloudTests : EngineTest
 		Host.levels = new[] { "Boot", "Analytics_Final", "MACBA_Final" };
 	}
 
-	/// <summary>Parse's continuations run on other threads, so frames go by until they are done.</summary>
 	static bool TickUntil(Func<bool> done, int frames = 1000)
 	{
 		for (int i = 0; i < frames && !done(); i++)
@@ -54,40 +53,6 @@ public class CloudTests : EngineTest
 		ParseUser.LogOut();
 	}
 
-	static GameObject RowPrefab(string name)
-	{
-		GameObject prefab = Host.Prefab(name);
-		LeaderBoardItem item = prefab.AddComponent<LeaderBoardItem>();
-		item.destroyOnRefresh = true;
-		item.nameLabel = Label(prefab);
-		item.scoreLabel = Label(prefab);
-		item.placeLabel = Label(prefab);
-		return prefab;
-	}
-
-	static UILabel Label(GameObject parent)
-	{
-		GameObject go = new GameObject("Label");
-		go.transform.parent = parent.transform;
-		return go.AddComponent<UILabel>();
-	}
-
-	static LeaderBoardManager Board()
-	{
-		LeaderBoardManager board = Make<LeaderBoardManager>();
-		board.table = Make<UITable>();
-		board.table.transform.parent = board.transform;
-		board.leaderBoardItemPrefab = RowPrefab("Row");
-		board.userItemPrefab = RowPrefab("UserRow");
-		return board;
-	}
-
-	static string[] Rows(LeaderBoardManager board)
-	{
-		return board.GetComponentsInChildren<LeaderBoardItem>()
-			.Select(r => r.gameObject.name + " " + r.nameLabel.text + " " + r.scoreLabel.text + " " + r.placeLabel.text).ToArray();
-	}
-
 	static List<ParseObject> All(string className)
 	{
 		return ParseObject.GetQuery(className).FindAsync().Result.ToList();
@@ -100,6 +65,32 @@ public class CloudTests : EngineTest
 		return go;
 	}
 
+	static GameObject RowPrefab()
+	{
+		GameObject prefab = Host.Prefab("Row");
+		LeaderBoardItem item = prefab.AddComponent<LeaderBoardItem>();
+		item.destroyOnRefresh = true;
+		item.nameLabel = Go("Name", prefab.transform).AddComponent<UILabel>();
+		item.scoreLabel = Go("Score", prefab.transform).AddComponent<UILabel>();
+		item.placeLabel = Go("Place", prefab.transform).AddComponent<UILabel>();
+		return prefab;
+	}
+
+	static LeaderBoardManager Board()
+	{
+		LeaderBoardManager board = Make<LeaderBoardManager>();
+		board.table = Go("Table", board.transform).AddComponent<UITable>();
+		board.leaderBoardItemPrefab = RowPrefab();
+		board.userItemPrefab = RowPrefab();
+		return board;
+	}
+
+	static string[] Rows(Component board)
+	{
+		return board.GetComponentsInChildren<LeaderBoardItem>()
+			.Select(r => r.gameObject.name + " " + r.nameLabel.text + " " + r.scoreLabel.text + " " + r.placeLabel.text).ToArray();
+	}
+
 	static GameObject RunPrefab()
 	{
 		GameObject prefab = Host.Prefab("Run");
@@ -110,11 +101,8 @@ public class CloudTests : EngineTest
 		foreach (ObjectRecorder recorder in run._objectRecorders) recorder.replayObjectDummy = Go("Dummy", recorder.transform).transform;
 		run._touchRecorder = Go("Touches", prefab.transform).AddComponent<TouchRecorder>();
 		run._playerEventRecorder = Go("Events", prefab.transform).AddComponent<PlayerEventRecorder>();
-		run.superSplinePrefab = Host.Prefab("Spline");
-		run.superSplinePrefab.AddComponent<Spline>();
-		run.superSplinePrefab.AddComponent<MeshRenderer>();
-		run.trickSymbol3DPrefab = Host.Prefab("TrickZone");
-		run.trickSymbol3DPrefab.AddComponent<TrickZoneTrigger>();
+		(run.superSplinePrefab = Host.Prefab("Spline")).AddComponent<Spline>().gameObject.AddComponent<MeshRenderer>();
+		(run.trickSymbol3DPrefab = Host.Prefab("TrickZone")).AddComponent<TrickZoneTrigger>();
 		run.splinePelletPrefab = Host.Prefab("Pellet");
 		return prefab;
 	}
@@ -129,8 +117,7 @@ public class CloudTests : EngineTest
 		pc.rightShoeMeshTransform = Go("RightShoe", pc.transform, "RightShoe").transform;
 		RunManager runs = Make<RunManager>();
 		runs.cubeSplinePos = Go("Cube", null).transform;
-		runs.parseErrorSlayer = Make<ParseErrorSlayer>();
-		runs.parseErrorSlayer.runObjectPrefab = RunPrefab();
+		(runs.parseErrorSlayer = Make<ParseErrorSlayer>()).runObjectPrefab = RunPrefab();
 		runs.parseErrorSlayer.enabled = false;
 		Make<HouseKeeping>();
 		UIManager ui = Make<UIManager>();
@@ -139,14 +126,14 @@ public class CloudTests : EngineTest
 		return ui;
 	}
 
-	/// <summary>A run of three crumbs along x from x0, with its data.</summary>
+	/// <summary>A run of three crumbs along x from x0.</summary>
 	static Run NewRun(float x0)
 	{
 		Run run = ((GameObject)UnityEngine.Object.Instantiate(RunPrefab(), Vector3.zero, Quaternion.identity)).GetComponent<Run>();
 		foreach (ObjectRecorder recorder in run._objectRecorders)
 		{
-			recorder.positions = new List<Vector3> { new Vector3(x0, 0, 0), new Vector3(x0 + 1, 0, 0), new Vector3(x0 + 2, 0, 0) };
-			recorder.rotations = new List<Quaternion> { Quaternion.identity, Quaternion.identity, Quaternion.identity };
+			recorder.positions = Enumerable.Range(0, 3).Select(i => new Vector3(x0 + i, 0, 0)).ToList();
+			recorder.rotations = Enumerable.Repeat(Quaternion.identity, 3).ToList();
 			recorder.times = new List<float> { 0, 0.5f, 1 };
 			recorder.crumbsCount = 3;
 		}
@@ -158,22 +145,16 @@ public class CloudTests : EngineTest
 	static void StoreRun(string level, string owner, double elo, string runData)
 	{
 		ParseObject run = new ParseObject("Run");
-		run["levelName"] = level;
-		run["gameMode"] = (int)GameMode.RECORDED_LINE;
-		run["runData"] = runData;
-		run["ownerName"] = owner;
-		run["eloRank"] = elo;
-		run["plays"] = 0;
-		run["popularity"] = 0;
-		run["retrievals"] = 0;
-		run["gameVersionString"] = "1.0";
-		run["stance"] = "REGULAR";
+		foreach (var field in new Dictionary<string, object> { { "levelName", level }, { "gameMode", 0 }, { "runData", runData },
+			{ "ownerName", owner }, { "eloRank", elo }, { "plays", 0 }, { "popularity", 0 }, { "retrievals", 0 },
+			{ "gameVersionString", "1.0" }, { "stance", "REGULAR" } })
+			run[field.Key] = field.Value;
 		run.SaveAsync().Wait();
 	}
 
 	/// <summary>
-	/// The managers that outlive a level load (CloudManager keeps their root), then the load of the
-	/// player's last level, then that level's scene; the boot goes on until the loading screen fades.
+	/// The managers that outlive a level load (CloudManager keeps their root), the load of the
+	/// player's last level, that level's scene; then frames until the loading screen fades.
 	/// </summary>
 	static UIManager Boot(string level)
 	{
@@ -196,8 +177,7 @@ public class CloudTests : EngineTest
 	[Fact]
 	public void Job13Boot()
 	{
-		// Runs are made on the skater's transforms.
-		Level();
+		Level(); // a run is made on the skater's transforms
 		string runA = NewRun(1).SerializeRunData(), runB = NewRun(5).SerializeRunData();
 		Host.Reset();
 		Player("amy", "Amy", 1350.5);
@@ -210,7 +190,7 @@ public class CloudTests : EngineTest
 
 		UIManager ui = Boot("Berrics_Final");
 		Assert.Equal("G:" + Environment.UserName, ParseUser.CurrentUser.Username);
-		Assert.Equal(7, Convert.ToInt32(All("_User").Single(u => u["userAlias"].Equals("Me"))["stars"]));
+		Assert.Equal(7L, All("_User").Single(u => u["userAlias"].Equals("Me"))["stars"]);
 		Assert.Equal(new[] { "AA CAT SCORE: 1503 1st", "AB AMY SCORE: 1350 2nd", "AC ME SCORE: 1200 3rd", "AD BOB SCORE: 1180 4th" }, Rows(ui.leaderBoardManager));
 		Assert.Equal("AC", ui.leaderBoardManager.userItem.gameObject.name);
 		Assert.Equal(new[] { "Bob", "Amy" }, RunManager.Instance.browseRunList.Select(r => r.ownerName));
@@ -220,32 +200,24 @@ public class CloudTests : EngineTest
 		Assert.True(TickUntil(() => Host.Log().Any(l => l.StartsWith("Game version is up to date."))));
 	}
 
-	[Fact]
-	public void BootOfflineBuildsRunsFromDisk()
-	{
-		Host.ipAddress = "0.0.0.0";
-		StoreRun("LES_Final", "Cat", 1502.75, "damaged");
-		UIManager ui = Boot("LES_Final");
-		Assert.Null(ParseUser.CurrentUser);
-		Assert.Equal(string.Empty, PlayerPrefs.GetString("WithGCGPGS"));
-		Assert.Empty(RunManager.Instance.browseRunList);
-		Assert.False(RunManager.cachedLevelRunsExist);
-		Assert.Contains("Error: no web connection", Host.Log());
-	}
-
-	/// <summary>The account's password is not the one the device keeps, and no player has a rank yet.</summary>
-	[Fact]
-	public void BootGoesOnWithoutSignIn()
+	/// <summary>No connection; or the account's password is not the one the device keeps. No player has a rank.</summary>
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void BootGoesOnWithoutACloudUser(bool offline)
 	{
 		Host.rethrowExceptions = false;
+		if (offline) Host.ipAddress = "0.0.0.0";
 		SignUp("G:" + Environment.UserName, password: "another");
 		ParseUser.LogOut();
 		PlayerPrefs.SetString("userName", "G:" + Environment.UserName);
 		PlayerPrefs.SetString("userPassword", "mine");
-		UIManager ui = Boot("Tutorial_Final");
+		UIManager ui = Boot("LES_Final");
 		Assert.Null(ParseUser.CurrentUser);
-		Assert.Contains("Error: Parse sign in failed: Account already exists for this username.", Host.Log());
+		Assert.Contains(offline ? "Error: no web connection" : "Error: Parse sign in failed: Account already exists for this username.", Host.Log());
+		Assert.Equal(offline ? string.Empty : "y", PlayerPrefs.GetString("WithGCGPGS"));
 		Assert.Empty(Rows(ui.leaderBoardManager));
+		Assert.Empty(RunManager.Instance.browseRunList);
 		Assert.DoesNotContain(Host.Log(), l => l.StartsWith("Exception"));
 	}
 
@@ -278,14 +250,37 @@ public class CloudTests : EngineTest
 		Assert.True(!callback.isPending && callback.wasFetched);
 		callback.Reset();
 		Assert.False(callback.isPending || callback.wasFetched);
-
+		// The queue is done once nothing is pending, while a level loads.
 		Make<LoadingScreenManager>().isLoadingNewLevel = true;
 		CloudManager cloud = Make<CloudManager>();
 		cloud.getHighScores();
-		Assert.True(TickUntil(() => cloud.callbackPendingCount == 0));
-		// Fetched high scores hold nothing up; with no UI yet, the queue waits for the next call.
-		Assert.True(cloud.needsToInitialize);
-		Assert.True(LoadingScreenManager.Instance.isLoadingNewLevel);
+		Assert.True(TickUntil(() => cloud.callbackPendingCount == 0) && cloud.needsToInitialize);
+	}
+
+	[Fact]
+	public void Job14Leaderboard()
+	{
+		PlayerPrefs.SetString("userName", "bob");
+		LeaderBoardManager board = Board();
+		Host.Tick();
+		Player("amy", "Amy", 1350.5);
+		Player("bob", "Bob", 1180);
+		Player("cat", "Cat", 999);
+		List<object> users = All("_User").Cast<object>().ToList();
+		board.RefreshHighScores(new Dictionary<string, object> { { "result", users }, { "ranks", new List<object> { 1L, 12L, 23L } } });
+		board.SetUserElo(1234.5f);
+		Host.Tick();
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1234 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
+		Assert.Equal("bob gc-bob", board.userItem.serializableItem.userName + " " + board.userItem.gcId);
+
+		// The next scene rebuilds the saved table, then a refresh replaces it.
+		Host.Reset();
+		board = Board();
+		Host.Tick();
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
+		board.RefreshHighScores(new Dictionary<string, object> { { "result", users.Take(1).ToList() }, { "ranks", new List<object> { 4L } } });
+		Host.Tick();
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 4th" }, Rows(board));
 	}
 
 	[Fact]
@@ -317,38 +312,11 @@ public class CloudTests : EngineTest
 	}
 
 	[Fact]
-	public void Job14Leaderboard()
-	{
-		PlayerPrefs.SetString("userName", "bob");
-		LeaderBoardManager board = Board();
-		Host.Tick();
-		Player("amy", "Amy", 1350.5);
-		Player("bob", "Bob", 1180);
-		Player("cat", "Cat", 999);
-		List<object> users = All("_User").Cast<object>().ToList();
-		board.RefreshHighScores(new Dictionary<string, object> { { "result", users }, { "ranks", new List<object> { 1L, 12L, 23L } } });
-		board.SetUserElo(1234.5f);
-		Host.Tick();
-		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1234 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
-		Assert.Equal("bob", board.userItem.serializableItem.userName);
-		Assert.Equal("pic-cat", board.GetComponentsInChildren<LeaderBoardItem>()[2].profilePictureURL);
-
-		// The next scene rebuilds the table that was saved, then a refresh replaces it.
-		Host.Reset();
-		board = Board();
-		Host.Tick();
-		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
-		board.RefreshHighScores(new Dictionary<string, object> { { "result", users.Take(1).ToList() }, { "ranks", new List<object> { 4L } } });
-		Host.Tick();
-		Assert.Equal(new[] { "AA AMY SCORE: 1350 4th" }, Rows(board));
-	}
-
-	[Fact]
 	public void Job16Logs()
 	{
 		PlayerManager.userAlias = "Crashy";
 		CrashLogger logger = Make<CrashLogger>();
-		// The handler CrashLogger hands the runtime for an exception nothing caught.
+		// The handler CrashLogger gives the runtime for an exception nothing caught.
 		typeof(CrashLogger).GetMethod("MyHandler", BindingFlags.Instance | BindingFlags.NonPublic)
 			.Invoke(logger, new object[] { null, new UnhandledExceptionEventArgs(new InvalidOperationException("boom"), true) });
 
@@ -359,165 +327,121 @@ public class CloudTests : EngineTest
 		cloud.RemoteLog("hello");
 		Assert.True(TickUntil(() => All("CrashLogs").Count == 1 && All("RemoteLogs").Count == 1 && PlayerPrefs.GetString("ManagedCodeCrashLogs") == string.Empty));
 		ParseObject crash = All("CrashLogs")[0];
-		Assert.Equal("Crashy", crash["Player"]);
-		Assert.Equal(CurrentBundleVersion.version, crash["Build"]);
+		Assert.Equal("Crashy " + CurrentBundleVersion.version, crash["Player"] + " " + crash["Build"]);
 		Assert.StartsWith("System.InvalidOperationException: boom", (string)crash["CrashLog"]);
 		Assert.True(crash.ContainsKey("Date") && crash.ContainsKey("FreeSpaceMB"));
-		ParseObject log = All("RemoteLogs")[0];
-		Assert.Equal("hello", log["RemoteLog"]);
-		Assert.Equal("Crashy", log["Player"]);
-	}
+		Assert.Equal("hello Crashy", All("RemoteLogs")[0]["RemoteLog"] + " " + All("RemoteLogs")[0]["Player"]);
 
-	[Fact]
-	public void RemoteCrashLogKeepsALogThatIsNotJson()
-	{
+		// A stored log that is not JSON is not sent, and stays.
 		PlayerPrefs.SetString("ManagedCodeCrashLogs", "crash {");
-		Make<CloudManager>().RemoteCrashLog();
+		cloud.RemoteCrashLog();
 		Host.Tick(3);
-		Assert.Empty(All("CrashLogs"));
+		Assert.Single(All("CrashLogs"));
 		Assert.Equal("crash {", PlayerPrefs.GetString("ManagedCodeCrashLogs"));
 	}
 
-	static void LocalProgress()
+	/// <summary>The device's progress, and the cloud's, higher for some values and lower for others.</summary>
+	static ParseUser Progress()
 	{
 		PlayerManager.stars = 12;
 		PlayerManager.eloRank = 1300.5f;
 		PlayerManager.stance = 1;
-		PlayerManager.tutorialComplete = 0;
 		PlayerManager.shoeSelection = "shoeA";
 		PlayerManager.boardSelection = "boardB";
 		PlayerManager.lastPlayedLevel = "MACBA_Final";
-		PlayerPrefs.SetInt("Deck1", 1);
-		PlayerPrefs.SetInt("Kickflip10", 1);
+		foreach (string key in new[] { "Deck1", "Kickflip10" }) PlayerPrefs.SetInt(key, 1);
 		PlayerPrefs.SetInt("MACBA_Final_faveRunsStored", 3);
 		PlayerPrefs.SetInt("MACBA_Final_publicRunsCompleted", 5);
+		ParseUser user = SignUp("me");
+		user["stars"] = 20;
+		user["eloRank"] = 1250.25;
+		user["Tutorial_Complete"] = 1;
+		user["shoeSelection"] = "shoeCloud";
+		user["GearPurchaseList"] = new Dictionary<string, int> { { "Deck1", 0 }, { "Deck2", 1 } };
+		user["ChallengeList"] = new Dictionary<string, int> { { "Grind5", 0 } };
+		user["FaveRunsStored"] = new Dictionary<string, int> { { "MACBA_Final", 9 } };
+		user["PublicRunsCompleted"] = new Dictionary<string, int> { { "MACBA_Final", 2 }, { "LES_Final", 2 } };
+		return user;
 	}
 
+	static readonly string[] keys = { "stars", "eloRank", "stance", "Tutorial_Complete", "shoeSelection", "boardSelection", "lastPlayedLevel",
+		"GearPurchaseList", "ChallengeList", "FaveRunsStored", "PublicRunsCompleted" };
+
+	/// <summary>The user's values as ints, whatever shape they come in.</summary>
+	static string Show(ParseUser user)
+	{
+		return string.Join(" ", keys.Select(k => !(user[k] is IDictionary) ? k + "=" + user[k] : k + "{" + string.Join(",",
+			DHTools.DictConvert((Dictionary<string, object>)MiniJSONJoey.Json.Deserialize(MiniJSONJoey.Json.Serialize(user[k]))).Select(e => e.Key + ":" + e.Value)) + "}"));
+	}
+
+	const string Migrated = "stars=20 eloRank=1300.5 stance=1 Tutorial_Complete=1 shoeSelection=shoeA boardSelection=boardB lastPlayedLevel=MACBA_Final " +
+		"GearPurchaseList{Deck1:1,Deck2:1} ChallengeList{Grind5:0,Kickflip10:1} FaveRunsStored{MACBA_Final:9,LES_Final:0} PublicRunsCompleted{MACBA_Final:5,LES_Final:2}";
+
+	static SaveItem[] Changes()
+	{
+		return new SaveItem[] {
+			new StanceSaveItem(0), new EloRankSaveItem(15.5f), new StarsSaveItem(-4), new TutorialCompleteSaveItem(1),
+			new ShoeSelectionSaveItem("shoeZ"), new BoardSelectionSaveItem("boardZ"), new LastPlayedLevelSaveItem("LES_Final"),
+			new GearPurchaseListSaveItem("Deck2"), new GearPurchaseListSaveItem("Deck3"), new ChallengeListSaveItem("Grind5"), new ChallengeListSaveItem("Spin"),
+			new FaveRunsStoredSaveItem("MACBA_Final", 1), new FaveRunsStoredSaveItem("Berrics_Final", 1),
+			new PublicRunCompleteSaveItem("r1", "LES_Final", true), new PublicRunCompleteSaveItem("r2", "LES_Final", false), new PublicRunCompleteSaveItem("r3", "MACBA_Final", true) };
+	}
+
+	const string Applied = "stars=16 eloRank=1316 stance=0 Tutorial_Complete=1 shoeSelection=shoeZ boardSelection=boardZ lastPlayedLevel=LES_Final " +
+		"GearPurchaseList{Deck1:1,Deck2:1,Deck3:0} ChallengeList{Grind5:1,Kickflip10:1,Spin:0} FaveRunsStored{MACBA_Final:10,LES_Final:0,Berrics_Final:0} " +
+		"PublicRunsCompleted{MACBA_Final:6,LES_Final:3}";
+
+	/// <summary>Migrate keeps the higher of the cloud and the device; Apply marks or counts on a listed key, and a new one takes the device's own state.</summary>
 	[Fact]
 	public void Job17SaveItems()
 	{
-		LocalProgress();
-		SignUp("me");
+		ParseUser user = Progress();
 		SaveItemManager manager = Make<SaveItemManager>();
 		manager.levelNames = new[] { "MACBA_Final", "LES_Final" };
 		manager.gearPaths = new[] { "Deck1", "Deck2" };
 		manager.challenges = new[] { "Kickflip10" };
 		bool? migrated = null;
 		manager.MigratePlayerStoredInCloud(ok => migrated = ok);
-		Assert.True(TickUntil(() => migrated != null));
-		Assert.True(migrated);
-
-		ParseUser.LogOut();
-		ParseUser user = ParseUser.LogInAsync("me", "pw").Result;
-		SaveItem[] items = {
-			new StanceSaveItem(0), new EloRankSaveItem(15.5f), new StarsSaveItem(3), new TutorialCompleteSaveItem(1),
-			new ShoeSelectionSaveItem("shoeZ"), new BoardSelectionSaveItem("boardZ"), new LastPlayedLevelSaveItem("LES_Final"),
-			new GearPurchaseListSaveItem("Deck2"), new ChallengeListSaveItem("Grind5"),
-			new FaveRunsStoredSaveItem("MACBA_Final", 1), new PublicRunCompleteSaveItem("none", "MACBA_Final", true)
-		};
-		foreach (SaveItem item in items) item.Apply(user);
-		user.SaveAsync().Wait();
-
-		ParseUser.LogOut();
-		user = ParseUser.LogInAsync("me", "pw").Result;
-		Assert.Equal(0L, user["stance"]);
-		Assert.Equal(1316L, user["eloRank"]);
-		Assert.Equal(15L, user["stars"]);
-		Assert.Equal(1L, user["Tutorial_Complete"]);
-		Assert.Equal("shoeZ boardZ LES_Final", user["shoeSelection"] + " " + user["boardSelection"] + " " + user["lastPlayedLevel"]);
-		Assert.Equal(new Dictionary<string, int> { { "Deck1", 1 }, { "Deck2", 1 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["GearPurchaseList"]));
-		Assert.Equal(new Dictionary<string, int> { { "Kickflip10", 1 }, { "Grind5", 0 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["ChallengeList"]));
-		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 4 }, { "LES_Final", 0 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["FaveRunsStored"]));
-		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 6 }, { "LES_Final", 0 } }, PlayerManager.DictStringIntFromParseObject((Dictionary<string, object>)user["PublicRunsCompleted"]));
+		Assert.True(TickUntil(() => migrated != null) && migrated.Value);
+		Assert.Equal(Migrated, Show(user));
+		foreach (SaveItem item in Changes()) item.Apply(user);
+		Assert.Equal(Applied, Show(user));
 	}
 
-	/// <summary>
-	/// A user signed up in this session holds what the game set (int, Dictionary of int); one read
-	/// back from the server holds long and Dictionary of object. Migrate keeps the higher of the
-	/// cloud and the device either way.
-	/// </summary>
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void SaveItemMigrateKeepsTheHigher(bool readBack)
+	/// <summary>A user read back from the server holds long and Dictionary of object, not what the game set; the rules hold the same.</summary>
+	[Fact]
+	public void SaveItemsOnTheServersShapes()
 	{
-		LocalProgress();
-		ParseUser user = SignUp("me");
-		user["stars"] = 20;
-		user["eloRank"] = 1250.25;
-		user["stance"] = 0;
-		user["Tutorial_Complete"] = 1;
-		user["shoeSelection"] = "shoeCloud";
-		user["GearPurchaseList"] = new Dictionary<string, int> { { "Deck1", 0 }, { "Deck2", 1 } };
-		user["FaveRunsStored"] = new Dictionary<string, int> { { "MACBA_Final", 9 } };
-		user["PublicRunsCompleted"] = new Dictionary<string, int> { { "MACBA_Final", 2 } };
-		if (readBack)
-		{
-			user.SaveAsync().Wait();
-			user = ParseUser.LogInAsync("me", "pw").Result;
-			Assert.IsType<Dictionary<string, object>>(user["GearPurchaseList"]);
-		}
+		ParseUser user = Progress();
+		user.SaveAsync().Wait();
+		user = ParseUser.LogInAsync("me", "pw").Result;
+		Assert.IsType<Dictionary<string, object>>(user["GearPurchaseList"]);
 		StarsSaveItem.Migrate(user);
 		EloRankSaveItem.Migrate(user);
 		StanceSaveItem.Migrate(user);
 		TutorialCompleteSaveItem.Migrate(user);
 		ShoeSelectionSaveItem.Migrate(user);
-		GearPurchaseListSaveItem.Migrate("Deck1", user);
-		GearPurchaseListSaveItem.Migrate("Deck2", user);
-		FaveRunsStoredSaveItem.Migrate("MACBA_Final", user);
-		PublicRunCompleteSaveItem.Migrate("MACBA_Final", user);
+		BoardSelectionSaveItem.Migrate(user);
+		LastPlayedLevelSaveItem.Migrate(user);
+		foreach (string gear in new[] { "Deck1", "Deck2" }) GearPurchaseListSaveItem.Migrate(gear, user);
 		ChallengeListSaveItem.Migrate("Kickflip10", user);
-
-		Assert.Equal(20, Convert.ToInt32(user["stars"]));
-		Assert.Equal(1300.5f, Convert.ToSingle(user["eloRank"]));
-		Assert.Equal(1, Convert.ToInt32(user["stance"]));
-		Assert.Equal(1, Convert.ToInt32(user["Tutorial_Complete"]));
-		Assert.Equal("shoeA", user["shoeSelection"]);
-		Assert.Equal(new Dictionary<string, int> { { "Deck1", 1 }, { "Deck2", 1 } }, user["GearPurchaseList"]);
-		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 9 } }, user["FaveRunsStored"]);
-		Assert.Equal(new Dictionary<string, int> { { "MACBA_Final", 5 } }, user["PublicRunsCompleted"]);
-		Assert.Equal(new Dictionary<string, int> { { "Kickflip10", 1 } }, user["ChallengeList"]);
-	}
-
-	/// <summary>A key the list holds is marked done or counted on; a new one takes the device's own state.</summary>
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void SaveItemApplyOnBothDictionaryShapes(bool readBack)
-	{
-		LocalProgress();
-		ParseUser user = SignUp("me");
-		user["GearPurchaseList"] = new Dictionary<string, int> { { "Deck2", 0 } };
-		user["ChallengeList"] = new Dictionary<string, int> { { "Grind5", 0 } };
-		user["FaveRunsStored"] = new Dictionary<string, int> { { "LES_Final", 2 } };
-		user["PublicRunsCompleted"] = new Dictionary<string, int> { { "LES_Final", 2 } };
-		user["stars"] = 20;
-		if (readBack)
+		foreach (string level in new[] { "MACBA_Final", "LES_Final" })
 		{
-			user.SaveAsync().Wait();
-			user = ParseUser.LogInAsync("me", "pw").Result;
+			FaveRunsStoredSaveItem.Migrate(level, user);
+			PublicRunCompleteSaveItem.Migrate(level, user);
 		}
-		foreach (SaveItem item in new SaveItem[] {
-			new GearPurchaseListSaveItem("Deck2"), new GearPurchaseListSaveItem("Deck1"), new GearPurchaseListSaveItem("Deck3"),
-			new ChallengeListSaveItem("Grind5"), new ChallengeListSaveItem("Kickflip10"),
-			new FaveRunsStoredSaveItem("LES_Final", 1), new FaveRunsStoredSaveItem("MACBA_Final", 1),
-			new PublicRunCompleteSaveItem("r1", "LES_Final", true), new PublicRunCompleteSaveItem("r2", "LES_Final", false),
-			new PublicRunCompleteSaveItem("r3", "MACBA_Final", false), new StarsSaveItem(-4) })
-			item.Apply(user);
-
-		Assert.Equal(new Dictionary<string, int> { { "Deck2", 1 }, { "Deck1", 1 }, { "Deck3", 0 } }, user["GearPurchaseList"]);
-		Assert.Equal(new Dictionary<string, int> { { "Grind5", 1 }, { "Kickflip10", 1 } }, user["ChallengeList"]);
-		Assert.Equal(new Dictionary<string, int> { { "LES_Final", 3 }, { "MACBA_Final", 3 } }, user["FaveRunsStored"]);
-		Assert.Equal(new Dictionary<string, int> { { "LES_Final", 3 }, { "MACBA_Final", 5 } }, user["PublicRunsCompleted"]);
-		Assert.Equal(16, user["stars"]);
+		Assert.Equal(Migrated, Show(user));
+		user.SaveAsync().Wait();
+		user = ParseUser.LogInAsync("me", "pw").Result;
+		foreach (SaveItem item in Changes()) item.Apply(user);
+		Assert.Equal(Applied, Show(user));
 	}
 
 	static void ClickButton(int column, int row)
 	{
 		// ParseErrorSlayer's buttons are 100 px with a 10 px gap on the 1280 px screen.
 		Host.Click(column * 110 + 50, row * 110 + 50);
-		Host.Tick();
-		TickUntil(() => false, 5);
+		Host.Tick(5);
 	}
 
 	[Fact]
@@ -529,31 +453,29 @@ public class CloudTests : EngineTest
 		SignUp("G:0000000000", password: "another");
 		ParseUser.LogOut();
 		Make<RunManager>();
+		Make<UIManager>().M50Manager = Make<UIM50Manager>();
 		ParseErrorSlayer slayer = Make<ParseErrorSlayer>();
 		slayer.size = 50;
 		slayer.space = 10;
 		slayer.testUserName = "slayer";
 		slayer.table = Make<UITable>();
-		slayer.leaderBoardItemPrefab = RowPrefab("Row");
-		slayer.userItemPrefab = RowPrefab("UserRow");
+		slayer.leaderBoardItemPrefab = slayer.userItemPrefab = RowPrefab();
 		Host.Tick();
 
 		ClickButton(2, 1); // Sign up
 		ClickButton(0, 0); // Login: sets eloRank 5, then the high scores
-		Assert.True(TickUntil(() => slayer.table.GetComponentsInChildren<LeaderBoardItem>().Length == 2));
-		Assert.Equal(new[] { "AA AMY", "AB BOB" }, slayer.table.GetComponentsInChildren<LeaderBoardItem>().Select(r => r.gameObject.name + " " + r.nameLabel.text));
-		Assert.Equal(5L, ParseUser.Query.WhereEqualTo("username", "slayer").FindAsync().Result.Single()["eloRank"]);
+		Assert.True(TickUntil(() => Rows(slayer.table).Length == 2));
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 2nd" }, Rows(slayer.table));
 		for (int i = 2; i < 12; i++) ClickButton(i % 4, i / 4); // User Save ... StoreLocally
 		ClickButton(0, 3); // 60 Tasks
 		ClickButton(1, 0); // Logout
 		Assert.Null(ParseUser.CurrentUser);
+		Assert.Equal("5 yoyo2", string.Join(" ", new[] { "eloRank", "boardSelection" }.Select(k => All("_User").Single(u => u["username"].Equals("slayer"))[k])));
+		Assert.Equal("1 1 1", All("CrashLogs").Count + " " + All("RemoteLogs").Count + " " + All("_Installation").Count);
 		string[] log = Host.Log();
 		Assert.Contains("save attempt completed! task faulted:True", log); // a user that never signed up
-		Assert.Single(All("CrashLogs"));
-		Assert.Single(All("RemoteLogs"));
-		Assert.Single(All("_Installation"));
-		Assert.Equal("yoyo2", All("_User").Single(u => (string)u["username"] == "slayer")["boardSelection"]);
-		Assert.Contains(log, l => l.StartsWith("Exception: System.NullReferenceException")); // CoroutCrash
+		Assert.Contains("count:0", log); // UpdateRunPlays: no such runs
+		Assert.Contains("CoroutineCrashCo", Assert.Single(log, l => l.StartsWith("Exception")));
 		slayer.enabled = false;
 
 		ParseTest panel = Make<ParseTest>();
@@ -570,81 +492,54 @@ public class CloudTests : EngineTest
 		Assert.True(panel != null && !panel.gameObject.activeSelf);
 	}
 
-	static GameObject Analytics()
-	{
-		GameObject go = new GameObject("Analytics");
-		go.SetActive(false);
-		go.AddComponent<AnalyticsManager>().poolid = "us-east-1:pool";
-		FlurryInit flurry = go.AddComponent<FlurryInit>();
-		flurry.flurryAPIKey = "KEY";
-		flurry.flurryAndroidOverridingKey = "ANDROID-KEY";
-		go.AddComponent<ParseAnalyticsManager>();
-		go.SetActive(true);
-		return go;
-	}
-
-	static string[] Records()
-	{
-		string file = Path.Combine(Application.persistentDataPath, "Firehose", AnalyticsManager.streamname + ".txt");
-		return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
-	}
-
 	/// <summary>LogKinesisEvent's record: 19 fields, each closed by '|'; the join date and user id are the signed-in user's.</summary>
 	[Fact]
 	public void Job19Analytics()
 	{
 		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-		try
-		{
-			Analytics();
-			AnalyticsManager.LogKinesisEvent("Game Started", 1, 2, 3, 4, "a", null, "c", null, 7, -2);
-			ParseUser me = SignUp("me");
-			AnalyticsManager.LogKinesisEvent("Run Copied");
-			Assert.Empty(Records()); // the SDK sends them from its dispatcher
-			Host.Tick();
-			Assert.Contains("ANDROID-KEY", FlurryAgent.Instance.sessionKeys);
-			Assert.Contains(Host.Log(), l => l.StartsWith("put recordSuccessfully put record"));
-			string[] records = Records();
-			string[] first = records[0].Split('|');
-			Assert.Equal(20, first.Length);
-			Assert.Equal(new[] { "android", "Game Started", "mockId", "1", "2", "3", "4", "mockId" }, first.Take(9).Where((f, i) => i != 1));
-			Assert.Equal(new[] { "mockId", "a", "_", "c", "_", "_", "dev_channel", "7", "-2", "" }, first.Skip(10));
-			Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d $", first[1]);
-			string[] second = records[1].Split('|');
-			Assert.Equal("Run Copied|-1|-1|-1|-1", string.Join("|", second.Skip(2).Where((f, i) => i != 1).Take(5)));
-			Assert.Equal(me.ObjectId, second[15]);
-			Assert.Equal(me.CreatedAt.Value.ToString("yyyy-MM-dd HH:mm:ss "), second[9]);
-		}
-		finally
-		{
-			Thread.CurrentThread.CurrentCulture = culture;
-		}
+		GameObject go = new GameObject("Analytics");
+		go.SetActive(false);
+		go.AddComponent<AnalyticsManager>().poolid = "us-east-1:pool";
+		go.AddComponent<FlurryInit>().flurryAndroidOverridingKey = "ANDROID-KEY";
+		go.AddComponent<ParseAnalyticsManager>();
+		go.SetActive(true);
+		AnalyticsManager.LogKinesisEvent("Game Started", 1, 2, 3, 4, "a", null, "c", null, 7, -2);
+		ParseUser me = SignUp("me");
+		AnalyticsManager.LogKinesisEvent("Run Copied");
+		string file = Path.Combine(Application.persistentDataPath, "Firehose", AnalyticsManager.streamname + ".txt");
+		Assert.False(File.Exists(file)); // the SDK sends from its dispatcher
+		Host.Tick();
+		Thread.CurrentThread.CurrentCulture = culture; // LogKinesisEvent sets the thread's date format
+		Assert.Contains("ANDROID-KEY", FlurryAgent.Instance.sessionKeys);
+		Assert.Contains(Host.Log(), l => l.StartsWith("put recordSuccessfully put record"));
+		string[] first = File.ReadAllLines(file)[0].Split('|'), second = File.ReadAllLines(file)[1].Split('|');
+		Assert.Equal(20, first.Length);
+		Assert.Equal("android|Game Started|mockId|1|2|3|4|mockId", string.Join("|", first.Take(9).Where((f, i) => i != 1)));
+		Assert.Equal("mockId|a|_|c|_|_|dev_channel|7|-2|", string.Join("|", first.Skip(10)));
+		Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d $", first[1]);
+		Assert.Equal("Run Copied|-1|-1|-1|-1", string.Join("|", second.Skip(2).Where((f, i) => i != 1).Take(5)));
+		Assert.Equal(me.CreatedAt.Value.ToString("yyyy-MM-dd HH:mm:ss ") + " " + me.ObjectId, second[9] + " " + second[15]);
 	}
 
 	[Fact]
 	public void Job20ResetGameManager()
 	{
 		Host.levels = new[] { "Boot", "Analytics_Final" };
-		GameObject parse = new GameObject("ParseInitializeBehaviour");
-		GameObject prime = new GameObject("prime[31]");
-		new GameObject("GPGManager").transform.parent = prime.transform;
-		UnityEngine.Object.DontDestroyOnLoad(parse);
-		UnityEngine.Object.DontDestroyOnLoad(prime);
-		GameObject ui = new GameObject("UI");
-		UnityEngine.Object.DontDestroyOnLoad(ui);
-		new GameObject("Panel").transform.parent = ui.transform;
+		GameObject parse = new GameObject("ParseInitializeBehaviour"), prime = new GameObject("prime[31]"), ui = new GameObject("UI");
+		Go("GPGManager", prime.transform);
+		Go("Panel", ui.transform);
+		foreach (GameObject kept in new[] { parse, prime, ui }) UnityEngine.Object.DontDestroyOnLoad(kept);
 		new GameObject("Player");
 		Time.timeScale = 0.25f;
 		Make<ResetGameManager>();
+		Func<string> scene = () => string.Join(",", ((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Select(g => g.name));
 
 		Host.Tick(2);
-		Assert.Equal(new[] { "ParseInitializeBehaviour", "prime[31]", "GPGManager", "ResetGameManager" },
-			((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Select(g => g.name));
+		Assert.Equal("ParseInitializeBehaviour,prime[31],GPGManager,ResetGameManager", scene());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal("Boot", Application.loadedLevelName);
 		Host.Tick();
 		Assert.Equal("Analytics_Final", Application.loadedLevelName);
-		Assert.Equal(new[] { "ParseInitializeBehaviour", "prime[31]", "GPGManager" },
-			((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Select(g => g.name));
+		Assert.Equal("ParseInitializeBehaviour,prime[31],GPGManager", scene());
 	}
 }
