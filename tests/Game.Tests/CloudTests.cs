@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 13 to 20: the boot, the leaderboard, runs to the cloud, logs, save items, the Parse test panels, analytics, the reset.</summary>
-public class CloudTests : EngineTest
+public class CloudTests : EngineTest, IDisposable
 {
 	public CloudTests()
 	{
@@ -21,6 +21,11 @@ public class CloudTests : EngineTest
 		Prime31.EtceteraAndroid.alerts.Clear();
 		Host.ipAddress = "10.0.0.2";
 		Host.levels = new[] { "Boot", "Analytics_Final", "MACBA_Final" };
+	}
+
+	public void Dispose()
+	{
+		Host.ipAddress = null;
 	}
 
 	static bool TickUntil(Func<bool> done, int frames = 1000)
@@ -188,9 +193,10 @@ public class CloudTests : EngineTest
 		StoreRun("Berrics_Final", "Cat", 1502.75, "damaged");
 		StoreRun("LES_Final", "Cat", 1502.75, runA);
 
+		PlayerManager.stance = 5; // no such stance: the sanity check starts it again from 0
 		UIManager ui = Boot("Berrics_Final");
 		Assert.Equal("G:" + Environment.UserName, ParseUser.CurrentUser.Username);
-		Assert.Equal(7L, All("_User").Single(u => u["userAlias"].Equals("Me"))["stars"]);
+		Assert.Equal("7 0", string.Join(" ", new[] { "stars", "stance" }.Select(k => All("_User").Single(u => u["userAlias"].Equals("Me"))[k])));
 		Assert.Equal(new[] { "AA CAT SCORE: 1503 1st", "AB AMY SCORE: 1350 2nd", "AC ME SCORE: 1200 3rd", "AD BOB SCORE: 1180 4th" }, Rows(ui.leaderBoardManager));
 		Assert.Equal("AC", ui.leaderBoardManager.userItem.gameObject.name);
 		Assert.Equal(new[] { "Bob", "Amy" }, RunManager.Instance.browseRunList.Select(r => r.ownerName));
