@@ -1,8 +1,10 @@
-using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The loading screen: whether the scene is still initializing or a new level is loading.
+/// The loading screen: whether the scene is still initializing or a new level is loading. When a
+/// level has loaded, the cloud starts behind the screen; the scene has initialized once the cloud
+/// adapter has, and HouseKeeping's fade out ends the loading.
 /// </summary>
 public class LoadingScreenManager : MonoBehaviour {
 
@@ -16,7 +18,25 @@ public class LoadingScreenManager : MonoBehaviour {
 		if (_instance == null) _instance = this;
 	}
 
+	void OnLevelWasLoaded (int level) {
+		isLoadingNewLevel = true;
+		sceneIsInitializing = true;
+		StartCoroutine(InitializeCloudAfterSceneStart());
+	}
+
+	/// <summary>The cloud starts once the level's objects have started, so its answers find them.</summary>
+	IEnumerator InitializeCloudAfterSceneStart () {
+		yield return null;
+		CloudManager.Instance.Initialize();
+	}
+
+	/// <summary>
+	/// The level's cloud requests start while the scene still counts as initializing, so the queue
+	/// cannot finish before they are made; then the queue goes on.
+	/// </summary>
 	public void OnCloudAdapterInitComplete () {
-		throw new NotImplementedException();
+		CloudManager.Instance.AfterInit(true);
+		sceneIsInitializing = false;
+		CloudManager.Instance.TryInitQueue();
 	}
 }
