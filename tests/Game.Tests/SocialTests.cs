@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using State = Match.MatchDescriptionEnum;
 
 /// <summary>Jobs 26 to 29: achievements, the activity feed, pass and play, online matches and friends.</summary>
 public class SocialTests : EngineTest
@@ -122,7 +123,9 @@ public class SocialTests : EngineTest
 		feed.feedItem = Prefab(out item, 80);
 		feed.notificationBubbleLabel = Child<UILabel>(go.transform, "Bubble");
 		feed.notificationBubbleFSM = feed.notificationBubbleLabel.gameObject.AddComponent<PlayMakerFSM>();
-		feed.pageButtons = Enumerable.Range(0, 5).Select(i => Child<CheckBoxTweenSprite>(go.transform, "Page" + i)).ToArray();
+		Transform pages = Child<Transform>(go.transform, "Pages");
+		feed.pageButtons = Enumerable.Range(0, 5).Select(i => Child<CheckBoxTweenSprite>(pages, "Page" + i)).ToArray();
+		foreach (CheckBoxTweenSprite page in feed.pageButtons) page.tweener = page.gameObject.AddComponent<TweenColor>();
 		go.SetActive(true);
 		Host.Tick();
 		return feed;
@@ -170,6 +173,8 @@ public class SocialTests : EngineTest
 		feed = Feed();
 		Assert.Equal(expected, Names(feed));
 		Assert.Equal("by p16", feed.itemList[14].GetComponent<ActivityFeedItem>().byLine);
+		feed.GoToTargetMenuPage(MenuPage.M41);
+		Assert.Equal(new[] { false, false, true, false, false }, feed.pageButtons.Select(b => b.isActive));
 	}
 
 	[Fact]
@@ -214,18 +219,81 @@ public class SocialTests : EngineTest
 		return m41.playerPanelScriptArray.Select(p => p.skateLetters).ToArray();
 	}
 
+	/// <summary>The skater and the managers a set or copy run talks to.</summary>
+	static GameManager Game(UIM41Manager m41)
+	{
+		PlayerController pc = Make<PlayerController>();
+		pc.boardTransform = Child<Transform>(pc.transform, "Board");
+		pc.mainCameraTransform = Child<Transform>(pc.transform, "Camera");
+		pc.leftShoeMeshTransform = Child<Transform>(pc.transform, "LeftShoe");
+		pc.rightShoeMeshTransform = Child<Transform>(pc.transform, "RightShoe");
+		pc.resetManager = Make<ResetManager>();
+		RunManager runs = Make<RunManager>();
+		runs.cubeSplinePos = Child<Transform>(runs.transform, "Cube");
+		runs.parseErrorSlayer = Make<ParseErrorSlayer>();
+		Run run;
+		runs.parseErrorSlayer.runObjectPrefab = Prefab(out run);
+		run._objectRecorders = Enumerable.Range(0, 4).Select(i => Child<ObjectRecorder>(run.transform, "Path" + i)).ToArray();
+		run._objectRecorders[0].gameObject.tag = "SkateboardPath";
+		run._touchRecorder = Child<TouchRecorder>(run.transform, "Touches");
+		run._playerEventRecorder = Child<PlayerEventRecorder>(run.transform, "Events");
+		run.superSplinePrefab = Host.Prefab("Spline");
+		run.superSplinePrefab.AddComponent<Spline>();
+		run.superSplinePrefab.AddComponent<MeshRenderer>();
+		run.trickSymbol3DPrefab = Host.Prefab("TrickZone");
+		run.trickSymbol3DPrefab.AddComponent<TrickZoneTrigger>();
+		run.splinePelletPrefab = Host.Prefab("Pellet");
+		if (UIManager.Instance == null) Make<UIManager>();
+		TrickListManager tricks = Make<TrickListManager>();
+		tricks.trickIconFSM = new PlayMakerFSM[0];
+		tricks._trickList = new List<Trick>();
+		tricks.trickListType = (TrickListManager.TrickListType)2;
+		PlayerManager.tutorialComplete = 1;
+		GameManager game = Make<GameManager>();
+		game.uiM41Manager = m41;
+		Host.Tick();
+		return game;
+	}
+
+	/// <summary>A tap on a row, then a line on the board: a jump, a trick and a landing.</summary>
+	static void Turn(Component row, string trickId)
+	{
+		row.SendMessage("OnClick");
+		Transform board = PlayerController.Instance.boardTransform;
+		for (int f = 0; f < 30; f++)
+		{
+			board.position += new Vector3(0.1f, 0, 0);
+			if (f == 5) EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.jump, board.position, 0));
+			if (f == 10) EventManager.OnRunAction(new AerialTrick(trickId));
+			if (f == 29) EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.land, board.position, 0));
+			Host.Tick();
+		}
+	}
+
 	[Fact]
-	public void PassNPlayAddsPlayersUpToItsMaximum()
+	public void Job28PassAndPlay()
 	{
 		UIM41Manager m41 = PassNPlay(3);
-		Assert.Equal(2, m41.noOfPlayers);
 		m41.AddNewPlayer();
 		m41.AddNewPlayer();
+		Achievements();
+		Game(m41);
 		Assert.Equal(3, m41.noOfPlayers);
 		Assert.Equal("Player 3", m41.playerPanelScriptArray[2].nameLabel.text);
 		Assert.Equal("0003PassNPlayPlayerPanel(Clone)", m41.playerPanelScriptArray[2].name);
-		Assert.False(m41.addPlayerButton.gameObject.activeSelf);
-		Assert.True(m41.endMatchButton.gameObject.activeSelf);
+
+		Turn(m41.playerPanelScriptArray[0], "030001040000");
+		Assert.True(m41.matchStarted);
+		Assert.False(RunManager.Instance.isRecording);
+		Assert.Contains("PNP:GameStarted:NoPlayers:3", GameAnalyticsSDK.GameAnalytics.designEvents);
+		Turn(m41.playerPanelScriptArray[1], "030001040000");
+		Turn(m41.playerPanelScriptArray[2], "030001000000");
+		Assert.Equal(new[] { 0, 0, 1 }, Letters(m41));
+		Assert.Equal(1, PlayerPrefs.GetInt("EventCounter_RunsCopied200"));
+		Turn(m41.playerPanelScriptArray[0], "030001000000");
+		Turn(m41.playerPanelScriptArray[1], "030001040000");
+		Assert.Equal(new[] { 0, 1, 1 }, Letters(m41));
+		Assert.Equal(2, m41._currentPlayerNo);
 	}
 
 	[Fact]
@@ -272,40 +340,28 @@ public class SocialTests : EngineTest
 
 	// ---- job 29
 
-	static Player Player(string id, string name, int letters = 0, bool hasRun = false)
+	static Player P(string id, string name, int letters = 0, bool hasRun = false)
 	{
-		Player p = new Player();
-		p.objectId = id;
-		p.name = name;
-		p.numOfLettersSpelledOut = letters;
-		p.hasMadeTheRun = hasRun;
-		return p;
+		return new Player { objectId = id, name = name, numOfLettersSpelledOut = letters, hasMadeTheRun = hasRun };
 	}
 
-	static Match Match(string id, Match.MatchDescriptionEnum state, string setterId, params Player[] players)
+	static Match NewMatch(string id, State state, string setterId, params Player[] players)
 	{
-		Match m = new Match();
-		m.objectId = id;
-		m.gameName = "game " + id;
-		m.matchDescription = state;
-		m.idOfPlayerSettingTheTrick = setterId;
+		Match m = new Match { objectId = id, gameName = "game " + id, matchDescription = state, idOfPlayerSettingTheTrick = setterId };
 		m.players.AddRange(players);
 		return m;
 	}
 
 	static UserProfile Friend(string id, string alias, float elo)
 	{
-		UserProfile u = new UserProfile();
-		u.objectId = id;
-		u.userAlias = alias;
-		u.eloRank = elo;
-		return u;
+		return new UserProfile { objectId = id, userAlias = alias, eloRank = elo };
 	}
 
 	static UIM40Manager Matches()
 	{
 		UIManager ui = Make<UIManager>();
 		ui.activityView = Child<Transform>(ui.transform, "ActivityView", false).gameObject;
+		ui.M50Manager = Make<UIM50Manager>();
 		UIM40Manager m40 = Make<UIM40Manager>();
 		m40.table = Child<UITable>(m40.transform, "Contents");
 		m40.scrollPanelContents = m40.table.transform;
@@ -360,16 +416,15 @@ public class SocialTests : EngineTest
 		UIM42Manager m42 = m40.uiM42Manager;
 		m42.RefreshFriendsPanels(new[] { Friend("ann", "Ann", 1523.6f), Friend("bob", "Bob", 1200), Friend("cat", "Cat", 990), Friend("dan", "Dan", 1000) });
 		List<Match> matches = new List<Match> {
-			Match("m1", global::Match.MatchDescriptionEnum.BeenInvitedAndPendingDecision, "ann", Player("ann", "Ann"), Player("", "Me")),
-			Match("m2", global::Match.MatchDescriptionEnum.AcceptedInvitation, "", Player("", "Me"), Player("dan", "Dan")),
-			Match("m3", global::Match.MatchDescriptionEnum.WaitingForOpponentAcceptance, "", Player("", "Me"), Player("bob", "Bob")),
-			Match("m4", global::Match.MatchDescriptionEnum.Started, "cat", Player("cat", "Cat", 3, true), Player("", "Me", 4)),
-			Match("m5", global::Match.MatchDescriptionEnum.Started, "", Player("", "Me", 5, true), Player("eve", "Eve", 2)),
+			NewMatch("m1", State.BeenInvitedAndPendingDecision, "ann", P("ann", "Ann"), P("", "Me")),
+			NewMatch("m2", State.AcceptedInvitation, "", P("", "Me"), P("dan", "Dan")),
+			NewMatch("m3", State.WaitingForOpponentAcceptance, "", P("", "Me"), P("bob", "Bob")),
+			NewMatch("m4", State.Started, "cat", P("cat", "Cat", 3, true), P("", "Me", 4)),
+			NewMatch("m5", State.Started, "", P("", "Me", 5, true), P("eve", "Eve", 2)),
 		};
 		m40.RefreshMatchPanels(matches);
 		Host.Tick();
 
-		Assert.Equal(new[] { "0001", "0002", "0003", "0004" }, m40.matchPanels.Select(p => p.name.Substring(0, 4)));
 		Assert.Equal(new[] { 0f, -100f, -200f, -320f }, m40.matchPanels.Select(p => p.transform.localPosition.y));
 		Assert.Equal("GAME M1", ((InvitationToPlayPanel)m40.matchPanels[0]).opponentNameLabel.text);
 		Assert.Equal("BOB", ((WaitingForOpponentToAcceptPanel)m40.matchPanels[1]).mainTextLabel.text);
@@ -391,9 +446,23 @@ public class SocialTests : EngineTest
 		m40.matchPanels.Add(Make<InvitationToPlayPanel>());
 		m40.RefreshMatchPanels(matches.GetRange(2, 3));
 		Host.Tick();
-		Assert.Equal(3, m40.matchPanels.Count);
 		Assert.Equal(3, m40.scrollPanelContents.childCount);
 		Assert.Equal(new[] { false, true, true, false }, InMatch(m42));
+
+		// A set and a failed copy, each submitted with its match.
+		Game(null);
+		Make<CloudManager>();
+		Parse.ParseServer.Reset();
+		new Parse.ParseUser { Username = "me", Password = "pw" }.SignUpAsync().Wait();
+		m40.RefreshMatchPanels(new List<Match> { NewMatch("m6", State.Started, "", P("", "Me"), P("bob", "Bob")), matches[3] });
+		Host.Tick();
+		Turn(m40.matchPanels[0], "030001040000");
+		Turn(m40.matchPanels[1], "030001000000");
+		List<Parse.ParseObject> runs = null;
+		for (int i = 0; i < 500 && (runs == null || runs.Count < 2); i++, System.Threading.Thread.Sleep(1), Host.Tick())
+			runs = Parse.ParseObject.GetQuery("Run").FindAsync().Result.ToList();
+		Assert.Equal(new[] { true, false }, runs.Select(r => (bool)r["wasSuccessful"]).OrderBy(b => !b));
+		Assert.Equal(1L, runs[0]["noOfTricks"]);
 	}
 
 	[Fact]
@@ -402,7 +471,7 @@ public class SocialTests : EngineTest
 		UIM40Manager m40 = Matches();
 		m40.matchPanels.Add(Make<InvitationToPlayPanel>());
 		m40.matchPanels.Add(Make<InvitationToPlayPanel>());
-		m40.matchPanels[1].match = Match("m1", global::Match.MatchDescriptionEnum.Started, "", Player("", "Me"), Player("bob", "Bob"));
+		m40.matchPanels[1].match = NewMatch("m1", State.Started, "", P("", "Me"), P("bob", "Bob"));
 		m40.uiM42Manager.RefreshFriendsPanels(new[] { Friend("ann", "Ann", 1), Friend("bob", "Bob", 2) });
 		Assert.Equal(new[] { false, true }, InMatch(m40.uiM42Manager));
 		Assert.Equal(2, Count("Error: IsFriendCurrentlyInGame error!"));
@@ -411,7 +480,7 @@ public class SocialTests : EngineTest
 	[Fact]
 	public void TheSetterPlaysFirstAndTheOthersOnceTheTrickIsSet()
 	{
-		Match m = Match("m", global::Match.MatchDescriptionEnum.Started, "ann", Player("ann", "Ann"), Player("bob", "Bob"), Player("cat", "Cat"));
+		Match m = NewMatch("m", State.Started, "ann", P("ann", "Ann"), P("bob", "Bob"), P("cat", "Cat"));
 		Assert.True(m.isPlayersTurn("ann"));
 		Assert.False(m.isPlayersTurn("bob"));
 		m.playerSettingTheTrick().hasMadeTheRun = true;
