@@ -237,11 +237,11 @@ public class SocialTests : EngineTest
 		run._objectRecorders[0].gameObject.tag = "SkateboardPath";
 		run._touchRecorder = Child<TouchRecorder>(run.transform, "Touches");
 		run._playerEventRecorder = Child<PlayerEventRecorder>(run.transform, "Events");
-		run.superSplinePrefab = Host.Prefab("Spline");
-		run.superSplinePrefab.AddComponent<Spline>();
-		run.superSplinePrefab.AddComponent<MeshRenderer>();
-		run.trickSymbol3DPrefab = Host.Prefab("TrickZone");
-		run.trickSymbol3DPrefab.AddComponent<TrickZoneTrigger>();
+		MeshRenderer spline;
+		run.superSplinePrefab = Prefab(out spline);
+		spline.gameObject.AddComponent<Spline>();
+		TrickZoneTrigger zone;
+		run.trickSymbol3DPrefab = Prefab(out zone);
 		run.splinePelletPrefab = Host.Prefab("Pellet");
 		if (UIManager.Instance == null) Make<UIManager>();
 		TrickListManager tricks = Make<TrickListManager>();
