@@ -6,7 +6,7 @@ using Parse;
 using UnityEngine;
 using Xunit;
 
-public class RunTests : EngineTest
+public class RunTests : UiTest
 {
 	readonly PlayerController pc;
 	readonly ResetManager reset;
@@ -39,15 +39,13 @@ public class RunTests : EngineTest
 		runManager = Make<RunManager>();
 		runManager.cubeSplinePos = Go("Cube").transform;
 		Make<HouseKeeping>();
-		Make<UIManager>().M50Manager = Make<UIM50Manager>();
+		MakeUIManager().M50Manager = Make<UIM50Manager>();
 		TrickListManager tricks = Make<TrickListManager>();
 		tricks.trickIconFSM = new PlayMakerFSM[0];
 		tricks.trickIconScripts = new TrickSymbol[0];
 		tricks.slotPosArray = new Transform[0];
 		tricks._trickList = new List<Trick>();
 		tricks.trickLabelFSM = Make<PlayMakerFSM>();
-		// Neither display (the UI's labels are another issue's): the list itself still runs.
-		tricks.trickListType = (TrickListManager.TrickListType)2;
 		fountain = Go("Fountain", Go("Environment", null, "Environment").transform).AddComponent<FountainFader>();
 		fountain.playerTransform = pc.transform;
 		PlayerManager.tutorialComplete = 1;

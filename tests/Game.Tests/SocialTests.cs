@@ -6,7 +6,7 @@ using Xunit;
 using State = Match.MatchDescriptionEnum;
 
 /// <summary>Jobs 26 to 29: achievements, the activity feed, pass and play, online matches and friends.</summary>
-public class SocialTests : EngineTest
+public class SocialTests : UiTest
 {
 	public SocialTests()
 	{
@@ -243,11 +243,10 @@ public class SocialTests : EngineTest
 		TrickZoneTrigger zone;
 		run.trickSymbol3DPrefab = Prefab(out zone);
 		run.splinePelletPrefab = Host.Prefab("Pellet");
-		if (UIManager.Instance == null) Make<UIManager>();
+		if (UIManager.Instance == null) MakeUIManager();
 		TrickListManager tricks = Make<TrickListManager>();
 		tricks.trickIconFSM = new PlayMakerFSM[0];
 		tricks._trickList = new List<Trick>();
-		tricks.trickListType = (TrickListManager.TrickListType)2;
 		PlayerManager.tutorialComplete = 1;
 		GameManager game = Make<GameManager>();
 		game.uiM41Manager = m41;
@@ -359,7 +358,7 @@ public class SocialTests : EngineTest
 
 	static UIM40Manager Matches()
 	{
-		UIManager ui = Make<UIManager>();
+		UIManager ui = MakeUIManager();
 		ui.activityView = Child<Transform>(ui.transform, "ActivityView", false).gameObject;
 		ui.M50Manager = Make<UIM50Manager>();
 		UIM40Manager m40 = Make<UIM40Manager>();
