@@ -48,13 +48,11 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
 
 		internal virtual bool isEnabled { get { return true; } }
 
@@ -100,8 +98,6 @@ namespace UnityEngine
 				else if (awoken) Messages.Call(this, "OnDisable", null);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
 	}
 
 	public sealed class Coroutine
@@ -127,8 +123,6 @@ namespace UnityEngine
 			lastStepFrame = Time.frameCount;
 			Coroutine inner = waitingOn as Coroutine;
 			if (inner != null && !inner.done) return true;
-			WaitForSeconds wait = waitingOn as WaitForSeconds;
-			if (wait != null && Time.time < wait.until) return true;
 			waitingOn = null;
 			while (stack.Count > 0)
 			{
@@ -156,7 +150,6 @@ namespace UnityEngine
 					stack.Push((IEnumerator)current);
 					continue;
 				}
-				if (current is WaitForSeconds) ((WaitForSeconds)current).until = Time.time + ((WaitForSeconds)current).seconds;
 				if (current is Coroutine) ((Coroutine)current).waiter = this;
 				waitingOn = current;
 				return true;
@@ -164,21 +157,6 @@ namespace UnityEngine
 			done = true;
 			if (waiter != null && !waiter.done && waiter.Step() == false) waiter.owner.coroutines.Remove(waiter);
 			return false;
-		}
-	}
-
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-		internal float until;
-
-		public WaitForSeconds(float seconds)
-		{
-			this.seconds = seconds;
 		}
 	}
 
@@ -207,16 +185,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time)
 		{
 			Host.AddInvoke(this, methodName, time);
-		}
-
-		public void CancelInvoke()
-		{
-			Host.CancelInvokes(this);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

@@ -165,11 +165,6 @@ namespace UnityEngine
 			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public static GameObject FindWithTag(string tag)
 		{
 			return FindGameObjectsWithTag(tag).FirstOrDefault();
@@ -178,11 +173,6 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Host.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			return Host.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 	}
 }

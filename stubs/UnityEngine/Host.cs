@@ -199,11 +199,6 @@ namespace UnityEngine
 			invokes.Add(new PendingInvoke { due = Time.time + delay, target = target, methodName = methodName });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour target)
-		{
-			invokes.RemoveAll(p => ReferenceEquals(p.target, target));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (PendingInvoke p in invokes.ToArray())

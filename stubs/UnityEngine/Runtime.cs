@@ -139,9 +139,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, "s", value); }
 		public static void SetInt(string key, int value) { Set(key, "i", value.ToString()); }
 		public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-		public static bool HasKey(string key) { lock (sync) return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { lock (sync) Values.Remove(key); Save(); }
-		public static void DeleteAll() { lock (sync) Values.Clear(); Save(); }
 
 		/// <summary>Every change goes to the file at once, so it outlives a crash.</summary>
 		static void Set(string key, string type, string value)

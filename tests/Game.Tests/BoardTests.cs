@@ -335,7 +335,8 @@ public class BoardTests : EngineTest, IDisposable
 		Assert.Same(concreteSurface, SurfaceManager.GetSkateSurface(concrete));
 		Assert.Same(defaultSurface, SurfaceManager.GetSkateSurface(new PhysicMaterial("ice")));
 		Assert.Same(defaultSurface, SurfaceManager.GetSkateSurface(null));
-		UnityEngine.Object.DestroyImmediate(concrete);
+		UnityEngine.Object.Destroy(concrete);
+		Host.Tick();
 		Assert.Same(defaultSurface, SurfaceManager.currentSkateSurface);
 		DeckSounds.Instance.DoBoardImpactGround(0.5f);
 		Assert.Same(defaultSurface.boardImpacts[0], sounds.impactSource.lastOneShot);
