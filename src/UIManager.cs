@@ -10,36 +10,8 @@ public class UIManager : MonoBehaviour {
 	public ItemMenu boardMenuManager;
 	public ItemMenu shoeMenuManager;
 	public UIM50Manager M50Manager;
-
-	private static UIManager _instance = null;
-	public static UIManager Instance { get { return _instance; } }
-
-	void Awake () {
-		if (_instance == null) _instance = this;
-	}
-
-	public GameObject activityView;
-
-	/// <summary>
-	/// Shows or hides the activity view.
-	/// </summary>
-	public bool setActivityView {
-		set { activityView.SetActive(value); }
-	}
-
-	/// <summary>
-	/// The trick list ticks the run's tricks off as they are done, with the count of those left.
-	/// </summary>
-	public void SetRunBackward (List<Trick> trickList) {
-		TrickListManager.Instance.SetRunBackward(trickList, true);
-	}
-
 	public LeaderBoardManager leaderBoardManager;
-
-	/// <summary>The high-score table goes to the leaderboard.</summary>
-	public void RefreshHighScores (Dictionary<string, object> dict) {
-		leaderBoardManager.RefreshHighScores(dict);
-	}
+	public GameObject activityView;
 
 	/// <summary>
 	/// The gameplay display's labels, then the run browser's.
@@ -62,6 +34,32 @@ public class UIManager : MonoBehaviour {
 		public bool expires;
 		public bool returnToPrevAfterExpire;
 		public float expiresAt;
+	}
+
+	private static UIManager _instance = null;
+	public static UIManager Instance { get { return _instance; } }
+
+	void Awake () {
+		if (_instance == null) _instance = this;
+	}
+
+	/// <summary>
+	/// Shows or hides the activity view.
+	/// </summary>
+	public bool setActivityView {
+		set { activityView.SetActive(value); }
+	}
+
+	/// <summary>
+	/// The trick list ticks the run's tricks off as they are done, with the count of those left.
+	/// </summary>
+	public void SetRunBackward (List<Trick> trickList) {
+		TrickListManager.Instance.SetRunBackward(trickList, true);
+	}
+
+	/// <summary>The high-score table goes to the leaderboard.</summary>
+	public void RefreshHighScores (Dictionary<string, object> dict) {
+		leaderBoardManager.RefreshHighScores(dict);
 	}
 
 	DisplayItem _displayItem = new DisplayItem();

@@ -66,11 +66,6 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static void Seed(int seed)
-		{
-			Random.Seed(seed);
-		}
-
 		/// <summary>Empties the scene and starts the clock, the input and the log again.</summary>
 		public static void Reset()
 		{
