@@ -44,6 +44,11 @@ public class GrindTrick : Trick
 		}
 	}
 
+	public override string iconName { get { return "000-Shuv-Grind"; } }
+
+	public override string bodyRotIconName { get { return string.Empty; } }
+
+	public override string cleannessString { get { return string.Empty; } }
 
 	/// <summary>
 	/// Matches only another grind on the same part of the board.

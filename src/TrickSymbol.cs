@@ -9,13 +9,18 @@ public class TrickSymbol : MonoBehaviour {
 	public UISprite sprite;
 	public UISprite bodyRotSprite;
 
-	public bool isVisible;
-	public string spriteName;
-	public string bodyRotSpriteName;
 	public PlayMakerFSM nextSymbolInChainFSM;
 
+	bool _isVisible;
+	string _spriteName;
+	string _bodyRotSpriteName;
+
+	public bool isVisible { get { return _isVisible; } set { _isVisible = value; RefreshSprites(); } }
+	public string spriteName { get { return _spriteName; } set { _spriteName = value; RefreshSprites(); } }
+	public string bodyRotSpriteName { get { return _bodyRotSpriteName; } set { _bodyRotSpriteName = value; RefreshSprites(); } }
+
 	/// <summary>
-	/// Shows the sprite names and the visibility last set; an empty body rotation name hides that sprite.
+	/// Shows the sprite names and the visibility on the sprites; an empty body rotation name hides that sprite.
 	/// </summary>
 	public void RefreshSprites () {
 		sprite.spriteName = spriteName;

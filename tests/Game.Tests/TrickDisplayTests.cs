@@ -41,20 +41,22 @@ public class TrickDisplayTests : UiTest
 		Assert.Equal("1|360 SHUVIT KICKFLIP|CLEAN", Shown(ui));
 		EventManager.OnTrickAction(new ManualTrick("071"));
 		Assert.Equal("2|NOSE MANUAL|", Shown(ui));
-		Assert.Equal("000-Shuv-Manual-T", list.trickIconScripts[0].spriteName);
+		Assert.Equal("000-Shuv-Manual-T", list.trickIconScripts[0].sprite.spriteName);
+		Assert.True(list.trickIconScripts[0].sprite.enabled);
 		Assert.Equal(2, list.trickIconFSM[0].Fsm.sentEvents.Count(e => e == "MoveForwardSlot"));
 		Assert.Equal(2, SlotsToMove(6));
 		list.DoTrickEvent("990000", true);
 		Assert.Equal("Error: can't send this type of trick event to trick display", Host.Log().Last());
 
-		ui.SetRunBackward(new List<Trick> { new AerialTrick("030000000000"), new GrindTrick("041"), new ManualTrick("070") });
-		Assert.Equal("3|OLLIE|", Shown(ui));
-		Assert.Equal("000-Shuv", list.trickIconScripts[0].sprite.spriteName);
+		ui.SetRunBackward(new List<Trick> { new GrindTrick("041"), new AerialTrick("030000000000"), new ManualTrick("070") });
+		Assert.Equal("3|NOSEGRIND|", Shown(ui));
+		Assert.Equal("000-Shuv-Grind", list.trickIconScripts[0].sprite.spriteName);
+		Assert.False(list.trickIconScripts[0].bodyRotSprite.enabled);
 		Assert.Equal("empty", list.trickIconScripts[3].sprite.spriteName);
-		EventManager.OnTrickAction(new GrindTrick("041"));
-		Assert.Equal("3|OLLIE|", Shown(ui));
 		EventManager.OnTrickAction(new AerialTrick("030000000000"));
-		Assert.Equal("2|NOSEGRIND|", Shown(ui));
+		Assert.Equal("3|NOSEGRIND|", Shown(ui));
+		EventManager.OnTrickAction(new GrindTrick("041"));
+		Assert.Equal("2|OLLIE|", Shown(ui));
 		Assert.Equal(-1, SlotsToMove(0));
 	}
 
@@ -96,7 +98,7 @@ public class TrickDisplayTests : UiTest
 		Assert.Equal("1|MANUAL|", RunBrowserShown(ui));
 		EventManager.OnReplayTrickAction(new ManualTrick("070"));
 		Assert.Equal("||", RunBrowserShown(ui));
-		Assert.False(list.trickIconScripts[6].isVisible);
+		Assert.False(list.trickIconScripts[6].sprite.enabled);
 		Assert.Equal("||", Shown(ui));
 	}
 
