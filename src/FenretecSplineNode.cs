@@ -50,7 +50,7 @@ public class FenretecSplineNode {
         return spline.transform.rotation * localRotation;
       }
       set {
-        localRotation = value * Quaternion.Inverse(spline.transform.rotation);
+        localRotation = Quaternion.Inverse(spline.transform.rotation) * value;
       }
     }
   }

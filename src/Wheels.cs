@@ -6,4 +6,8 @@ using UnityEngine;
 public class Wheels : MonoBehaviour {
 
 	public PhysicMaterial currentPhysicMaterial;
+
+	void OnCollisionEnter (Collision col) {
+		currentPhysicMaterial = col.collider.sharedMaterial;
+	}
 }

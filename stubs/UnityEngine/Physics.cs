@@ -57,12 +57,14 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
+		public PhysicMaterial sharedMaterial { get; set; }
 	}
 
 	/// <summary>Filled in by the host and sent with OnCollisionEnter/Stay/Exit.</summary>
 	public class Collision
 	{
 		public GameObject gameObject { get; set; }
+		public Collider collider { get; set; }
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
 		public Vector3 relativeVelocity { get; set; }
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,32 +54,16 @@ public class BoardTests : EngineTest, IDisposable
 		Make<DHTools>();
 		player = Make<PlayerController>();
 		board = new GameObject("board");
-		body = board.AddComponent<Rigidbody>();
-		body.maxAngularVelocity = float.PositiveInfinity;
-		BoardScript script = board.AddComponent<BoardScript>();
-		script.jumpSystem = board.AddComponent<JumpSystem>();
-		script.jumpSystem.arrowTargetLandingForward = new GameObject("arrow").transform;
-		script.wheels = board.AddComponent<Wheels>();
-		script.wheels.currentPhysicMaterial = concrete;
-		physics = board.AddComponent<BoardPhysics>();
-		physics.boardScript = script;
-		physics.testForceMult = 1;
 		player.boardTransform = board.transform;
-		player.boardScript = script;
+		physics = FitBoard(player);
+		physics.testForceMult = 1;
+		body = board.GetComponent<Rigidbody>();
+		body.maxAngularVelocity = float.PositiveInfinity;
+		player.boardScript.wheels = new GameObject("wheels").AddComponent<Wheels>();
+		player.boardScript.wheels.transform.parent = board.transform;
 
-		sounds = new GameObject("sounds").AddComponent<DeckSounds>();
-		sounds.transform.parent = board.transform;
-		sounds.impactSource = sounds.gameObject.AddComponent<AudioSource>();
-		sounds.bearingSource = sounds.gameObject.AddComponent<AudioSource>();
-		sounds.bearingSource.clip = new AudioClip();
-		sounds.bearingSource.Play();
-		sounds.grindSource = sounds.gameObject.AddComponent<AudioSource>();
-		sounds.grindSource.clip = new AudioClip();
-
-		collision = board.AddComponent<BoardCollision>();
-		collision.jumpSystem = script.jumpSystem;
-		collision.grindTriggers = new GameObject("grindTriggers");
-		collision.grindTriggers.SetActive(false);
+		sounds = board.GetComponentInChildren<DeckSounds>();
+		collision = board.GetComponent<BoardCollision>();
 		float[] along = { 0.5f, 0.3f, -0.3f, -0.5f };
 		collision.grindPointTransforms = new Transform[4];
 		for (int i = 0; i < 4; i++)
@@ -93,6 +78,15 @@ public class BoardTests : EngineTest, IDisposable
 		concreteSurface = new SkateSurface { physicMaterial = concrete, boardImpacts = new[] { new AudioClip() }, wheelImpacts = new[] { new AudioClip() } };
 		surfaces.skateSurfaces = new[] { defaultSurface, concreteSurface };
 		surfaces.grindSurfaces = new[] { new GrindSurface() };
+		Roll(concrete);
+	}
+
+	/// <summary>The wheels touch a surface of that material.</summary>
+	void Roll(PhysicMaterial material)
+	{
+		Collider surface = new GameObject("surface").AddComponent<Collider>();
+		surface.sharedMaterial = material;
+		player.boardScript.wheels.SendMessage("OnCollisionEnter", new Collision { gameObject = surface.gameObject, collider = surface });
 	}
 
 	/// <summary>A contact with an object of that layer; each contact is "thisTag/otherTag".</summary>
@@ -217,11 +211,13 @@ public class BoardTests : EngineTest, IDisposable
 		player.isGrounded = true;
 		Send("OnCollisionExit", 9);
 		Assert.False(player.isGrounded);
+		physics.SwitchToFenretecPhysics();
 		Host.Tick(20);
 		Send("OnCollisionEnter", 9, 4, "wheel/ground");
 		Assert.True(player.isGrounded);
-		Assert.True(Assert.Single(runEvents).isLand);
-		Assert.Equal(Time.time, runEvents[0].actionTime);
+		Assert.False(physics.isInAir);
+		Assert.Equal(new[] { RunEvent.PlayerAction.jump, RunEvent.PlayerAction.land }, runEvents.Select(e => e.playerAction));
+		Assert.Equal(Time.time, runEvents[1].actionTime);
 		Assert.Null(sounds.impactSource.lastOneShot);
 
 		Send("OnCollisionExit", 9);
@@ -229,6 +225,7 @@ public class BoardTests : EngineTest, IDisposable
 		Send("OnCollisionEnter", 16);
 		Assert.True(player.isGrinding);
 		Assert.True(collision.grindTriggers.activeSelf);
+		Assert.Equal("041", ((Trick)runEvents.Last()).trickId);
 		Send("OnCollisionStay", 16);
 		Assert.True(sounds.grindSource.isPlaying);
 		Assert.Equal(0.5f, sounds.grindSource.volume);
@@ -247,7 +244,7 @@ public class BoardTests : EngineTest, IDisposable
 		Assert.True(player.IsStacked);
 		Assert.True(player.isGrounded);
 		Assert.False(physics.isInAir);
-		Assert.Single(runEvents);
+		Assert.Equal(4, runEvents.Count);
 	}
 
 	GrindBoardPoint PointWith(params string[] triggerTags)
@@ -300,6 +297,7 @@ public class BoardTests : EngineTest, IDisposable
 		Send("OnCollisionEnter", 16);
 		Host.Tick(20);
 		Assert.True(player.isGrinding);
+		Assert.Single(runEvents);
 		Send("OnCollisionExit", 16);
 		Host.Tick(8);
 		Assert.True(player.isGrinding);
@@ -333,8 +331,10 @@ public class BoardTests : EngineTest, IDisposable
 		Host.Tick();
 		Assert.Same(concreteSurface, SurfaceManager.currentSkateSurface);
 		Assert.Same(concreteSurface, SurfaceManager.GetSkateSurface(concrete));
-		Assert.Same(defaultSurface, SurfaceManager.GetSkateSurface(new PhysicMaterial("ice")));
 		Assert.Same(defaultSurface, SurfaceManager.GetSkateSurface(null));
+		Roll(new PhysicMaterial("ice"));
+		Assert.Same(defaultSurface, SurfaceManager.currentSkateSurface);
+		Roll(concrete);
 		UnityEngine.Object.Destroy(concrete);
 		Host.Tick();
 		Assert.Same(defaultSurface, SurfaceManager.currentSkateSurface);

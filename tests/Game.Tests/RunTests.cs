@@ -27,11 +27,11 @@ public class RunTests : UiTest
 	{
 		pc = Make<PlayerController>("Player");
 		pc.boardTransform = Go("Board", pc.transform, "Skateboard").transform;
+		FitBoard(pc);
 		pc.mainCameraTransform = Go("Camera", pc.transform, "MainCamera").transform;
 		pc.mainCameraTransform.gameObject.AddComponent<Camera>();
 		pc.leftShoeMeshTransform = Go("LeftShoe", pc.transform, "LeftShoe").transform;
 		pc.rightShoeMeshTransform = Go("RightShoe", pc.transform, "RightShoe").transform;
-		pc.isGrounded = true;
 		reset = Make<ResetManager>();
 		reset.resetMarker = Make<ResetMarkerBob>();
 		reset.resetMarker.heightOffset = 0.5f;
@@ -77,8 +77,8 @@ public class RunTests : UiTest
 	}
 
 	/// <summary>
-	/// Ten idle frames, then the board rolls along x for a second: a jump at 0.2s, a tre flip, a
-	/// boardslide, and the landing that ends the run.
+	/// Ten idle frames, then the board rolls along x for a second: it leaves the ground at 0.2s
+	/// turning a tre flip, slides a rail on its middle and lands, which ends the run.
 	/// </summary>
 	Run Record(List<bool> results = null)
 	{
@@ -92,14 +92,29 @@ public class RunTests : UiTest
 			board.position += new Vector3(0.1f, 0, 0);
 			board.rotation = Quaternion.Euler(0, f * 3, 0);
 			Host.SetTouches(new Touch { position = new Vector2(f, 100) });
-			if (f == 10) EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.jump, board.position, 0));
-			if (f == 20) EventManager.OnRunAction(new AerialTrick("030001040000"));
-			if (f == 40) EventManager.OnRunAction(new GrindTrick("045"));
-			if (f == 59) EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.land, board.position, 0));
+			Deliver(f);
 			Host.Tick();
 		}
 		Host.SetTouches();
 		return run;
+	}
+
+	/// <summary>What the host delivers at that frame of the recorded run: the jump turning a tre flip, the boardslide and its end, the landing.</summary>
+	void Deliver(int frame, Vector3? turn = null)
+	{
+		if (frame == 10)
+		{
+			Contact(pc, "OnCollisionExit", 9);
+			Launch(pc, turn ?? new Vector3(0, 1080, 1080));
+		}
+		if (frame == 30) Launch(pc, Vector3.zero);
+		if (frame == 40)
+		{
+			pc.boardTransform.GetComponent<BoardCollision>().GrindingBoard = true;
+			Contact(pc, "OnCollisionEnter", 16);
+		}
+		if (frame == 45) Contact(pc, "OnCollisionExit", 16);
+		if (frame == 59) Contact(pc, "OnCollisionEnter", 9);
 	}
 
 	Run RecordAndLoad()
@@ -129,7 +144,7 @@ public class RunTests : UiTest
 		Assert.Equal(new Vector3(1, 0, 1), board.positions[1]);
 		Assert.NotEqual(new Vector3(1, 0, 1), board.positions[2]);
 		Assert.Equal(0f, board.times[0]);
-		Assert.Equal(new[] { "360 SHUVIT KICKFLIP", "BOARDSLIDE" }, run.trickNameArray);
+		Assert.Equal(new[] { "BOARDSLIDE", "360 SHUVIT KICKFLIP" }, run.trickNameArray);
 		Assert.Single(run.jumpList);
 		List<RunEvent> events = run._playerEventRecorder.runEventList;
 		Assert.Equal(4, events.Count);
@@ -178,7 +193,7 @@ public class RunTests : UiTest
 		Assert.Equal(recorded.crumbsCount, loaded.crumbsCount);
 		Assert.Equal(recorded._objectRecorders[0].positions[20], loaded._objectRecorders[0].positions[20]);
 		Assert.Equal(pc.boardTransform, loaded._objectRecorders[0].recordedObject);
-		Assert.Equal(new[] { "RunEvent", "AerialTrick", "GrindTrick", "RunEvent" }, loaded._playerEventRecorder.runEventList.Select(e => e.GetType().Name));
+		Assert.Equal(new[] { "RunEvent", "GrindTrick", "AerialTrick", "RunEvent" }, loaded._playerEventRecorder.runEventList.Select(e => e.GetType().Name));
 		Assert.Equal(recorded.trickNameArray, loaded.trickNameArray);
 		Assert.Equal("ann", loaded.ownerName);
 		Assert.Equal("r1", loaded.objectId);
@@ -225,8 +240,8 @@ public class RunTests : UiTest
 			Assert.Equal(Run.RunMode.playingReplay, run.runMode);
 			Assert.Same(dummy, fountain.playerTransform);
 			Assert.Equal(new Vector3(1, 0, 1), dummy.position);
-			Host.Tick(25);
-			Assert.Equal(3.3f, dummy.position.x, 1);
+			Host.Tick(45);
+			Assert.Equal(5.3f, dummy.position.x, 1);
 			Assert.Single(replayed);
 
 			run.PauseReplay();
@@ -235,7 +250,7 @@ public class RunTests : UiTest
 			Assert.Equal(held, dummy.position);
 			run.UnPauseReplay();
 			Host.Tick(60);
-			Assert.Equal(new[] { "360 SHUVIT KICKFLIP", "BOARDSLIDE", "360 SHUVIT KICKFLIP" }, replayed.Select(t => t.trickName));
+			Assert.Equal(new[] { "BOARDSLIDE", "360 SHUVIT KICKFLIP", "BOARDSLIDE" }, replayed.Select(t => t.trickName));
 			Assert.True((held - dummy.position).magnitude < 1e-3f);
 
 			run.StopReplay();
@@ -278,22 +293,21 @@ public class RunTests : UiTest
 		Host.Tick();
 		Assert.Equal(1.116f, runManager.cubeSplinePos.position.x, 2);
 
-		EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.jump, run.jumpList[0] + new Vector3(1.5f, 0, 0), 0));
-		EventManager.OnRunAction(new AerialTrick("030001040000"));
-		EventManager.OnRunAction(new GrindTrick("045"));
+		pc.boardTransform.position = run.jumpList[0] + new Vector3(1.5f, 0, 0);
+		for (int f = 10; f < 59; f++) { Deliver(f); Host.Tick(); }
 		Assert.Empty(results);
-		EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.land, Vector3.zero, 0));
+		Deliver(59);
 		Assert.Equal(new[] { true }, results);
 		run.StopCopyingRun();
 		Assert.Equal(Stances.goofy, pc.stance);
 
+		// The same run without the tre flip: its landing comes where the flip should.
 		results.Clear();
 		run.StartCopyingRun();
-		EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.jump, run.jumpList[0], 0));
-		EventManager.OnRunAction(new AerialTrick("030100000000"));
+		for (int f = 10; f < 60; f++) { Deliver(f, Vector3.zero); Host.Tick(); }
 		Assert.Equal(new[] { false }, results);
 		run.StopCopyingRun();
-		EventManager.OnRunAction(new RunEvent(RunEvent.PlayerAction.land, Vector3.zero, 0));
+		Contact(pc, "OnCollisionExit", 9);
 		Assert.Equal(new[] { false }, results);
 	}
 

@@ -36,27 +36,46 @@ public class TrickDisplayTests : UiTest
 	[Fact]
 	public void Job09TrickList()
 	{
+		PlayerController pc = Make<PlayerController>();
+		pc.boardTransform = new GameObject("Board").transform;
+		BoardCollision board = FitBoard(pc).GetComponent<BoardCollision>();
+		Host.Tick();
+		void TreFlip()
+		{
+			Contact(pc, "OnCollisionExit", 9);
+			Launch(pc, new Vector3(0, 1080, 1080));
+			Host.Tick(20);
+			Contact(pc, "OnCollisionEnter", 9);
+		}
+		void NoseGrind()
+		{
+			board.GrindingNoseAxle = true;
+			Contact(pc, "OnCollisionEnter", 16);
+			Contact(pc, "OnCollisionExit", 16);
+			Host.Tick(10);
+		}
+
 		list.SetPanelActive(true);
-		EventManager.OnTrickAction(new AerialTrick("030001040000") { cleanness = "CLEAN" });
-		Assert.Equal("1|360 SHUVIT KICKFLIP|CLEAN", Shown(ui));
-		EventManager.OnTrickAction(new ManualTrick("071"));
-		Assert.Equal("2|NOSE MANUAL|", Shown(ui));
-		Assert.Equal("000-Shuv-Manual-T", list.trickIconScripts[0].sprite.spriteName);
+		TreFlip();
+		Assert.Equal("1|360 SHUVIT KICKFLIP|", Shown(ui));
+		NoseGrind();
+		Assert.Equal("2|NOSEGRIND|", Shown(ui));
+		Assert.Equal("000-Shuv-Grind", list.trickIconScripts[0].sprite.spriteName);
 		Assert.True(list.trickIconScripts[0].sprite.enabled);
 		Assert.Equal(2, list.trickIconFSM[0].Fsm.sentEvents.Count(e => e == "MoveForwardSlot"));
 		Assert.Equal(2, SlotsToMove(6));
 		list.DoTrickEvent("990000", true);
 		Assert.Equal("Error: can't send this type of trick event to trick display", Host.Log().Last());
 
-		ui.SetRunBackward(new List<Trick> { new GrindTrick("041"), new AerialTrick("030000000000"), new ManualTrick("070") });
+		ui.SetRunBackward(new List<Trick> { new GrindTrick("041"), new AerialTrick("030001040000"), new ManualTrick("070") });
 		Assert.Equal("3|NOSEGRIND|", Shown(ui));
 		Assert.Equal("000-Shuv-Grind", list.trickIconScripts[0].sprite.spriteName);
 		Assert.False(list.trickIconScripts[0].bodyRotSprite.enabled);
 		Assert.Equal("empty", list.trickIconScripts[3].sprite.spriteName);
-		EventManager.OnTrickAction(new AerialTrick("030000000000"));
+		TreFlip();
 		Assert.Equal("3|NOSEGRIND|", Shown(ui));
-		EventManager.OnTrickAction(new GrindTrick("041"));
-		Assert.Equal("2|OLLIE|", Shown(ui));
+		NoseGrind();
+		Assert.Equal("2|360 SHUVIT KICKFLIP|", Shown(ui));
 		Assert.Equal(-1, SlotsToMove(0));
 	}
 
