@@ -815,8 +815,6 @@ public class CloudManager : MonoBehaviour
     private IEnumerator GetRunsForIncomingLevelCo()
     {
         var parameters = new Dictionary<string, object>();
-        // Runs are asked for by lastPlayedLevel, but submitRun tags runs with
-        // Application.loadedLevelName.
         parameters.Add("levelName", PlayerManager.lastPlayedLevel);
         parameters.Add("gameMode", (int)GameMode.RECORDED_LINE);
         // Asks for at most 15 runs near the player's eloRank.

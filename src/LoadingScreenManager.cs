@@ -3,13 +3,14 @@ using UnityEngine;
 
 /// <summary>
 /// The loading screen: whether the scene is still initializing or a new level is loading. When a
-/// level has loaded, the cloud starts behind the screen; the scene has initialized once the cloud
-/// adapter has, and HouseKeeping's fade out ends the loading.
+/// level has loaded, it becomes the last played level and the cloud starts behind the screen; the
+/// scene has initialized once the cloud adapter has, and HouseKeeping's fade out ends the loading.
 /// </summary>
 public class LoadingScreenManager : MonoBehaviour {
 
 	public bool sceneIsInitializing;
 	public bool isLoadingNewLevel;
+	bool cloudStarted;
 
 	private static LoadingScreenManager _instance = null;
 	public static LoadingScreenManager Instance { get { return _instance; } }
@@ -19,15 +20,21 @@ public class LoadingScreenManager : MonoBehaviour {
 	}
 
 	void OnLevelWasLoaded (int level) {
+		PlayerManager.lastPlayedLevel = Application.loadedLevelName;
 		isLoadingNewLevel = true;
 		sceneIsInitializing = true;
 		StartCoroutine(InitializeCloudAfterSceneStart());
 	}
 
-	/// <summary>The cloud starts once the level's objects have started, so its answers find them.</summary>
+	/// <summary>
+	/// The cloud starts once the level's objects have started, so its answers find them; it starts
+	/// with the first level only, and a later level goes on from the cloud adapter being ready.
+	/// </summary>
 	IEnumerator InitializeCloudAfterSceneStart () {
 		yield return null;
-		CloudManager.Instance.Initialize();
+		if (cloudStarted) OnCloudAdapterInitComplete();
+		else CloudManager.Instance.Initialize();
+		cloudStarted = true;
 	}
 
 	/// <summary>

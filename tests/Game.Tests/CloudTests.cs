@@ -20,7 +20,7 @@ public class CloudTests : EngineTest, IDisposable
 		Prime31.PlayGameServices.signOut();
 		Prime31.EtceteraAndroid.alerts.Clear();
 		Host.ipAddress = "10.0.0.2";
-		Host.levels = new[] { "Boot", "Analytics_Final", "MACBA_Final" };
+		Host.levels = new[] { "Boot", "Analytics_Final", "MACBA_Final", "Berrics_Final", "LES_Final", "Tutorial_Final" };
 	}
 
 	public void Dispose()
@@ -163,7 +163,6 @@ public class CloudTests : EngineTest, IDisposable
 	/// </summary>
 	static UIManager Boot(string level)
 	{
-		PlayerManager.lastPlayedLevel = level;
 		PlayerManager.userAlias = "Me";
 		PlayerManager.eloRank = 1200;
 		PlayerManager.stars = 7;
@@ -204,6 +203,14 @@ public class CloudTests : EngineTest, IDisposable
 		Assert.Equal("y", PlayerPrefs.GetString("WithGCGPGS"));
 		Assert.Contains("GPGSLogin", GameAnalyticsSDK.GameAnalytics.designEvents);
 		Assert.True(TickUntil(() => Host.Log().Any(l => l.StartsWith("Game version is up to date."))));
+
+		// A second level in the same session: the user stays signed in and that level's runs come.
+		Application.LoadLevel("LES_Final");
+		Host.Tick();
+		Level();
+		Assert.True(TickUntil(() => !LoadingScreenManager.Instance.isLoadingNewLevel));
+		Assert.Equal("G:" + Environment.UserName, ParseUser.CurrentUser.Username);
+		Assert.Equal(new[] { "Cat" }, RunManager.Instance.browseRunList.Select(r => r.ownerName));
 	}
 
 	/// <summary>No connection; or the account's password is not the one the device keeps. No player has a rank.</summary>
