@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Fades the fountain by its distance to a target transform.
+/// Only holds the player's transform; a replay swaps in its dummy, then puts the player back.
 /// </summary>
 public class FountainFader : MonoBehaviour {
 

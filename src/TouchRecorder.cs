@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Records the touches of a run and replays them, looping.
+/// Records the touches of a run; its replay shows nothing, since nothing reads replayed touches.
 /// </summary>
 public class TouchRecorder : Recorder {
 
@@ -26,12 +26,8 @@ public class TouchRecorder : Recorder {
 	public int crumbsCount;
 	public float minCrumbInterval;
 	public List<TouchesCrumb> touchesCrumbs = new List<TouchesCrumb>();
-	/// <summary>The touches the replay is at.</summary>
-	public TouchesCrumb replayTouches;
 
-	AnimationCurve[] _curves = new AnimationCurve[0]; // touch 1 x, y, touch 2 x, y
-
-	protected override float replayLength { get { return crumbsCount > 0 ? touchesCrumbs[crumbsCount - 1].theTime : 0f; } }
+	protected override float replayLength { get { return 0f; } }
 
 	public override void StartRecording () {
 		base.StartRecording();
@@ -51,24 +47,12 @@ public class TouchRecorder : Recorder {
 			(byte)Mathf.Min(touches.Length, byte.MaxValue)));
 	}
 
-	public void BuildAnimationCurves () {
-		_curves = BuildCurves(crumbsCount, 4, i => touchesCrumbs[i].theTime, i => new float[] {
-			touchesCrumbs[i].touch1pos.x, touchesCrumbs[i].touch1pos.y, touchesCrumbs[i].touch2pos.x, touchesCrumbs[i].touch2pos.y });
-	}
-
-	public override void PlayReplay () {
-		BuildAnimationCurves();
-		base.PlayReplay();
-	}
-
 	/// <summary>
-	/// Positions follow the curves; the count of touches down is the last crumb's at that time.
+	/// Run calls this once a run is loaded; no replay reads touch curves, so none are built.
 	/// </summary>
+	public void BuildAnimationCurves () {
+	}
+
 	protected override void ReplayAt (float time) {
-		if (crumbsCount == 0) return;
-		int last = 0;
-		while (last + 1 < crumbsCount && touchesCrumbs[last + 1].theTime <= time) last++;
-		float[] v = Evaluate(_curves, time);
-		replayTouches = new TouchesCrumb(time, new Vector2(v[0], v[1]), new Vector2(v[2], v[3]), touchesCrumbs[last].touchesDown);
 	}
 }

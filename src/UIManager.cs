@@ -36,6 +36,10 @@ public class UIManager : MonoBehaviour {
 		public float expiresAt;
 	}
 
+	DisplayItem _displayItem = new DisplayItem();
+	DisplayItem _previousDisplayItem = new DisplayItem();
+	DisplayItem _runBrowserDisplayItem = new DisplayItem();
+
 	private static UIManager _instance = null;
 	public static UIManager Instance { get { return _instance; } }
 
@@ -61,10 +65,6 @@ public class UIManager : MonoBehaviour {
 	public void RefreshHighScores (Dictionary<string, object> dict) {
 		leaderBoardManager.RefreshHighScores(dict);
 	}
-
-	DisplayItem _displayItem = new DisplayItem();
-	DisplayItem _previousDisplayItem = new DisplayItem();
-	DisplayItem _runBrowserDisplayItem = new DisplayItem();
 
 	/// <summary>
 	/// A lasting item that is replaced becomes the previous item, the one an expiring item can return to.

@@ -58,10 +58,7 @@ namespace Amazon.CognitoIdentity
 	{
 		public CognitoAWSCredentials(string accountId, string identityPoolId, string unAuthRoleArn, string authRoleArn, RegionEndpoint region)
 		{
-			IdentityPoolId = identityPoolId;
 		}
-
-		public string IdentityPoolId { get; private set; }
 
 		/// <summary>Cognito's keys come from its service, which is not here; the Firehose stand-in needs none.</summary>
 		public override ImmutableCredentials GetCredentials()

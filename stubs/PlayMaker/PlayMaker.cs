@@ -167,7 +167,6 @@ namespace HutongGames.PlayMaker
 			return (T)v;
 		}
 
-		public FsmFloat GetFsmFloat(string name) { return Get<FsmFloat>(name); }
 		public FsmInt GetFsmInt(string name) { return Get<FsmInt>(name); }
 		public FsmBool GetFsmBool(string name) { return Get<FsmBool>(name); }
 		public FsmGameObject GetFsmGameObject(string name) { return Get<FsmGameObject>(name); }

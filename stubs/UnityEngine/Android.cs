@@ -1,7 +1,8 @@
 // Stand-in for Unity's Android bridge. There is no JVM: AndroidJavaClass answers from stand-ins
-// for the Java classes the game names, which behave as a device without video capture or
-// Instagram would, and AndroidJavaProxy.Invoke calls the C# method of that name, so a Java
-// callback can be played; AndroidJavaProxy.Handed gives the host the proxies the Java side holds.
+// for the Java classes the game names, which behave as a device with video capture or Instagram
+// only when the host says so (Host.captureSupported, Host.instagramAvailable), and
+// AndroidJavaProxy.Invoke calls the C# method of that name, so a Java callback can be played;
+// AndroidJavaProxy.Handed gives the host the proxies the Java side holds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,7 +54,7 @@ namespace UnityEngine
 		public readonly string javaInterface;
 		internal static readonly Dictionary<string, AndroidJavaProxy> handed = new Dictionary<string, AndroidJavaProxy>();
 
-		/// <summary>Stand-in only: the latest proxy of that interface given to the Java side, whose callbacks the host plays; null if none.</summary>
+		/// <summary>Stand-in only: the latest proxy of that interface given to the Java side since Host.Reset, whose callbacks the host plays; null if none.</summary>
 		public static AndroidJavaProxy Handed(string javaInterface)
 		{
 			AndroidJavaProxy proxy;
@@ -123,18 +124,18 @@ namespace UnityEngine
 			return c;
 		}
 
-		/// <summary>The capture plugin on a device that connects to its services but has no video capture and no Instagram.</summary>
+		/// <summary>The capture plugin on a device that connects to its services; capture and Instagram are the host's settings.</summary>
 		static JavaStandIn VideoCapture()
 		{
 			JavaStandIn c = new JavaStandIn("com.example.john.videocapture.MainActivity");
 			c.methods["Init"] = args => ((AndroidJavaProxy)args[1]).Invoke("onConnected");
-			c.methods["isCaptureSupported"] = args => false;
-			c.methods["isAnyCaptureFileModeSupported"] = args => ((AndroidJavaProxy)args[0]).Invoke("onResult", false);
-			c.methods["isCaptureAvailable"] = args => ((AndroidJavaProxy)args[0]).Invoke("onAvailabilityChanged", false);
+			c.methods["isCaptureSupported"] = args => Host.captureSupported;
+			c.methods["isAnyCaptureFileModeSupported"] = args => ((AndroidJavaProxy)args[0]).Invoke("onResult", Host.captureSupported);
+			c.methods["isCaptureAvailable"] = args => ((AndroidJavaProxy)args[0]).Invoke("onAvailabilityChanged", Host.captureSupported);
 			// This device shows no capture overlay; the host may play its states (1 shown, 2 started,
 			// 3 stopped, 4 dismissed) on the StateCallback given here.
 			c.methods["startCapture"] = args => null;
-			c.methods["isInstagramAvailable"] = args => false;
+			c.methods["isInstagramAvailable"] = args => Host.instagramAvailable;
 			c.methods["openInstagram"] = args => null;
 			c.methods["openInstagramView"] = args => null;
 			return c;

@@ -23,6 +23,8 @@ namespace UnityEngine
 		public static float frameStep = 1f / 60f;
 		/// <summary>Unity logs a script's exception and goes on; set this to have it thrown to the host.</summary>
 		public static bool rethrowExceptions;
+		/// <summary>Whether the Android capture plugin supports video capture, and whether Instagram is installed.</summary>
+		public static bool captureSupported, instagramAvailable;
 
 		internal static Vector2? click;
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -81,6 +83,7 @@ namespace UnityEngine
 			keysDown.Clear();
 			touches = new Touch[0];
 			lock (log) log.Clear();
+			AndroidJavaProxy.handed.Clear();
 			PlayerPrefs.Unload();
 			Random.Seed(0);
 		}

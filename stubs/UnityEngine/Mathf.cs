@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Mathf and UnityEngine.Random (seeded through Host.Seed for
+// Stand-in for UnityEngine.Mathf and UnityEngine.Random (seeded anew by Host.Reset for
 // repeatable runs).
 using System;
 

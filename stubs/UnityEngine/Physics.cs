@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics: nothing is simulated. A Rigidbody keeps its velocities and settings,
-// forces change velocity by force*dt/mass, and the host delivers collisions itself.
+// forces change velocity by force*dt (a mass of 1), and the host delivers collisions itself.
 using System;
 
 namespace UnityEngine
@@ -22,7 +22,6 @@ namespace UnityEngine
 
 		public Vector3 velocity { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
-		public float mass { get; set; } = 1;
 		public float maxAngularVelocity { get; set; } = 7;
 		public Vector3 inertiaTensor { get; set; } = Vector3.one;
 
@@ -34,7 +33,7 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force)
 		{
-			velocity = velocity + force * Time.deltaTime / mass;
+			velocity = velocity + force * Time.deltaTime;
 		}
 
 		public void AddTorque(Vector3 torque)

@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView { get; set; } = 60;
 		public float depth { get; set; }
-		public float aspect { get; set; } = 16f / 9f;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public RenderTexture targetTexture { get; set; }
 
 		/// <summary>Draws nothing.</summary>

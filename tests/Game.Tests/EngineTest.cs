@@ -15,6 +15,7 @@ public abstract class EngineTest
 		if (Directory.Exists(Host.dataPath)) Directory.Delete(Host.dataPath, true);
 		Host.rethrowExceptions = true;
 		Host.frameStep = 1f / 60f;
+		Host.captureSupported = Host.instagramAvailable = false;
 	}
 
 	protected static T Make<T>(string name = null) where T : Component

@@ -18,11 +18,14 @@ public class PlatformBridgeTests : EngineTest
 	[Fact]
 	public void Job30VideoCapture()
 	{
+		Host.captureSupported = Host.instagramAvailable = true;
 		List<bool> results = new List<bool>();
 		VideoCaptureWrapper.checkCapture(results.Add);
-		Assert.Equal(new[] { false }, results);
-		Assert.True(Logged("is capture supported false"));
-		Assert.False(VideoCaptureWrapper.isInstagramAvailable());
+		Assert.Equal(new[] { true }, results);
+		Assert.True(VideoCaptureWrapper.isInstagramAvailable());
+		VideoCaptureWrapper.openInstagram();
+		VideoCaptureWrapper.openInstagramView();
+		Assert.True(Logged("Java call: com.example.john.videocapture.MainActivity.openInstagramView"));
 
 		VideoCaptureWrapper.startRecording();
 		AndroidJavaProxy overlay = AndroidJavaProxy.Handed(Capture + "StateCallback");
@@ -32,10 +35,11 @@ public class PlatformBridgeTests : EngineTest
 	}
 
 	[Fact]
-	public void CaptureConnectionLossReportsUnsupportedAndMissingHandlersAreSkipped()
+	public void NoCaptureOrConnectionLossReportsUnsupportedAndMissingHandlersAreSkipped()
 	{
 		List<bool> results = new List<bool>();
 		VideoCaptureWrapper.checkCapture(results.Add);
+		Assert.True(Logged("is capture supported false"));
 		AndroidJavaProxy connection = AndroidJavaProxy.Handed(Capture + "ConnectedStatusCallback");
 		connection.Invoke("onConnectionFailed", "SERVICE_MISSING");
 		connection.Invoke("onConnectionSuspended", 2);

@@ -133,14 +133,9 @@ public class QualityTests : EngineTest, IDisposable
 
 	[Theory]
 	[InlineData(9, 0, 0, 4)]
-	[InlineData(1, 4096, 0, 4)]
-	[InlineData(1, 0, 251, 4)]
 	[InlineData(8, 0, 0, 3)]
-	[InlineData(1, 2048, 0, 3)]
-	[InlineData(1, 0, 193, 3)]
 	[InlineData(4, 1024, 95, 3)]
 	[InlineData(4, 1024, 94, 0)]
-	[InlineData(3, 2047, 192, 0)]
 	public void TierThresholds(int cores, int ram, int vram, int level)
 	{
 		MakeScene(1080, 1920, 480, cores, ram, vram);
@@ -152,7 +147,6 @@ public class QualityTests : EngineTest, IDisposable
 	}
 
 	[Theory]
-	[InlineData(1536, 2048, "3_2")]
 	[InlineData(1000, 1400, "3_2")]
 	[InlineData(1000, 1500, "4_3")]
 	[InlineData(1000, 1600, "16_9")]

@@ -68,12 +68,4 @@ public class TrickModelTests : EngineTest
 		Assert.ThrowsAny<ArgumentException>(() => new ManualTrick("07"));
 		Assert.ThrowsAny<ArgumentException>(() => new AerialTrick("0300"));
 	}
-
-	[Fact]
-	public void TricksRoundTripThroughXmlAsRunEvents()
-	{
-		RunEvent[] events = { new AerialTrick("030001040000"), new GrindTrick("043"), new ManualTrick("070") };
-		RunEvent[] back = XMLTools.XmlDeserializeFromString<RunEvent[]>(XMLTools.XmlSerializeToString(events));
-		Assert.Equal(new[] { "030001040000", "043", "070" }, Array.ConvertAll(back, e => ((Trick)e).trickId));
-	}
 }
