@@ -40,6 +40,10 @@ public class ManualTrick : Trick
 
     public override string iconName { get { return "000-Shuv-Manual-T"; } }
 
+    public override string bodyRotIconName { get { return string.Empty; } }
+
+    public override string cleannessString { get { return string.Empty; } }
+
     public override string trickId
     {
         get

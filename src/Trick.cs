@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Placeholder strings are returned by every virtual property a subclass does not override, so they
-/// can show up in the UI or in id comparisons.
+/// Placeholder strings are returned by every virtual property a subclass does not override. The
+/// game's aerials, grinds and manuals override each one the trick display reads.
 /// </summary>
 [Serializable]
 public class Trick :RunEvent

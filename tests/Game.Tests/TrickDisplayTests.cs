@@ -66,6 +66,10 @@ public class TrickDisplayTests : UiTest
 		Assert.Equal(2, SlotsToMove(6));
 		list.DoTrickEvent("990000", true);
 		Assert.Equal("Error: can't send this type of trick event to trick display", Host.Log().Last());
+		EventManager.OnTrickAction(new ManualTrick("071"));
+		Assert.Equal("3|NOSE MANUAL|", Shown(ui));
+		Assert.Equal("000-Shuv-Manual-T", list.trickIconScripts[0].sprite.spriteName);
+		Assert.False(list.trickIconScripts[0].bodyRotSprite.enabled);
 
 		ui.SetRunBackward(new List<Trick> { new GrindTrick("041"), new AerialTrick("030001040000"), new ManualTrick("070") });
 		Assert.Equal("3|NOSEGRIND|", Shown(ui));
@@ -77,6 +81,10 @@ public class TrickDisplayTests : UiTest
 		NoseGrind();
 		Assert.Equal("2|360 SHUVIT KICKFLIP|", Shown(ui));
 		Assert.Equal(-1, SlotsToMove(0));
+
+		ui.SetRunBackward(new List<Trick> { new ManualTrick("070") });
+		Assert.Equal("1|MANUAL|", Shown(ui));
+		Assert.False(list.trickIconScripts[0].bodyRotSprite.enabled);
 	}
 
 	[Fact]
