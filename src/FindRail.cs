@@ -7,9 +7,9 @@ public class FindRail : MonoBehaviour {
 	/// unchanged when none is found.
 	/// </summary>
 	public void FindTheRail () {
-		// FindWithTag returns null when no object has the tag, and the GetComponent call would
-		// then throw.
-		RailPointer rp = GameObject.FindWithTag ("Environment").GetComponent<RailPointer> ();
+		// FindWithTag returns null when no object has the tag.
+		GameObject environment = GameObject.FindWithTag ("Environment");
+		RailPointer rp = environment == null ? null : environment.GetComponent<RailPointer> ();
 		if (rp != null)
 		{
 			GameObject rail = rp.theRail;

@@ -35,9 +35,8 @@ public class InfinityPlane : MonoBehaviour {
 			{
 				if (playerObject.position.x > playAreaSize)
 				{
-					// With size 100 and x 101 the player moves to x -201, outside the opposite
-					// edge, and is then caught by the negative-x check.
-					playerObject.rigidbody.MovePosition(new Vector3(-playerObject.position.x-playAreaSize,playerObject.position.y,playerObject.position.z));
+					// Positive x shifts by -playAreaSize: x 101 with size 100 goes to 1.
+					playerObject.rigidbody.MovePosition(new Vector3(playerObject.position.x-playAreaSize,playerObject.position.y,playerObject.position.z));
 				}
 				if (playerObject.position.x < -playAreaSize)
 				{
@@ -51,9 +50,8 @@ public class InfinityPlane : MonoBehaviour {
 				}
 				if (playerObject.position.z < -playAreaSize)
 				{
-					// z -101 with size 100 goes to 201, which the positive-z check then pulls back
-					// to 101 and then 1.
-					playerObject.rigidbody.MovePosition(new Vector3(playerObject.position.x,playerObject.position.y,-playerObject.position.z+playAreaSize));
+					// Negative z shifts by +playAreaSize: z -101 with size 100 goes to -1.
+					playerObject.rigidbody.MovePosition(new Vector3(playerObject.position.x,playerObject.position.y,playerObject.position.z+playAreaSize));
 				}
 			}
 	}

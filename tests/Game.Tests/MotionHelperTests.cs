@@ -32,6 +32,8 @@ public class MotionHelperTests : EngineTest
 		node.transform.localRotation = Quaternion.identity;
 		Near(Vector3.right, node.Rotation * Vector3.forward);
 		Near(Vector3.forward, node.transform.forward);
+		node.Rotation = Quaternion.Euler(30, 0, 0);
+		Near(new Vector3(0, -0.5f, Mathf.Sqrt(3) / 2), node.Rotation * Vector3.forward);
 	}
 
 	[Fact]

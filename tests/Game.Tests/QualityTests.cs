@@ -170,8 +170,11 @@ public class QualityTests : EngineTest, IDisposable
 		Rigidbody player = Make<Rigidbody>();
 		player.tag = "Player";
 		player.transform.position = new Vector3(101, 2, -101);
-		// +x goes to the far side, -x and +z come in by the area's size, -z is mirrored.
-		Host.Tick(3);
+		// Each side comes in by the area's size.
+		Host.Tick();
+		Assert.Equal(new Vector3(1, 2, -1), player.transform.position);
+		player.transform.position = new Vector3(-101, 2, 101);
+		Host.Tick();
 		Assert.Equal(new Vector3(-1, 2, 1), player.transform.position);
 		player.transform.position = new Vector3(-50, 2, 50);
 		Host.Tick();
