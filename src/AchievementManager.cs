@@ -99,6 +99,11 @@ public class AchievementManager : MonoBehaviour {
 			c.DeInit();
 		}
 
+		EventManager.onPurchaseBoardE -= BoardsUnlockedCheck;
+		EventManager.onRunCopiedE -= RunsCopied200Check;
+		EventManager.onRunCopiedE -= RunsCopied500Check;
+		EventManager.onTrickActionE -= TreFlipsCheck;
+		EventManager.onStarsEarnedE -= StarsEarned100Check;
 	}
 
 	/// <summary>
@@ -156,9 +161,11 @@ public class AchievementManager : MonoBehaviour {
 		if(_instance == null) {
 			_instance = this;
 		}
-
-		Init();
 		
+	}
+
+	void OnEnable() {
+		Init();
 	}
 
 	void OnDisable() {

@@ -81,8 +81,8 @@ public class LeaderBoardItem : MonoBehaviour
                         }
         
         /// <summary>
-        /// The ordinal suffix is picked from the last digit alone. 1, 21 and 11 all take the "1st"
-        /// term, and 2 and 12 both take the "2nd" term. Every other ending takes the "nth" term.
+        /// The ordinal suffix is picked from the last digit: 1 and 21 take the "1st" term, 2 the
+        /// "2nd" term, 3 the "3rd" term. 11, 12 and 13, and every other ending, take the "nth" term.
         /// </summary>
         public int place
                         {
@@ -96,7 +96,12 @@ public class LeaderBoardItem : MonoBehaviour
                                         
                                         string NumberWithEnd;
                                         
-                                        if(lastdigit == '1')
+                                        if(value % 100 / 10 == 1)
+                                        {
+                                                NumberWithEnd = I2.Loc.ScriptLocalization.Get("Result_nthPlace_ShortFilterMothod");
+                                        }
+                        
+                                        else if(lastdigit == '1')
                                         {       
                                                 NumberWithEnd = I2.Loc.ScriptLocalization.Get("Result_1stPlace_ShortFilterMothod");
                                         }

@@ -38,8 +38,16 @@ public class MainMenuButton: MonoBehaviour
 	{
 		if (isDown)
 		{
-			// Reads the first touch only; with no active touch (for example a mouse in the editor)
-			// this index throws.
+			ForwardNGUIEvent(NGuiPlayMakerEventsEnum.OnPress);
+		}
+		// Touch movement is only tracked for a touch; a mouse, as in the editor, has none.
+		if (Input.touches.Length == 0)
+		{
+			return;
+		}
+		if (isDown)
+		{
+			// Reads the first touch only.
 			downPos = Input.touches[0].position;
 			holding = true;
 			Debug.LogError("xxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxx down "+Input.touches[0].position);
@@ -56,7 +64,10 @@ public class MainMenuButton: MonoBehaviour
 	void OnClick()
 	{
 		ForwardNGUIEvent(NGuiPlayMakerEventsEnum.OnClick);
-		Debug.LogError("click:"+deltaPos+" "+Input.touches[0].deltaPosition);
+		if (Input.touches.Length > 0)
+		{
+			Debug.LogError("click:"+deltaPos+" "+Input.touches[0].deltaPosition);
+		}
 	}
 
 	void Update()

@@ -12,7 +12,7 @@ public class PanoramaSlider : MonoBehaviour {
 	void Update () {
 		
 		Debug.Log(_anchor.relativeOffset.x + " " + (Time.deltaTime * 1000));
-		// Mathf.Repeat keeps the horizontal offset in [0, 1), so the anchor wraps around.
-		_anchor.relativeOffset = new Vector2(Mathf.Repeat(_anchor.relativeOffset.x + Time.deltaTime * 1000, 1f), _anchor.relativeOffset.y);
+		// Mathf.Repeat keeps the horizontal offset in [0, 1), so the anchor wraps around once a second.
+		_anchor.relativeOffset = new Vector2(Mathf.Repeat(_anchor.relativeOffset.x + Time.deltaTime, 1f), _anchor.relativeOffset.y);
 	}
 }

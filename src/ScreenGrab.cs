@@ -62,8 +62,11 @@ public class ScreenGrab : MonoBehaviour {
 		
 		RenderTexture.active = previousRT;
 		virtuCamera.camera.targetTexture = null;
+		Destroy(tempRT);
 		
-	    DHTools.Instance.InvokeNextFrame(DoBreak);
+		// The camera of this grab goes, not one that a grab in between has made.
+		GameObject camNode = tempCamNode;
+	    DHTools.Instance.InvokeNextFrame(() => Destroy(camNode));
 	}
 	
 	void DoBreak () {

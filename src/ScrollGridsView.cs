@@ -107,8 +107,9 @@ public class ScrollGridsView : MonoBehaviour
 	private void CreateGrid(int indx)
 	{
 		// Negative indices and grids past the item count are skipped; CreateGridGameObject returns
-		// null for those.
-		if (indx >= 0 && !_grids.ContainsKey(indx))
+		// null for those. So is a grid whose neighbours an earlier creation in the same pass has
+		// destroyed.
+		if (indx >= 0 && !_grids.ContainsKey(indx) && (_grids.ContainsKey(indx - 1) || _grids.ContainsKey(indx + 1)))
 		{
 			GridData gridData = CreateGridGameObject(indx);
 			if (gridData == null)
@@ -118,8 +119,7 @@ public class ScrollGridsView : MonoBehaviour
 
 			_grids.Add(indx, gridData);
 
-			// Every new index is next to an existing grid, so one of the neighbours is always
-			// there to position from.
+			// One of the neighbours is always there to position from.
 			if (_grids.ContainsKey(indx - 1))
 			{
 				gridData.m_vPosition = _grids[indx - 1].m_vPosition + _vGridOffest;

@@ -148,14 +148,15 @@ public class TrickListManager : MonoBehaviour {
 	}
 	
 	private void ShrinkSymbols (){
-		foreach (PlayMakerFSM fsm in trickIconFSM) {
-			if (fsm == null) {
+		// Indexed, so an icon read after Initialize comes from the rebuilt array.
+		for (int i = 0; i < trickIconFSM.Length; i++) {
+			if (trickIconFSM[i] == null) {
 				Debug.LogError("why was this not init already?");
 				Initialize();
 			}
 			// Pending slot moves are cleared before each icon shrinks.
-			fsm.FsmVariables.GetFsmInt("SlotsToMove").Value = 0;
-			fsm.Fsm.Event("ShrinkSymbol");
+			trickIconFSM[i].FsmVariables.GetFsmInt("SlotsToMove").Value = 0;
+			trickIconFSM[i].Fsm.Event("ShrinkSymbol");
 		}
 	}
 	
@@ -348,6 +349,7 @@ public class TrickListManager : MonoBehaviour {
 	
 	void CacheMoveForwardSlot(TrickDisplay newTrickDisplay) {
 		trickCounter++;
+		newTrickDisplay.trickCounter = trickCounter;
 		forwardTrickListBuffer.Add(newTrickDisplay);
 		TryDoNextMove();
 	}
@@ -375,7 +377,7 @@ public class TrickListManager : MonoBehaviour {
 		if (forwardTrickListBuffer.Count > 0) {
 			
 			if (forwardTrickListBuffer[0].useTextDisplay) {
-				DisplayItem(iconsActive ? trickCounter.ToString() : string.Empty, forwardTrickListBuffer[0].trickName, forwardTrickListBuffer[0].cleanness, false);
+				DisplayItem(iconsActive ? forwardTrickListBuffer[0].trickCounter.ToString() : string.Empty, forwardTrickListBuffer[0].trickName, forwardTrickListBuffer[0].cleanness, false);
 			}
 			
 			//fire events conditionally

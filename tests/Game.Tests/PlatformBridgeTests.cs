@@ -117,6 +117,7 @@ public class PlatformBridgeTests : EngineTest
 	{
 		ScreenGrab grab = MakeGrabber();
 		grab.GrabScreen();
+		RenderTexture target = grab.tempCamNode.GetComponent<Camera>().targetTexture;
 		Assert.Equal(45, grab.tempCamNode.GetComponent<Camera>().fieldOfView);
 		Assert.True(grab.tempCamNode.GetComponent<CamRemoveAlphaFromRenderTex>().isDoing);
 		Host.Tick(2);
@@ -126,6 +127,7 @@ public class PlatformBridgeTests : EngineTest
 		Assert.Equal(1, PlayerPrefs.GetInt("loadScreenCaptured"));
 		Assert.Equal(0, grab.transform.childCount);
 		Assert.Null(RenderTexture.active);
+		Assert.True(target == null);
 	}
 
 	[Fact]

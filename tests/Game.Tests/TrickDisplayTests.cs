@@ -85,6 +85,12 @@ public class TrickDisplayTests : UiTest
 		ui.SetRunBackward(new List<Trick> { new ManualTrick("070") });
 		Assert.Equal("1|MANUAL|", Shown(ui));
 		Assert.False(list.trickIconScripts[0].bodyRotSprite.enabled);
+
+		// An icon destroyed: emptying the list makes the icons again and shrinks them.
+		Object.Destroy(list.trickIconFSM[3].gameObject);
+		Host.Tick();
+		list.EmptyTrickList();
+		Assert.Contains("ShrinkSymbol", list.trickIconFSM[3].Fsm.sentEvents);
 	}
 
 	[Fact]
@@ -97,7 +103,7 @@ public class TrickDisplayTests : UiTest
 		Assert.Equal("||", Shown(ui));
 		list.trickLabelFSM.FsmVariables.GetFsmBool("isBusy").Value = false;
 		list.TryDoNextMove();
-		Assert.Equal("2|BOARDSLIDE|", Shown(ui));
+		Assert.Equal("1|BOARDSLIDE|", Shown(ui));
 		Assert.Equal(1, SlotsToMove(3));
 		list.TryDoNextMove();
 		Assert.Equal("2|MANUAL|", Shown(ui));

@@ -224,16 +224,21 @@ public class WidgetTests : UiTest
 		grid.cellHeight = 50;
 		GameObject itemPrefab = Host.Prefab("Item");
 		itemPrefab.AddComponent<UISprite>();
-		GameObject view = new GameObject("View");
-		view.SetActive(false);
-		view.AddComponent<UIPanel>().SetRect(0, 0, 400, 200);
-		ScrollGridsView scroll = view.AddComponent<ScrollGridsView>();
-		scroll.m_pGridPrefab = gridPrefab;
-		scroll.m_pItemPrefab = itemPrefab;
-		scroll.m_iGridItemsCount = 6;
-		scroll.m_iGridCreateTreshold = 50;
-		view.SetActive(true);
-		scroll.Show(20);
+		GameObject view = null;
+		ScrollGridsView View(int width)
+		{
+			view = new GameObject("View");
+			view.SetActive(false);
+			view.AddComponent<UIPanel>().SetRect(0, 0, width, 200);
+			ScrollGridsView scroll = view.AddComponent<ScrollGridsView>();
+			scroll.m_pGridPrefab = gridPrefab;
+			scroll.m_pItemPrefab = itemPrefab;
+			scroll.m_iGridItemsCount = 6;
+			scroll.m_iGridCreateTreshold = 50;
+			view.SetActive(true);
+			return scroll;
+		}
+		View(400).Show(20);
 		Host.Tick();
 		Func<string> grids = () => string.Join(" ", view.GetComponentsInChildren<UIGrid>().Select(g => g.name + "@" + g.transform.localPosition.x + "/" + g.GetComponentsInChildren<UISprite>().Length));
 		Assert.Equal("Grid 0@0/6 Grid 1@300/6", grids());
@@ -244,6 +249,15 @@ public class WidgetTests : UiTest
 			Host.Tick();
 		}
 		Assert.Equal("Grid 2@600/6 Grid 3@900/2", grids());
+
+		// A view wider than two grids asks for grids on both sides in one pass.
+		View(600).Show(60);
+		for (int x = 0; x <= 1650; x += 150)
+		{
+			view.transform.localPosition = new Vector3(-x, 0, 0);
+			Host.Tick();
+		}
+		Assert.Equal("Grid 6@1800/6 Grid 7@2100/6", grids());
 	}
 
 	[Fact]
@@ -265,9 +279,8 @@ public class WidgetTests : UiTest
 		UIAnchor anchor = Make<UIAnchor>();
 		anchor.relativeOffset = new Vector2(0.5f, 0.2f);
 		anchor.gameObject.AddComponent<PanoramaSlider>();
-		Host.frameStep = 0.0002f;
 		Host.Tick(3);
-		Assert.Equal(0.1f, anchor.relativeOffset.x, 3);
+		Assert.Equal(0.55f, anchor.relativeOffset.x, 3);
 		Assert.Equal(0.2f, anchor.relativeOffset.y);
 	}
 
@@ -330,8 +343,14 @@ public class WidgetTests : UiTest
 		Host.SetTouches(new Touch { position = new Vector2(40, 30) });
 		go.SendMessage("OnPress", false);
 		go.SendMessage("OnClick");
-		Assert.Equal("OnClick", fsm.Fsm.sentEvents.Single());
+		Assert.Equal("OnPress OnClick", string.Join(" ", fsm.Fsm.sentEvents));
 		Assert.Equal("Error: click:(30.0, 20.0) (0.0, 0.0)", Host.Log().Last());
+		// A mouse: no touch.
+		Host.SetTouches();
+		go.SendMessage("OnPress", true);
+		go.SendMessage("OnPress", false);
+		go.SendMessage("OnClick");
+		Assert.Equal("OnPress OnClick OnPress OnClick", string.Join(" ", fsm.Fsm.sentEvents));
 		Assert.False(Make<MainMenuButton>().enabled);
 	}
 }
