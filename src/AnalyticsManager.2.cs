@@ -195,14 +195,16 @@ public class AnalyticsManager : MonoBehaviour
 			// record. That gives 19 fields per line, in the fixed order the stream consumer
 			// expects, so fields can't be reordered or dropped.
 			sw.Write("\n");
+			sw.Flush();
 
 
 			var request = new PutRecordRequest();
 		
 			request.DeliveryStreamName = streamname;
+			// The send runs after these streams are disposed, so it gets its own copy, read from the start.
 			request.Record = new Amazon.KinesisFirehose.Model.Record
 			{
-				Data = ms
+				Data = new MemoryStream(ms.ToArray())
 			};
 
 

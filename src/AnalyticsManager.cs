@@ -8,9 +8,9 @@ public class FlurryInit : MonoBehaviour
 
 	void Awake () {
         if(Application.platform != RuntimePlatform.OSXEditor) {
-            // An empty Inspector string is not null, so once the component is serialized the
-            // override key is used even when left blank.
-            if(flurryAndroidOverridingKey != null) {
+            // An override key left blank in the Inspector is serialized as an empty string, and the
+            // API key is used.
+            if(!string.IsNullOrEmpty(flurryAndroidOverridingKey)) {
 		        FlurryAgent.Instance.onStartSession(flurryAndroidOverridingKey);
             }
             else {

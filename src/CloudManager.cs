@@ -768,7 +768,7 @@ public class CloudManager : MonoBehaviour
         if (debugCloudEvents){FenreNor.Log(Time.realtimeSinceStartup + "  Get high scores");}
 
         // Marked pending before the coroutine starts so the queue waits for it; Stop is reached
-        // only after a call that does not fault.
+        // after a call that does not fault, or once the device reports no connection.
         _highScoresCallback.Start();
 
         StartCoroutine(getHighScoresCo());
@@ -787,7 +787,7 @@ public class CloudManager : MonoBehaviour
             {
                 yield return null;
             }
-            if(quaryTask.IsFaulted)
+            if(quaryTask.IsFaulted && NetTool.IsConnected())
             {
                 // keep trying
             } else
@@ -836,7 +836,7 @@ public class CloudManager : MonoBehaviour
             {
                 yield return null;
             }
-            if(quaryTask.IsFaulted)
+            if(quaryTask.IsFaulted && NetTool.IsConnected())
             {
                 // keep trying
             } else
@@ -846,8 +846,8 @@ public class CloudManager : MonoBehaviour
 
         }
 
-        // A call that returns without faulting but gives a null result still marks runs fetched;
-        // TryUpdateUI then falls back to disk.
+        // A call that returns without faulting but gives a null result, or that faults with no
+        // connection, still marks runs fetched; TryUpdateUI then falls back to disk.
         _runsOnlineCallback.Stop();
         TryInitQueue();
     }

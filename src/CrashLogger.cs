@@ -8,7 +8,7 @@ public class CrashLogger : MonoBehaviour
 {
 	/// <summary>
 	/// Subscribes to AppDomain.UnhandledException once per Awake, so every extra instance that
-	/// wakes adds another handler and each crash is logged again.
+	/// wakes adds another handler and each crash is logged again. OnDestroy takes it off.
 	/// </summary>
 	void Awake(){
 		DontDestroyOnLoad(gameObject.transform.root.gameObject);  // If put on scene holder in the scene will keep us alive across scenes
@@ -17,6 +17,10 @@ public class CrashLogger : MonoBehaviour
 		currentDomain.UnhandledException += new UnhandledExceptionEventHandler(MyHandler); //sets method to exectute on event unhandled exception
 
 		Debug.Log("Stored serialized crash log:" + PlayerPrefs.GetString("ManagedCodeCrashLogs"));
+	}
+
+	void OnDestroy(){
+		AppDomain.CurrentDomain.UnhandledException -= MyHandler;
 	}
 
 	void MyHandler(object sender, UnhandledExceptionEventArgs args){

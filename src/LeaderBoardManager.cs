@@ -59,7 +59,7 @@ public class LeaderBoardManager : MonoBehaviour {
 				tempRank = Convert.ToInt32(((List<object>)dict["ranks"])[i]);
 				Debug.Log("RefreshHighScores tempRank"+tempRank);
 				Debug.Log("RefreshHighScores user alias"+tempUser["userAlias"]);
-				Debug.Log("RefreshHighScores profilePictureURL"+tempUser["profilePictureURL"]);
+				Debug.Log("RefreshHighScores profilePictureURL"+(tempUser.ContainsKey("profilePictureURL") ? tempUser["profilePictureURL"] : null));
 				Debug.Log("RefreshHighScores elo rank"+Convert.ToSingle(tempUser["eloRank"]));
 				Debug.Log("RefreshHighScores username"+tempUser.Username);
 				Debug.Log("RefreshHighScores gcid"+tempUser["gcId"]);
@@ -68,7 +68,7 @@ public class LeaderBoardManager : MonoBehaviour {
 					new LeaderBoardItemSerializable(
 					tempUser["userAlias"].ToString(), 
 					Convert.ToSingle(tempUser["eloRank"]), 
-					tempUser["profilePictureURL"].ToString(),
+					tempUser.ContainsKey("profilePictureURL") ? tempUser["profilePictureURL"].ToString() : string.Empty,
 					tempRank,
 					tempUser.Username,
 					tempUser["gcId"].ToString()

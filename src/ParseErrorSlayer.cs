@@ -171,12 +171,15 @@ public class ParseErrorSlayer : MonoBehaviour {
 			}
 		}
 
-		// Sets eloRank on the current user and waits for the save before loading the high scores.
-		ParseUser.CurrentUser ["eloRank"] = 5;
-		Task eloTask = ParseUser.CurrentUser.SaveAsync();
+		// Sets eloRank on the current user, if any, and waits for the save before loading the high
+		// scores.
+		if (ParseUser.CurrentUser != null) {
+			ParseUser.CurrentUser ["eloRank"] = 5;
+			Task eloTask = ParseUser.CurrentUser.SaveAsync();
 
-		while (!eloTask.IsCompleted) {
-			yield return null;	
+			while (!eloTask.IsCompleted) {
+				yield return null;	
+			}
 		}
 		yield return StartCoroutine (GetHighScores ());
 		Debug.LogWarning("eloRank0");
@@ -239,7 +242,7 @@ public class ParseErrorSlayer : MonoBehaviour {
 				if (!user.ContainsKey ("profilePictureURL")) {
 					Debug.LogError ("Does not contain profile picture Key user name" + user.Username);
 				}
-				LeaderBoardItemSerializable newItem = new LeaderBoardItemSerializable (user ["userAlias"].ToString (), Convert.ToSingle (user ["eloRank"]), user ["profilePictureURL"].ToString (), tempRank, user.Username, user ["gcId"].ToString());
+				LeaderBoardItemSerializable newItem = new LeaderBoardItemSerializable (user ["userAlias"].ToString (), Convert.ToSingle (user ["eloRank"]), user.ContainsKey ("profilePictureURL") ? user ["profilePictureURL"].ToString () : string.Empty, tempRank, user.Username, user ["gcId"].ToString());
 				
 				// Each result builds one row through CreateUIPanel. The player's own row uses
 				// userItemPrefab and is also kept in userItem.
@@ -481,7 +484,7 @@ public class ParseErrorSlayer : MonoBehaviour {
 		
 		ParseCloud.CallFunctionAsync<string>("registerADevice", parameters)
 			.ContinueWith(t1 => {
-			Debug.Log("Registered for push ");
+			if (!t1.IsFaulted) Debug.Log("Registered for push ");
 		});
 	}
 	void UpdateRunPlays(){
@@ -519,6 +522,7 @@ public class ParseErrorSlayer : MonoBehaviour {
 	}
 	IEnumerator CurrentUserSaveCo(){
 		Debug.Log("saving current user");
+		if (ParseUser.CurrentUser == null) yield break;
 		ParseUser.CurrentUser["boardSelection"] = "yoyo2";
 		yield return null;
 		Task saveTask = ParseUser.CurrentUser.SaveAsync();

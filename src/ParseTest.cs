@@ -64,7 +64,8 @@ public class ParseTest : MonoBehaviour {
 			yield return null;
 		}
 		
-		Debug.LogError("resultsTest.ToList().Count:"+resultsTest.ToList().Count);
+		// A failed query leaves resultsTest null, and there is no count to log.
+		if (resultsTest != null) Debug.LogError("resultsTest.ToList().Count:"+resultsTest.ToList().Count);
 		// Pauses the editor once the query finishes so the logged count can be inspected.
 		Debug.Break();
 		

@@ -88,25 +88,28 @@ public class EloRankSaveItem : SaveItem
     }
     
     /// <summary>
-    /// The account value goes through Convert.ToInt32 before it is compared with the local rank.
+    /// Keeps the higher of the account's rank and the local rank, fractions included.
     /// </summary>
     public static void Migrate(ParseUser theUser)
     {
         if (!theUser.ContainsKey("eloRank"))
         {
             theUser.Add("eloRank", PlayerManager.eloRank);
-        } else if (Convert.ToInt32(theUser["eloRank"]) < PlayerManager.eloRank) {
+        } else if (Convert.ToSingle(theUser["eloRank"]) < PlayerManager.eloRank) {
             theUser["eloRank"] = PlayerManager.eloRank;
         }
     }
     
     /// <summary>
     /// Adds the delta to the rank already stored on the account. For example, 1200 plus a delta of
-    /// 15.5 gives 1215.5.
+    /// 15.5 gives 1215.5. An account with no rank yet is left unchanged, as StarsSaveItem does.
     /// </summary>
     public override ParseUser Apply(ParseUser theUser)
     {
-        theUser["eloRank"] = Convert.ToSingle(theUser["eloRank"]) + this.eloDelta;
+        if (theUser.ContainsKey("eloRank"))
+        {
+            theUser["eloRank"] = Convert.ToSingle(theUser["eloRank"]) + this.eloDelta;
+        }
         return theUser;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the AWS Mobile SDK for Unity parts that AWSSDK.Core does not hold: the Unity
 // initializer (the SDK's main-thread dispatcher), the callback result types, Cognito credentials
-// (they keep their pool) and the Kinesis Firehose client, which appends each record to a file per
-// delivery stream under persistentDataPath.
+// and the Kinesis Firehose client, which appends each record to a file per delivery stream under
+// persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,17 +81,29 @@ namespace Amazon.KinesisFirehose
 		{
 		}
 
-		/// <summary>The record is read when the request runs, as the SDK reads it off the caller's thread.</summary>
+		/// <summary>
+		/// The record is read when the request runs, as the SDK reads it off the caller's thread: from
+		/// the stream's position to its end. A stream disposed by then fails the request, and the callback
+		/// gets the failure.
+		/// </summary>
 		public void PutRecordAsync(PutRecordRequest request, AmazonServiceCallback<PutRecordRequest, PutRecordResponse> callback)
 		{
 			string folder = Path.Combine(Application.persistentDataPath, "Firehose");
 			UnityInitializer.Enqueue(() =>
 			{
-				Directory.CreateDirectory(folder);
-				string file = Path.Combine(folder, request.DeliveryStreamName + ".txt");
-				File.AppendAllText(file, Encoding.UTF8.GetString(request.Record.Data.ToArray()));
-				PutRecordResponse response = new PutRecordResponse { RecordId = Guid.NewGuid().ToString("N") };
-				callback(new AmazonServiceResult<PutRecordRequest, PutRecordResponse> { Request = request, Response = response });
+				AmazonServiceResult<PutRecordRequest, PutRecordResponse> result = new AmazonServiceResult<PutRecordRequest, PutRecordResponse> { Request = request };
+				try
+				{
+					string record = new StreamReader(request.Record.Data, Encoding.UTF8).ReadToEnd();
+					Directory.CreateDirectory(folder);
+					File.AppendAllText(Path.Combine(folder, request.DeliveryStreamName + ".txt"), record);
+					result.Response = new PutRecordResponse { RecordId = Guid.NewGuid().ToString("N") };
+				}
+				catch (Exception e)
+				{
+					result.Exception = e;
+				}
+				callback(result);
 			});
 		}
 	}

@@ -38,23 +38,23 @@ public class CloudTests : EngineTest, IDisposable
 		return done();
 	}
 
-	static ParseUser SignUp(string name, string alias = null, double elo = 0, string password = "pw")
+	static ParseUser SignUp(string name, string alias = null, double elo = 0, string password = "pw", bool picture = true)
 	{
 		ParseUser user = new ParseUser { Username = name, Password = password };
 		if (alias != null)
 		{
 			user["userAlias"] = alias;
 			user["eloRank"] = elo;
-			user["profilePictureURL"] = "pic-" + name;
+			if (picture) user["profilePictureURL"] = "pic-" + name;
 			user["gcId"] = "gc-" + name;
 		}
 		user.SignUpAsync().Wait();
 		return user;
 	}
 
-	static void Player(string name, string alias, double elo)
+	static void Player(string name, string alias, double elo, bool picture = true)
 	{
-		SignUp(name, alias, elo);
+		SignUp(name, alias, elo, picture: picture);
 		ParseUser.LogOut();
 	}
 
@@ -278,19 +278,19 @@ public class CloudTests : EngineTest, IDisposable
 		Host.Tick();
 		Player("amy", "Amy", 1350.5);
 		Player("bob", "Bob", 1180);
-		Player("cat", "Cat", 999);
+		Player("cat", "Cat", 999, picture: false);
 		List<object> users = All("_User").Cast<object>().ToList();
 		board.RefreshHighScores(new Dictionary<string, object> { { "result", users }, { "ranks", new List<object> { 1L, 12L, 23L } } });
 		board.SetUserElo(1234.5f);
 		Host.Tick();
-		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1234 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1234 12th", "AC CAT SCORE: 999 23rd" }, Rows(board));
 		Assert.Equal("bob gc-bob", board.userItem.serializableItem.userName + " " + board.userItem.gcId);
 
 		// The next scene rebuilds the saved table, then a refresh replaces it.
 		Host.Reset();
 		board = Board();
 		Host.Tick();
-		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 12nd", "AC CAT SCORE: 999 23rd" }, Rows(board));
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 12th", "AC CAT SCORE: 999 23rd" }, Rows(board));
 		board.RefreshHighScores(new Dictionary<string, object> { { "result", users.Take(1).ToList() }, { "ranks", new List<object> { 4L } } });
 		Host.Tick();
 		Assert.Equal(new[] { "AA AMY SCORE: 1350 4th" }, Rows(board));
@@ -463,6 +463,7 @@ public class CloudTests : EngineTest, IDisposable
 		Host.rethrowExceptions = false;
 		Player("amy", "Amy", 1350.5);
 		Player("bob", "Bob", 1180.25);
+		Player("cat", "Cat", 999, picture: false);
 		SignUp("G:0000000000", password: "another");
 		ParseUser.LogOut();
 		Make<RunManager>();
@@ -475,10 +476,13 @@ public class CloudTests : EngineTest, IDisposable
 		slayer.leaderBoardItemPrefab = slayer.userItemPrefab = RowPrefab();
 		Host.Tick();
 
+		ClickButton(1, 2); // CurrentUserSave with no user
+		ClickButton(0, 0); // Login with no account: the high scores all the same
+		Assert.True(TickUntil(() => Rows(slayer.table).Length == 3));
 		ClickButton(2, 1); // Sign up
 		ClickButton(0, 0); // Login: sets eloRank 5, then the high scores
-		Assert.True(TickUntil(() => Rows(slayer.table).Length == 2));
-		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 2nd" }, Rows(slayer.table));
+		Assert.True(TickUntil(() => Rows(slayer.table).Length == 3));
+		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 2nd", "AC CAT SCORE: 999 3rd" }, Rows(slayer.table));
 		for (int i = 2; i < 12; i++) ClickButton(i % 4, i / 4); // User Save ... StoreLocally
 		ClickButton(0, 3); // 60 Tasks
 		ClickButton(1, 0); // Logout
@@ -514,6 +518,9 @@ public class CloudTests : EngineTest, IDisposable
 		go.SetActive(false);
 		go.AddComponent<AnalyticsManager>().poolid = "us-east-1:pool";
 		go.AddComponent<FlurryInit>().flurryAndroidOverridingKey = "ANDROID-KEY";
+		FlurryInit blank = go.AddComponent<FlurryInit>();
+		blank.flurryAPIKey = "API-KEY";
+		blank.flurryAndroidOverridingKey = string.Empty;
 		go.AddComponent<ParseAnalyticsManager>();
 		go.SetActive(true);
 		AnalyticsManager.LogKinesisEvent("Game Started", 1, 2, 3, 4, "a", null, "c", null, 7, -2);
@@ -523,7 +530,7 @@ public class CloudTests : EngineTest, IDisposable
 		Assert.False(File.Exists(file)); // the SDK sends from its dispatcher
 		Host.Tick();
 		Thread.CurrentThread.CurrentCulture = culture; // LogKinesisEvent sets the thread's date format
-		Assert.Contains("ANDROID-KEY", FlurryAgent.Instance.sessionKeys);
+		Assert.Equal(new[] { "ANDROID-KEY", "API-KEY" }, FlurryAgent.Instance.sessionKeys);
 		Assert.Contains(Host.Log(), l => l.StartsWith("put recordSuccessfully put record"));
 		string[] first = File.ReadAllLines(file)[0].Split('|'), second = File.ReadAllLines(file)[1].Split('|');
 		Assert.Equal(20, first.Length);
