@@ -472,7 +472,7 @@ public class CloudTests : EngineTest, IDisposable
 		slayer.size = 50;
 		slayer.space = 10;
 		slayer.testUserName = "slayer";
-		slayer.table = Make<UITable>();
+		slayer.table = Go("Table", slayer.transform).AddComponent<UITable>();
 		slayer.leaderBoardItemPrefab = slayer.userItemPrefab = RowPrefab();
 		Host.Tick();
 
@@ -481,7 +481,8 @@ public class CloudTests : EngineTest, IDisposable
 		Assert.True(TickUntil(() => Rows(slayer.table).Length == 3));
 		ClickButton(2, 1); // Sign up
 		ClickButton(0, 0); // Login: sets eloRank 5, then the high scores
-		Assert.True(TickUntil(() => Rows(slayer.table).Length == 3));
+		Assert.True(TickUntil(() => Host.Log().Count(l => l == "Warning: eloRank0") == 2));
+		Host.Tick();
 		Assert.Equal(new[] { "AA AMY SCORE: 1350 1st", "AB BOB SCORE: 1180 2nd", "AC CAT SCORE: 999 3rd" }, Rows(slayer.table));
 		for (int i = 2; i < 12; i++) ClickButton(i % 4, i / 4); // User Save ... StoreLocally
 		ClickButton(0, 3); // 60 Tasks
