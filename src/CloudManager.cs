@@ -720,7 +720,7 @@ public class CloudManager : MonoBehaviour
         while(trying)
         {
             Task quaryTask = ParseCloud.CallFunctionAsync<string>("registerADevice", userDetails).ContinueWith(t1 => {
-                Debug.Log("Registered for push ");
+                if (!t1.IsFaulted) Debug.Log("Registered for push ");
                          } 
             );
             while(!quaryTask.IsCompleted)
