@@ -59,7 +59,8 @@ public class LeaderBoardManager : MonoBehaviour {
 				tempRank = Convert.ToInt32(((List<object>)dict["ranks"])[i]);
 				Debug.Log("RefreshHighScores tempRank"+tempRank);
 				Debug.Log("RefreshHighScores user alias"+tempUser["userAlias"]);
-				Debug.Log("RefreshHighScores profilePictureURL"+(tempUser.ContainsKey("profilePictureURL") ? tempUser["profilePictureURL"] : null));
+				string profilePictureURL = tempUser.ContainsKey("profilePictureURL") ? tempUser["profilePictureURL"].ToString() : string.Empty;
+				Debug.Log("RefreshHighScores profilePictureURL"+profilePictureURL);
 				Debug.Log("RefreshHighScores elo rank"+Convert.ToSingle(tempUser["eloRank"]));
 				Debug.Log("RefreshHighScores username"+tempUser.Username);
 				Debug.Log("RefreshHighScores gcid"+tempUser["gcId"]);
@@ -68,7 +69,7 @@ public class LeaderBoardManager : MonoBehaviour {
 					new LeaderBoardItemSerializable(
 					tempUser["userAlias"].ToString(), 
 					Convert.ToSingle(tempUser["eloRank"]), 
-					tempUser.ContainsKey("profilePictureURL") ? tempUser["profilePictureURL"].ToString() : string.Empty,
+					profilePictureURL,
 					tempRank,
 					tempUser.Username,
 					tempUser["gcId"].ToString()
