@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class FlurryInit : MonoBehaviour 
@@ -17,26 +16,5 @@ public class FlurryInit : MonoBehaviour
                 FlurryAgent.Instance.onStartSession(flurryAPIKey);
             }
         }
-	}
-}
-
-public class ParseAnalyticsManager : MonoBehaviour 
-{	
-	void Start () 
-	{
-	}
-	
-	/// <summary>
-	/// Builds a parameter set but sends nothing with it.
-	/// </summary>
-	void Doit() 
-	{
-		Debug.Log("doit");
-		
-		Dictionary<string,string> parameters;
-		    parameters = new Dictionary<string,string>();
-		    parameters.Add("level", "7");
-		    parameters.Add("secondsPlayed", "190");
-		    parameters.Add("completed", "true");
 	}
 }
