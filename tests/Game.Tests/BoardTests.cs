@@ -111,7 +111,7 @@ public class BoardTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job21BoardPhysics()
+	public void BoardPhysicsInBothModes()
 	{
 		MakeBoard();
 		physics.initialTrickAngVel = new Vector3(0, 90, 0);
@@ -204,7 +204,7 @@ public class BoardTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job22BoardCollisions()
+	public void BoardCollisions()
 	{
 		MakeBoard();
 		Host.Tick();
@@ -325,7 +325,7 @@ public class BoardTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job23Surfaces()
+	public void Surfaces()
 	{
 		MakeBoard();
 		Host.Tick();

@@ -179,7 +179,7 @@ public class CloudTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job13Boot()
+	public void BootThroughSignIn()
 	{
 		Level(); // a run is made on the skater's transforms
 		string runA = NewRun(1).SerializeRunData(), runB = NewRun(5).SerializeRunData();
@@ -271,7 +271,7 @@ public class CloudTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job14Leaderboard()
+	public void Leaderboard()
 	{
 		PlayerPrefs.SetString("userName", "bob");
 		LeaderBoardManager board = Board();
@@ -297,7 +297,7 @@ public class CloudTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job15SubmitAndUpdateRun()
+	public void SubmitAndUpdateRun()
 	{
 		Application.LoadLevel("MACBA_Final");
 		Host.Tick();
@@ -325,7 +325,7 @@ public class CloudTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job16Logs()
+	public void Logs()
 	{
 		PlayerManager.userAlias = "Crashy";
 		CrashLogger logger = Make<CrashLogger>();
@@ -406,7 +406,7 @@ public class CloudTests : EngineTest, IDisposable
 
 	/// <summary>Migrate keeps the higher of the cloud and the device; Apply marks or counts on a listed key, and a new one takes the device's own state.</summary>
 	[Fact]
-	public void Job17SaveItems()
+	public void SaveItems()
 	{
 		ParseUser user = Progress();
 		SaveItemManager manager = Make<SaveItemManager>();
@@ -458,7 +458,7 @@ public class CloudTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job18ParseTestPanels()
+	public void ParseTestPanels()
 	{
 		Host.rethrowExceptions = false;
 		Player("amy", "Amy", 1350.5);
@@ -512,7 +512,7 @@ public class CloudTests : EngineTest, IDisposable
 
 	/// <summary>LogKinesisEvent's record: 19 fields, each closed by '|'; the join date and user id are the signed-in user's.</summary>
 	[Fact]
-	public void Job19Analytics()
+	public void Analytics()
 	{
 		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 		GameObject go = new GameObject("Analytics");
@@ -543,7 +543,7 @@ public class CloudTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job20ResetGameManager()
+	public void ResetGameManagerClearsTheSceneAndLoadsAnalytics()
 	{
 		Host.levels = new[] { "Boot", "Analytics_Final" };
 		GameObject parse = new GameObject("ParseInitializeBehaviour"), prime = new GameObject("prime[31]"), ui = new GameObject("UI");

@@ -17,7 +17,7 @@ public class FsmEventActionTests : UiTest
 	}
 
 	[Fact]
-	public void Job10FsmEventActions()
+	public void FsmEventActions()
 	{
 		Make<Gesture2D>();
 		Make<Gesture3D>();

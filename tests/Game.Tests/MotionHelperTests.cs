@@ -9,7 +9,7 @@ public class MotionHelperTests : EngineTest
 	}
 
 	[Fact]
-	public void Job25MotionHelpers()
+	public void MotionHelpers()
 	{
 		AnimationManager animation = Make<AnimationManager>();
 		animation.anim = animation.gameObject.AddComponent<Animator>();

@@ -16,7 +16,7 @@ public class PlatformBridgeTests : EngineTest
 	}
 
 	[Fact]
-	public void Job30VideoCapture()
+	public void VideoCapture()
 	{
 		Host.captureSupported = Host.instagramAvailable = true;
 		List<bool> results = new List<bool>();
@@ -53,7 +53,7 @@ public class PlatformBridgeTests : EngineTest
 	}
 
 	[Fact]
-	public void Job31PermissionCallbacks()
+	public void PermissionCallbacks()
 	{
 		List<string> events = new List<string>();
 		PermissionCallback.grantedEvent = code => events.Add("granted " + (AndroidPermission.Permission)code);
@@ -69,7 +69,7 @@ public class PlatformBridgeTests : EngineTest
 	}
 
 	[Fact]
-	public void Job32MessageReceivers()
+	public void MessageReceivers()
 	{
 		AppLauncherEvent launcher = Make<AppLauncherEvent>();
 		YoutubeCallbacks youtube = Make<YoutubeCallbacks>();
@@ -92,7 +92,7 @@ public class PlatformBridgeTests : EngineTest
 	}
 
 	[Fact]
-	public void Job33BillingInit()
+	public void BillingInit()
 	{
 		Prime31.IABUIManager billing = Make<Prime31.IABUIManager>();
 		Host.Tick();
@@ -113,7 +113,7 @@ public class PlatformBridgeTests : EngineTest
 	}
 
 	[Fact]
-	public void Job34ScreenGrab()
+	public void ScreenGrabWritesTheCapture()
 	{
 		ScreenGrab grab = MakeGrabber();
 		grab.GrabScreen();
@@ -146,7 +146,7 @@ public class PlatformBridgeTests : EngineTest
 	}
 
 	[Fact]
-	public void Job35TestComponents()
+	public void TestComponents()
 	{
 		string workingDirectory = Environment.CurrentDirectory;
 		Environment.CurrentDirectory = Directory.CreateDirectory(Host.dataPath).FullName;

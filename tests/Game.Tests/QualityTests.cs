@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 24: quality tiers and screen layout, and the small scene components beside them.</summary>
+/// <summary>Quality tiers and screen layout, and the small scene components beside them.</summary>
 public class QualityTests : EngineTest, IDisposable
 {
 	readonly int screenWidth = Host.screenWidth, screenHeight = Host.screenHeight;
@@ -89,7 +89,7 @@ public class QualityTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void Job24QualityAndScreen()
+	public void QualityAndScreen()
 	{
 		Host.levels = new[] { "Tutorial_Final" };
 		MakeScene(720, 1280, 320, 2, 1000, 64);

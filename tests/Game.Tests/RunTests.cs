@@ -130,7 +130,7 @@ public class RunTests : UiTest
 	}
 
 	[Fact]
-	public void Job01RecordRun()
+	public void RecordRun()
 	{
 		List<bool> results = new List<bool>();
 		Run run = Record(results);
@@ -182,7 +182,7 @@ public class RunTests : UiTest
 	}
 
 	[Fact]
-	public void Job02SaveAndLoadRun()
+	public void SaveAndLoadRun()
 	{
 		Run recorded = Record();
 		recorded.ownerName = "ann";
@@ -229,7 +229,7 @@ public class RunTests : UiTest
 	}
 
 	[Fact]
-	public void Job03ReplayRun()
+	public void ReplayRun()
 	{
 		Run run = RecordAndLoad();
 		Transform dummy = run._objectRecorders[0].replayObjectDummy;
@@ -275,7 +275,7 @@ public class RunTests : UiTest
 	}
 
 	[Fact]
-	public void Job04CopyRun()
+	public void CopyRun()
 	{
 		Run run = RecordAndLoad();
 		List<bool> results = new List<bool>();
@@ -330,7 +330,7 @@ public class RunTests : UiTest
 	}
 
 	[Fact]
-	public void Job05ResetPoints()
+	public void ResetPoints()
 	{
 		Transform board = pc.boardTransform;
 		board.position = new Vector3(3, 0, 4);
@@ -406,7 +406,7 @@ public class RunTests : UiTest
 	}
 
 	[Fact]
-	public void Job06RunBars()
+	public void RunBars()
 	{
 		Make<GameManager>();
 		UIM50Manager m50 = UIManager.Instance.M50Manager;
@@ -490,7 +490,7 @@ public class RunTests : UiTest
 	}
 
 	[Fact]
-	public void Job07RunLists()
+	public void RunLists()
 	{
 		PlayerManager.lastPlayedLevel = "MACBA_Final";
 		Make<LoadingScreenManager>().sceneIsInitializing = true;

@@ -48,7 +48,7 @@ public class SocialTests : UiTest
 		return Host.Log().Count(l => l == line);
 	}
 
-	// ---- job 26
+	// ---- achievements
 
 	static AchievementManager.ChallengeBasedAchievement Achievement(string name, params ChallengesPanel[] challenges)
 	{
@@ -69,7 +69,7 @@ public class SocialTests : UiTest
 	}
 
 	[Fact]
-	public void Job26Achievements()
+	public void ChallengeAndCounterAchievements()
 	{
 		ChallengesPanel[] c = Enumerable.Range(0, 3).Select(i => Make<ChallengesPanel>("Challenge" + i)).ToArray();
 		Achievements(Achievement("Noob", c[0], c[1]), Achievement("Grom", c[1], c[2]), Achievement("No such one", c[2]), Achievement("", c[0]));
@@ -110,7 +110,7 @@ public class SocialTests : UiTest
 		Assert.Equal(1001, PlayerPrefs.GetInt("EventCounter_TreFlips"));
 	}
 
-	// ---- job 27
+	// ---- activity feed
 
 	static ActivityFeedManager Feed()
 	{
@@ -149,7 +149,7 @@ public class SocialTests : UiTest
 	}
 
 	[Fact]
-	public void Job27ActivityFeed()
+	public void ActivityFeed()
 	{
 		ActivityFeedManager feed = Feed();
 		Assert.Equal("OnNoNotifications", feed.notificationBubbleFSM.Fsm.sentEvents.Last());
@@ -189,7 +189,7 @@ public class SocialTests : UiTest
 		Assert.Equal(new[] { "004", "003", "002", "001" }, feed.itemList.Select(g => g.name));
 	}
 
-	// ---- job 28
+	// ---- pass and play
 
 	static UIM41Manager PassNPlay(int maxPlayers)
 	{
@@ -270,7 +270,7 @@ public class SocialTests : UiTest
 	}
 
 	[Fact]
-	public void Job28PassAndPlay()
+	public void PassAndPlay()
 	{
 		UIM41Manager m41 = PassNPlay(3);
 		m41.AddNewPlayer();
@@ -337,7 +337,7 @@ public class SocialTests : UiTest
 		Assert.Equal(0, m41._currentPlayerNo);
 	}
 
-	// ---- job 29
+	// ---- online matches and friends
 
 	static Player P(string id, string name, int letters = 0, bool hasRun = false)
 	{
@@ -409,7 +409,7 @@ public class SocialTests : UiTest
 	}
 
 	[Fact]
-	public void Job29OnlineMatchesAndFriends()
+	public void OnlineMatchesAndFriends()
 	{
 		UIM40Manager m40 = Matches();
 		UIM42Manager m42 = m40.uiM42Manager;

@@ -34,7 +34,7 @@ public class TrickDisplayTests : UiTest
 	int SlotsToMove(int icon) => list.trickIconFSM[icon].FsmVariables.GetFsmInt("SlotsToMove").Value;
 
 	[Fact]
-	public void Job09TrickList()
+	public void TrickList()
 	{
 		PlayerController pc = Make<PlayerController>();
 		pc.boardTransform = new GameObject("Board").transform;
@@ -148,7 +148,7 @@ public class TrickDisplayTests : UiTest
 	}
 
 	[Fact]
-	public void Job11FsmDisplayActions()
+	public void FsmDisplayActions()
 	{
 		Host.levels = new[] { "Berrics_Final" };
 		UISprite badge = Make<UISprite>();

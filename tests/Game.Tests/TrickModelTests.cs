@@ -15,7 +15,7 @@ public class TrickModelTests : EngineTest
 	}
 
 	[Fact]
-	public void Job08TrickModel()
+	public void TrickModel()
 	{
 		Assert.True(At(RunEvent.PlayerAction.jump, 0).TestEvent(At(RunEvent.PlayerAction.jump, 1.5f)));
 		Assert.True(At(RunEvent.PlayerAction.land, 0).TestEvent(At(RunEvent.PlayerAction.land, 50)));

@@ -28,7 +28,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12SKATELabel()
+	public void WidgetSKATELabel()
 	{
 		SKATELabel skate = Make<SKATELabel>();
 		skate.colorLight = Color.white;
@@ -52,7 +52,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12GearTabBalance()
+	public void WidgetGearTabBalance()
 	{
 		PlayerManager.stars = 10;
 		GameObject go = new GameObject("GearTab");
@@ -99,7 +99,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12KenBurnsPanel()
+	public void WidgetKenBurnsPanel()
 	{
 		UIAtlas atlas = Make<UIAtlas>();
 		KenBurnsPanel first = Panel("First", atlas, true);
@@ -121,7 +121,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12CameraFader()
+	public void WidgetCameraFader()
 	{
 		ScreenWipe wipe = Make<ScreenWipe>();
 		wipe.enabled = false;
@@ -147,7 +147,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12DeactivateAfterTween()
+	public void WidgetDeactivateAfterTween()
 	{
 		Make<DHTools>();
 		DeactivateAfterTween hider = Make<UISprite>().gameObject.AddComponent<DeactivateAfterTween>();
@@ -167,7 +167,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12DelayedNGUIAction()
+	public void WidgetDelayedNGUIAction()
 	{
 		Receiver target = Make<Receiver>();
 		DelayedNGUIAction delayed = Make<DelayedNGUIAction>();
@@ -186,7 +186,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12BodyRotSlider()
+	public void WidgetBodyRotSlider()
 	{
 		DHScreen screen = Make<DHScreen>();
 		screen.width = 640;
@@ -215,7 +215,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12ScrollGridsView()
+	public void WidgetScrollGridsView()
 	{
 		GameObject gridPrefab = Host.Prefab("Grid");
 		UIGrid grid = gridPrefab.AddComponent<UIGrid>();
@@ -261,7 +261,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12ScrollingList()
+	public void WidgetScrollingList()
 	{
 		GameObject list = new GameObject("List");
 		list.SetActive(false);
@@ -274,7 +274,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12PanoramaSlider()
+	public void WidgetPanoramaSlider()
 	{
 		UIAnchor anchor = Make<UIAnchor>();
 		anchor.relativeOffset = new Vector2(0.5f, 0.2f);
@@ -285,7 +285,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12PanoramaCameraSpinner()
+	public void WidgetPanoramaCameraSpinner()
 	{
 		PanoramaCameraSpinner spinner = Make<PanoramaCameraSpinner>();
 		Input.gyro.attitude = Quaternion.Euler(0, 90, 0);
@@ -296,7 +296,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12BoardItemUI()
+	public void WidgetBoardItemUI()
 	{
 		UIAtlas atlas = Make<UIAtlas>();
 		atlas.spriteList.Add(new UISpriteData { name = "Baker_Logo", width = 120, height = 40 });
@@ -331,7 +331,7 @@ public class WidgetTests : UiTest
 	}
 
 	[Fact]
-	public void Job12MainMenuButton()
+	public void WidgetMainMenuButton()
 	{
 		GameObject go = new GameObject("Button");
 		go.SetActive(false);
