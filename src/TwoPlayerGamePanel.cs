@@ -84,8 +84,8 @@ public class TwoPlayerGamePanel : MatchPanel {
 
         playerName = arrayPlayersWithLoggedinPlayerFirst[0].name.ToUpper();
         opponentName = arrayPlayersWithLoggedinPlayerFirst[1].name.ToUpper();
-        playerLettersSpelledOut = (int)arrayPlayersWithLoggedinPlayerFirst[0].numOfLettersSpelledOut;
-        opponentLettersSpelledOut = (int)arrayPlayersWithLoggedinPlayerFirst[1].numOfLettersSpelledOut;
+        playerLettersSpelledOut = arrayPlayersWithLoggedinPlayerFirst[0].numOfLettersSpelledOut;
+        opponentLettersSpelledOut = arrayPlayersWithLoggedinPlayerFirst[1].numOfLettersSpelledOut;
         
 		// Letters and the reveal button are shown only while play continues; otherwise the labels
 		// are hidden in favour of win or lose text.
