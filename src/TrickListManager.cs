@@ -125,7 +125,7 @@ public class TrickListManager : MonoBehaviour {
 			_instance = this;
 		}
 		
-		_thisFSM = (PlayMakerFSM)gameObject.GetComponent<PlayMakerFSM>();
+		_thisFSM = gameObject.GetComponent<PlayMakerFSM>();
 		
 	}
 	
@@ -498,14 +498,14 @@ public class TrickListManager : MonoBehaviour {
 	}
 	
 	private void SetSRandomSprite(int symbolIndex) {
-		UISprite spriteHolder = ((Transform)trickIconFSM[symbolIndex].transform).GetComponentInChildren<UISprite>();
+		UISprite spriteHolder = trickIconFSM[symbolIndex].transform.GetComponentInChildren<UISprite>();
 		spriteHolder.spriteName = GetRandomSpriteName(symbolIndex);
 	}
 	
 	private string GetRandomSpriteName (int symbolIndex)
 	{
 		
-		UISprite spriteHolder = ((Transform)trickIconFSM[0].transform).GetComponentInChildren<UISprite>();
+		UISprite spriteHolder = trickIconFSM[0].transform.GetComponentInChildren<UISprite>();
 		
 	    return _spriteNameArray[UnityEngine.Random.Range(0, _spriteNameArray.size)];
 	}
