@@ -241,13 +241,13 @@ public class TrickListManager : MonoBehaviour {
 		// prefix, throws. All kinds are passed on with text display off.
 		int trickEventType = System.Convert.ToInt32(trickIdIn.Substring(0, 2));
 
-		if (trickEventType == 3) {
+		if (trickEventType == (int)RunEvent.PlayerAction.aerialTrick) {
 			DoTrickEvent(new AerialTrick(trickIdIn), false);
 		}
-		else if (trickEventType == 4){
+		else if (trickEventType == (int)RunEvent.PlayerAction.grind){
 			DoTrickEvent(new GrindTrick(trickIdIn), false);
 		}
-		else if (trickEventType == 7){
+		else if (trickEventType == (int)RunEvent.PlayerAction.manual){
 			DoTrickEvent(new ManualTrick(trickIdIn), false);
 		}
 		else {
