@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// An online game of S.K.A.T.E. and where it stands for the local player. The turn logic is the
-/// one TwoPlayerGamePanel held.
+/// An online game of S.K.A.T.E. and where it stands for the local player.
 /// </summary>
 public class Match {
 
