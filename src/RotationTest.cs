@@ -19,8 +19,8 @@ public class RotationTest : MonoBehaviour {
 	/// forward axis that grows by flip per second.
 	/// </summary>
 	void FixedUpdate () {
-		Quaternion flipRot = Quaternion.Euler(invert, spin, 0);
-		bufferedRot = bufferedRot * flipRot;
+		Quaternion spinInvertRot = Quaternion.Euler(invert, spin, 0);
+		bufferedRot = bufferedRot * spinInvertRot;
 		board.rotation = bufferedRot;
 		bufferedFlip += flip * Time.deltaTime;
 		// bufferedFlip is cumulative, so the flip angle itself keeps increasing every step.
