@@ -25,10 +25,10 @@ public class InfinityPlane : MonoBehaviour {
 	void Update () {
 			if (playerObject == null)
 			{
-				GameObject temp = GameObject.FindWithTag("Player");
-				if (temp != null)
+				GameObject player = GameObject.FindWithTag("Player");
+				if (player != null)
 				{
-					playerObject = temp.transform;
+					playerObject = player.transform;
 				}
 			}
 			if (playerObject != null)
