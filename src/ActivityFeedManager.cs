@@ -130,10 +130,10 @@ public class ActivityFeedManager : MonoBehaviour {
 	/// Names count down, so the first item gets the highest number, e.g. three items get 3, 2, 1.
 	/// </summary>
 	public void ResetListItemNumbering() {
-		int temp = itemList.Count;
+		int itemNumber = itemList.Count;
 		foreach(GameObject go in itemList) {
-			go.name = Mathd.IntAsThreeDigitString(temp);
-			temp--;
+			go.name = Mathd.IntAsThreeDigitString(itemNumber);
+			itemNumber--;
 		}
 	}
 
@@ -163,10 +163,10 @@ public class ActivityFeedManager : MonoBehaviour {
 
 	private ActivityFeedItemSerializable[] ToArray(List<ActivityFeedItemSerializable> theList) {
 		ActivityFeedItemSerializable[] returnArray = new ActivityFeedItemSerializable[theList.Count];
-		int temp = 0;
+		int index = 0;
 		foreach(ActivityFeedItemSerializable afiS in theList) {
-			returnArray[temp] = afiS;
-			temp++;
+			returnArray[index] = afiS;
+			index++;
 		}
 		return returnArray;
 	}
