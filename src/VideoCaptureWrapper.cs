@@ -117,11 +117,11 @@ public static class VideoCaptureWrapper
 		public System.Action success;
 		public System.Action<string> failed;
 		public System.Action<int> suspend;
-		public ConnectedStatusCallback( System.Action ss,System.Action<string> fd,System.Action<int> sd):base("com.example.john.videocapture.MainActivity$ConnectedStatusCallback")
+		public ConnectedStatusCallback( System.Action onSuccess,System.Action<string> onFailed,System.Action<int> onSuspend):base("com.example.john.videocapture.MainActivity$ConnectedStatusCallback")
 		{
-			success = ss;
-			failed = fd;
-			suspend=sd;
+			success = onSuccess;
+			failed = onFailed;
+			suspend=onSuspend;
 		}
 
 		void onConnected()
