@@ -80,9 +80,9 @@ public static class VideoCaptureWrapper
 	public class StateCallback : AndroidJavaProxy
 	{
 		public System.Action<int> stateChanged;
-		public StateCallback(System.Action<int> sc):base("com.example.john.videocapture.MainActivity$StateCallback")
+		public StateCallback(System.Action<int> stateCallback):base("com.example.john.videocapture.MainActivity$StateCallback")
 		{
-			stateChanged = sc;
+			stateChanged = stateCallback;
 		}
 
 		void onStateChanged(int state)
