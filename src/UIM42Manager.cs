@@ -111,12 +111,12 @@ public class UIM42Manager : MonoBehaviour
 	
 	void AddFakeFriendsPanels()
 	{
-		UserProfile[] tempArray = new UserProfile[20];
+		UserProfile[] fakeFriends = new UserProfile[20];
 		
-		for(int counter = 0; counter < tempArray.Length; counter ++)
+		for(int counter = 0; counter < fakeFriends.Length; counter ++)
 		{
-			tempArray[counter] = new UserProfile();
-			InstantiateFriendPanel(tempArray[counter],scrollPanelContents.childCount+1);
+			fakeFriends[counter] = new UserProfile();
+			InstantiateFriendPanel(fakeFriends[counter],scrollPanelContents.childCount+1);
 		}
 		
 		table.repositionNow = true;
