@@ -317,7 +317,7 @@ public class QualityManager : MonoBehaviour
         Debug.Log("Detected " + currentDevice + ", setting quality for a " + deviceSpeed + " device");
         if (deviceSpeed == DeviceSpeed.slow)
         {
-            QualitySettings.SetQualityLevel((int)0, false);
+            QualitySettings.SetQualityLevel(0, false);
             // Gear meshes may not exist yet, so spec is stripped once assets finish loading.
             AssetManager.Instance.onAssetsLoaded += this.TurnOffGearSpec;
             this.TurnOffBoardShadow(PlayerControllerScript);
@@ -349,7 +349,7 @@ public class QualityManager : MonoBehaviour
         }
         else if (deviceSpeed == DeviceSpeed.mediumiPad){
 
-            QualitySettings.SetQualityLevel((int)0, false);
+            QualitySettings.SetQualityLevel(0, false);
             this.TurnOffBoardShadow(PlayerControllerScript);
             this.TurnOffShoeShadow(PlayerControllerScript);
             // maximumLOD is set on the shared Shader object, so every material using that shader
@@ -360,7 +360,7 @@ public class QualityManager : MonoBehaviour
         else if (deviceSpeed == DeviceSpeed.medium)
         {
             Debug.Log("medium");
-            QualitySettings.SetQualityLevel((int)3, false);
+            QualitySettings.SetQualityLevel(3, false);
             this.TurnOffBoardShadow(PlayerControllerScript);
             this.TurnOffShoeShadow(PlayerControllerScript);
             SetTreeLod(playerNode, LODMed);
@@ -369,7 +369,7 @@ public class QualityManager : MonoBehaviour
         else if (deviceSpeed == DeviceSpeed.fast)
         {
             Debug.Log("fast");
-            QualitySettings.SetQualityLevel((int)3, false);
+            QualitySettings.SetQualityLevel(3, false);
 
             SetTreeLod(environmentNode, LODHigh);
             SetTreeLod(playerNode, LODHigh);
@@ -377,7 +377,7 @@ public class QualityManager : MonoBehaviour
         else if (deviceSpeed == DeviceSpeed.androidFast)
         {
             Debug.Log("android fast");
-            QualitySettings.SetQualityLevel((int)4, false);
+            QualitySettings.SetQualityLevel(4, false);
             this.TurnOffBoardShadow(PlayerControllerScript);
             this.TurnOffShoeShadow(PlayerControllerScript);
             SetTreeLod(environmentNode, LODHigh);
@@ -387,7 +387,7 @@ public class QualityManager : MonoBehaviour
         {
             Debug.Log("blazing");
             // The only tier that passes true, applying expensive quality changes immediately.
-            QualitySettings.SetQualityLevel((int)5, true);
+            QualitySettings.SetQualityLevel(5, true);
             SetTreeLod(environmentNode, LODHigh);
             SetTreeLod(playerNode, LODHigh);
 
