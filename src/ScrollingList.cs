@@ -15,7 +15,7 @@ public class ScrollingList : MonoBehaviour {
 	
 	void Awake () {
 		
-		_dragPanel = (UIScrollView)GetComponent<UIScrollView>();
+		_dragPanel = GetComponent<UIScrollView>();
 		
 	}
 	

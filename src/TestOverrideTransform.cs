@@ -14,6 +14,6 @@ public class TestOverrideTransform : MonoBehaviour {
 
 	private class myTransform
 	{
-		public Vector3 localPosition = new Vector3(0,1,(float)0);
+		public Vector3 localPosition = new Vector3(0,1,0);
 	}
 }
