@@ -301,7 +301,7 @@ public class ParseErrorSlayer : MonoBehaviour {
 		Debug.Log("Getting high scores 0 GetTopRunsOfTheDay");
 		Dictionary<string,object> parameters = new Dictionary<string, object>();
 		parameters.Add("levelName", "MACBA_Final");
-		parameters.Add("gameMode", 0);
+		parameters.Add("gameMode", (int)GameMode.RECORDED_LINE);
 		parameters.Add("limit", 15);
 		parameters.Add("eloRank", 50);
 		parameters.Add("gameVersionString", "1.6.0.8");
