@@ -93,10 +93,10 @@ public class LeaderBoardManager : MonoBehaviour {
 	#region private methods
 	
 	void Start () {
-		ReconsructActivityFeedFromPlayerPrefs();
+		ReconstructLeaderBoardFromPlayerPrefs();
 	}
 	
-	private void 		ReconsructActivityFeedFromPlayerPrefs 	(){
+	private void 		ReconstructLeaderBoardFromPlayerPrefs 	(){
 		string xmlSerializedLeaderBoard = PlayerPrefs.GetString("LeaderBoardItemList");
 		// Nothing is rebuilt when no list has been saved yet.
 		if(xmlSerializedLeaderBoard!= null && xmlSerializedLeaderBoard != string.Empty)
