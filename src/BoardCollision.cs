@@ -141,8 +141,6 @@ public class BoardCollision : MonoBehaviour {
 				splinePointClosestTo = jumpSystem.lastJumpEvent.splinePointClosestTo(transform.position);
 			}
 			
-			Vector3 boardPosition = splinePointClosestTo;
-			
 			int grindIndex;
 			
 			
@@ -157,7 +155,7 @@ public class BoardCollision : MonoBehaviour {
 			gPointTrans.Add(grindPointTransforms[2].position);
 			gPointTrans.Add(grindPointTransforms[3].position);
 			
-			grindIndex = Mathd.ClosestVector3PlaceFromList(boardPosition,gPointTrans);
+			grindIndex = Mathd.ClosestVector3PlaceFromList(splinePointClosestTo,gPointTrans);
 			
 			Debug.Log("no grind point. fix:"+grindIndex);
 			switch(grindIndex){
@@ -329,9 +327,7 @@ public class BoardCollision : MonoBehaviour {
 		
 		Vector3 targetVel = desiredSpeed * target.up;
 		
-		Vector3 finalTargetVel = targetVel;
-		
-		rigidbody.velocity = finalTargetVel;
+		rigidbody.velocity = targetVel;
 	}
 	
 	void Awake(){
