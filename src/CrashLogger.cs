@@ -35,8 +35,8 @@ public class CrashLogger : MonoBehaviour
 		 
 		Hashtable crashLog = new Hashtable();
 		TimeZoneInfo zone = TimeZoneInfo.FindSystemTimeZoneById("GMT");
-		DateTime timeElapsed = TimeZoneInfo.ConvertTime(DateTime.Now, zone);
-		crashLog.Add("Date", timeElapsed);
+		DateTime gmtNow = TimeZoneInfo.ConvertTime(DateTime.Now, zone);
+		crashLog.Add("Date", gmtNow);
 		crashLog.Add("Device", SystemInfo.deviceModel);
 		crashLog.Add("OS", SystemInfo.operatingSystem);
 		crashLog.Add("Player", PlayerManager.userAlias);
