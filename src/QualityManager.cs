@@ -338,9 +338,9 @@ public class QualityManager : MonoBehaviour
 
             }
             // All lights under the environment are switched off on the slowest tier only.
-            Light[] tipLight = environmentNode.GetComponentsInChildren<Light>();
+            Light[] environmentLights = environmentNode.GetComponentsInChildren<Light>();
 
-            foreach (Light L in tipLight)
+            foreach (Light L in environmentLights)
             {
 
                 L.enabled = false;
