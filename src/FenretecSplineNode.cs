@@ -15,8 +15,8 @@ public class FenretecSplineNode {
     public Vector3 localPosition;
     public Quaternion localRotation;
     public Vector3 localScale;
-    public FenretecTransform(FenretecSplineNode go) {
-      _outer = go;
+    public FenretecTransform(FenretecSplineNode outer) {
+      _outer = outer;
     }
 
     FenretecSpline spline {
