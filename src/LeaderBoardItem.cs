@@ -121,7 +121,7 @@ public class LeaderBoardItem : MonoBehaviour
                                                 NumberWithEnd = I2.Loc.ScriptLocalization.Get("Result_nthPlace_ShortFilterMothod");
                                         }
                         
-                                        placeLabel.text = value < 4 ? value + NumberWithEnd : value + NumberWithEnd;
+                                        placeLabel.text = value + NumberWithEnd;
                 
                                         // The label is set before the data copy, so nameLabel,
                                         // scoreLabel and placeLabel must be assigned before any
