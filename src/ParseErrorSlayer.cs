@@ -420,8 +420,6 @@ public class ParseErrorSlayer : MonoBehaviour {
 		run.popularity = (theRun["popularity"]).GetType() == typeof(long) ? (long)theRun["popularity"] : (float)(double)theRun["popularity"];
 		run.retrievals = (int)(long)theRun ["retrievals"];
 		run.gameVersionString = (string)theRun ["gameVersionString"];
-
-		run.gameVersionString = (string)theRun ["gameVersionString"];
 		// Stores the creation time as DateTime ticks. CreatedAt is read through .Value, so it has
 		// to be set on the fetched object.
 		run.createdAt = theRun.CreatedAt.Value.Ticks;
