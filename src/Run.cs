@@ -111,8 +111,7 @@ public class Run : MonoBehaviour
 			// createdAt holds UTC ticks, so a DateTime built from them compares directly with the
 			// current UTC time.
 			TimeSpan temptimeSpan = DateTime.Now.ToUniversalTime() - new DateTime(createdAt);
-			string ageString = TimeSpanToString(temptimeSpan);
-			return ageString;
+			return TimeSpanToString(temptimeSpan);
 		}
 	}
 
@@ -933,15 +932,11 @@ public class Run : MonoBehaviour
 
 		tempRunStruct.touchRecorderStruct.crumbsCount = _touchRecorder.crumbsCount;
 
-		String XMLizedString;
-
 		var compressedString = ZipHelper.CompressString(XMLTools.XmlSerializeToString(tempRunStruct));
 
 		// The compressed bytes are wrapped as an XML byte array, so the result is a plain string
 		// that can be stored in text fields.
-		XMLizedString = XMLTools.XmlSerializeToString(compressedString);
-
-		return XMLizedString;
+		return XMLTools.XmlSerializeToString(compressedString);
 	}
 
 	/// <summary>
@@ -950,8 +945,7 @@ public class Run : MonoBehaviour
 	/// </summary>
 	byte[] convertFloatToByteArray(float input)
 	{
-		byte[] bytes = BitConverter.GetBytes(input);
-		return bytes;
+		return BitConverter.GetBytes(input);
 	}
 
 	float convertByteArrayToFloat(byte[] input)
@@ -976,7 +970,7 @@ public class Run : MonoBehaviour
 				_runMarkers = new List<GameObject>();
 			}
 			GameObject gObj = Instantiate(trickSymbol3DPrefab, jumpList[i], Quaternion.identity) as GameObject;
-			TrickZoneTrigger triggerObj = gObj.GetComponent<TrickZoneTrigger>() as TrickZoneTrigger;
+			TrickZoneTrigger triggerObj = gObj.GetComponent<TrickZoneTrigger>();
 			_runMarkers.Add(gObj);
 			trickZoneTriggerList.Add(triggerObj);
 			gObj.transform.parent = transform;
