@@ -850,77 +850,77 @@ public class Run : MonoBehaviour
 
 		// Each touch position is stored as 8 bytes, x then y. Touch 1, touch 2, times and
 		// touchesDown are kept as parallel arrays of equal length.
-		List<byte> tempTtt1Bytes = new List<byte>() ;
+		List<byte> tempTouch1Bytes = new List<byte>() ;
 		for (int j = 0; j < _touchRecorder.crumbsCount; j++)
 		{
 			floatToBytes = convertFloatToByteArray(_touchRecorder.touchesCrumbs[j].touch1pos.x);
 			
 			for(int k = 0 ; k < floatToBytes.Length; k++)
 			{
-				tempTtt1Bytes.Add(floatToBytes[k]);
+				tempTouch1Bytes.Add(floatToBytes[k]);
 			}
 			floatToBytes = convertFloatToByteArray(_touchRecorder.touchesCrumbs[j].touch1pos.y);
 			
 			for(int k = 0 ; k < floatToBytes.Length; k++)
 			{
-				tempTtt1Bytes.Add(floatToBytes[k]);
+				tempTouch1Bytes.Add(floatToBytes[k]);
 			}
 		} 
 		
-		tempRunStruct.touchRecorderStruct.positionsTouch1 = new byte[tempTtt1Bytes.Count];
+		tempRunStruct.touchRecorderStruct.positionsTouch1 = new byte[tempTouch1Bytes.Count];
 		
-		for(int j = 0; j < tempTtt1Bytes.Count; j ++)
+		for(int j = 0; j < tempTouch1Bytes.Count; j ++)
 		{
-			tempRunStruct.touchRecorderStruct.positionsTouch1[j] = tempTtt1Bytes[j];
+			tempRunStruct.touchRecorderStruct.positionsTouch1[j] = tempTouch1Bytes[j];
 		}
 		
-		tempTtt1Bytes.Clear();
+		tempTouch1Bytes.Clear();
 		
-		List<byte> tempTtt2Bytes = new List<byte>() ;
+		List<byte> tempTouch2Bytes = new List<byte>() ;
 		for (int j = 0; j < _touchRecorder.crumbsCount; j++)
 		{
 			floatToBytes = convertFloatToByteArray(_touchRecorder.touchesCrumbs[j].touch2pos.x);
 			
 			for(int k = 0 ; k < floatToBytes.Length; k++)
 			{
-				tempTtt2Bytes.Add(floatToBytes[k]);
+				tempTouch2Bytes.Add(floatToBytes[k]);
 			}
 			floatToBytes = convertFloatToByteArray(_touchRecorder.touchesCrumbs[j].touch2pos.y);
 			
 			for(int k = 0 ; k < floatToBytes.Length; k++)
 			{
-				tempTtt2Bytes.Add(floatToBytes[k]);
+				tempTouch2Bytes.Add(floatToBytes[k]);
 			}
 		} 
 		
-		tempRunStruct.touchRecorderStruct.positionsTouch2 = new byte[tempTtt2Bytes.Count];
+		tempRunStruct.touchRecorderStruct.positionsTouch2 = new byte[tempTouch2Bytes.Count];
 		
-		for(int j = 0; j < tempTtt2Bytes.Count; j ++)
+		for(int j = 0; j < tempTouch2Bytes.Count; j ++)
 		{
-			tempRunStruct.touchRecorderStruct.positionsTouch2[j] = tempTtt2Bytes[j];
+			tempRunStruct.touchRecorderStruct.positionsTouch2[j] = tempTouch2Bytes[j];
 		}
 		
-		tempTtt2Bytes.Clear();
+		tempTouch2Bytes.Clear();
 
-		List<byte> tempTbBytes = new List<byte>() ;
+		List<byte> tempTouchTimeBytes = new List<byte>() ;
 		for (int j = 0; j < _touchRecorder.crumbsCount; j++)
 		{
 			floatToBytes = convertFloatToByteArray(_touchRecorder.touchesCrumbs[j].theTime);
 			
 			for(int k = 0 ; k < floatToBytes.Length; k++)
 			{
-				tempTbBytes.Add(floatToBytes[k]);
+				tempTouchTimeBytes.Add(floatToBytes[k]);
 			}
 		} 
 		
-		tempRunStruct.touchRecorderStruct.times = new byte[tempTbBytes.Count];
+		tempRunStruct.touchRecorderStruct.times = new byte[tempTouchTimeBytes.Count];
 		
-		for(int j = 0; j < tempTbBytes.Count; j ++)
+		for(int j = 0; j < tempTouchTimeBytes.Count; j ++)
 		{
-			tempRunStruct.touchRecorderStruct.times[j] = tempTbBytes[j];
+			tempRunStruct.touchRecorderStruct.times[j] = tempTouchTimeBytes[j];
 		}
 		
-		tempTbBytes.Clear();
+		tempTouchTimeBytes.Clear();
 
 		// This array is sized by the touch crumb list length but filled only up to crumbsCount.
 		// Any extra slots stay zero.
@@ -1114,17 +1114,17 @@ public class Run : MonoBehaviour
 		   tempRunStruct.touchRecorderStruct.times != null && tempRunStruct.touchRecorderStruct.times.Length > 0 &&
 		   tempRunStruct.touchRecorderStruct.touchesDown != null && tempRunStruct.touchRecorderStruct.touchesDown.Length > 0 )
 		{
-			Vector2[] tempTtt1;
+			Vector2[] tempTouch1;
 			
-			tempTtt1 = ConvertFloatArrayToVector2(convertByteArrrayToFloats(tempRunStruct.touchRecorderStruct.positionsTouch1));
+			tempTouch1 = ConvertFloatArrayToVector2(convertByteArrrayToFloats(tempRunStruct.touchRecorderStruct.positionsTouch1));
 			
-			List<Vector2> ttt1List = tempTtt1.OfType<Vector2>().ToList();
+			List<Vector2> touch1List = tempTouch1.OfType<Vector2>().ToList();
 
-			Vector2[] tempTtt2;
+			Vector2[] tempTouch2;
 			
-			tempTtt2 = ConvertFloatArrayToVector2(convertByteArrrayToFloats(tempRunStruct.touchRecorderStruct.positionsTouch2));
+			tempTouch2 = ConvertFloatArrayToVector2(convertByteArrrayToFloats(tempRunStruct.touchRecorderStruct.positionsTouch2));
 			
-			List<Vector2> ttt2List = tempTtt2.OfType<Vector2>().ToList();
+			List<Vector2> touch2List = tempTouch2.OfType<Vector2>().ToList();
 
 			float[] tempTimes;
 			
@@ -1135,14 +1135,14 @@ public class Run : MonoBehaviour
 			List<byte> tdList = tempRunStruct.touchRecorderStruct.touchesDown.OfType<byte>().ToList();
 
 			List<TouchRecorder.TouchesCrumb> tempCrumbs = new List<TouchRecorder.TouchesCrumb>();
-			for( int i = 0; i < ttt1List.Count; i++)
+			for( int i = 0; i < touch1List.Count; i++)
 			{
  
 				// Crumbs are built only while every parallel list has an entry, so uneven arrays
 				// are cut to the shortest one.
-				if( ttt1List.Count > i && ttt2List.Count > i && floatList.Count > i && tdList.Count > i)
+				if( touch1List.Count > i && touch2List.Count > i && floatList.Count > i && tdList.Count > i)
 				{
-					tempCrumbs.Add(new TouchRecorder.TouchesCrumb(floatList[i],ttt1List[i], ttt2List[i], tdList[i]));
+					tempCrumbs.Add(new TouchRecorder.TouchesCrumb(floatList[i],touch1List[i], touch2List[i], tdList[i]));
 				}
 			}
 
@@ -1206,17 +1206,17 @@ public class Run : MonoBehaviour
 	/// Reads 4 bytes per float. Trailing bytes that do not fill a whole float are ignored, and null
 	/// input gives an empty array.
 	/// </summary>
-	float[] convertByteArrrayToFloats(byte[] testByte)
+	float[] convertByteArrrayToFloats(byte[] inputBytes)
 	{
-		if(testByte == null)
+		if(inputBytes == null)
 		{
 			return new float[0];
 		}
-		int length = testByte.Length;	
+		int length = inputBytes.Length;	
 		float[] floats = new float[length/4];
 		for (int n = 0; n < length/4 ; n++ )
 		{
-			floats[n] = BitConverter.ToSingle(testByte, n*4);
+			floats[n] = BitConverter.ToSingle(inputBytes, n*4);
 		}
 		return floats;
 	}
