@@ -196,11 +196,11 @@ public class ResetManager : MonoBehaviour
     public void SetLocationCrumbToRandomFromPublicRuns()
     {
         _locationCrumb = currentLocationCrumb;
-        LocationCrumb x = RunManager.Instance.GetStartCrumbFromRandomRun();
+        LocationCrumb randomRunCrumb = RunManager.Instance.GetStartCrumbFromRandomRun();
         // Keeps the current board position if no public run supplies a start crumb. The marker
         // still shows the current board position.
-        if (x != null)
-            _locationCrumb = x;
+        if (randomRunCrumb != null)
+            _locationCrumb = randomRunCrumb;
         _locationCrumb.isSwitch = false;
         _locationCrumb.LogCrumb();
         resetMarker.markerPos = skateboard.position;
