@@ -188,7 +188,7 @@ public class ParseTest : MonoBehaviour {
 		var queryTest = new Dictionary<string, object>();
 		queryTest.Add ("eloRank", 1400);
 		queryTest.Add ("limit", 15);
-		queryTest.Add ("gameMode", 0);
+		queryTest.Add ("gameMode", (int)GameMode.RECORDED_LINE);
 		queryTest.Add ("levelName", "StonerPlaza_Final");
 		ParseCloud.CallFunctionAsync<object> ("getEloMatchingRunsForALevel", queryTest).ContinueWith(t =>
 		                                                                    {
@@ -233,7 +233,7 @@ public class ParseTest : MonoBehaviour {
 		ParseQuery<ParseObject> query1 = ParseObject.GetQuery("Run")
 			.WhereEqualTo("levelName", "StonerPlaza_Final")
 			.OrderByDescending("eloRank")
-			.WhereEqualTo("gameMode", 0)
+			.WhereEqualTo("gameMode", (int)GameMode.RECORDED_LINE)
 			.Limit(1);
 		var resultsTask = query1.FindAsync().ContinueWith(t =>
 		                                    {
