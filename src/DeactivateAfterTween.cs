@@ -17,7 +17,7 @@ public class DeactivateAfterTween : MonoBehaviour
 	{
 		// TRUE when tweened to 0
 		// FALSE when tweened to 1
-		if (tweener.value == (((int)deactivateOnTweenTo == 0) ? 0 : 1))
+		if (tweener.value == ((deactivateOnTweenTo == TweenVal.zero) ? 0 : 1))
 		{
 			// Deferred one frame so the object is not deactivated while the tween's finish
 			// callback is still running.
