@@ -9,8 +9,7 @@ public class TrickSymbolShow : FsmStateAction
 
 	public override void OnEnter()
 	{
-		// Shows the symbol for the given trick ID; the false passed here is the second argument of
-		// DoTrickEvent.
+		// Shows the symbol for the given trick ID, without the text display.
 		TrickListManager.Instance.DoTrickEvent(trickId, false);
 		Finish();
 	}
